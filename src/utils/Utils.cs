@@ -1,0 +1,12 @@
+namespace utils
+{
+    /// <summary>
+    /// Has no state or members beyond the default constructor.
+    /// </summary>
+    internal class Utils
+    {
+        public Utils()
+        {
+        }
+    }
+}
