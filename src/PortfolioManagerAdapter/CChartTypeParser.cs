@@ -2,6 +2,10 @@ namespace PortfolioManagerAdapter
 {
   class CChartTypeParser : CResolutionParser
   {
+    public CChartTypeParser(portfolio.PortfolioManagerHost _host) : base(_host)
+    {
+    }
+
     /// <summary>
     /// Empty text resets ChartType to 0. Only a single token is accepted, so any multi-token text
     /// throws.

@@ -7,6 +7,11 @@ namespace PortfolioManagerAdapter
   {
     private List<CBaseParser> m_parsers;
 
+    public CSymbolInfoParser(portfolio.PortfolioManagerHost _host) : base(_host)
+    {
+      m_parsers = new List<CBaseParser> { new CSymbolNameParser(_host), new CResolutionParser(_host), new CChartTypeParser(_host) };
+    }
+
     /// <summary>
     /// Each parser gets the token at its own index. Every parser runs even after a failure, and
     /// only the last SymbolParseException is rethrown.

@@ -2,6 +2,10 @@ namespace PortfolioManagerAdapter
 {
   class CSymbolNameParser : CBaseParser
   {
+    public CSymbolNameParser(portfolio.PortfolioManagerHost _host) : base(_host)
+    {
+    }
+
     /// <summary>
     /// Sets the name first, so the instrument keeps the raw text even when parsing or the existence
     /// check throws.

@@ -54,6 +54,14 @@ namespace PortfolioManagerAdapter
         /// </summary>
         public abstract void Parse(string _string, ref Instrument _symbol);
 
+        /// <summary>
+        /// Fills the symbol from the host's symbol dictionary; false when the name is unknown.
+        /// </summary>
+        protected bool QueryUniversalParser(string _string, ref Instrument _symbol)
+        {
+            return Host.FindSymbol(ref _symbol);
+        }
+
         protected CBaseParser(PortfolioManagerHost host)
         {
             this.m_host = host;

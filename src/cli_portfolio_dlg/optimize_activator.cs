@@ -22,6 +22,11 @@ namespace cli_portfolio_dlg
             m_result = false;
         }
 
+        public void DoModal()
+        {
+            throw new NotImplementedException();
+        }
+
         public Boolean Result
         {
             get { return m_result; }

@@ -6,7 +6,7 @@ namespace cli_portfolio_dlg
     /// Modal settings dialog activator that carries a command id and one raw interface pointer. The
     /// pointer is stored as given, with no reference taken.
     /// </summary>
-    class qo : PortfolioCommon.IModalDlgActivator
+    abstract class qo : PortfolioCommon.IModalDlgActivator
     {
         unsafe IUnknown* m_pUnk;
         Boolean m_result;
@@ -19,6 +19,11 @@ namespace cli_portfolio_dlg
             m_cmdID = cmdID;
         }
 
+        /// <summary>
+        /// Which settings dialog this opens is not known here, and nothing creates this activator.
+        /// </summary>
+        public abstract void DoModal();
+
         public Boolean Result
         {
             get { return m_result; }
@@ -29,7 +34,7 @@ namespace cli_portfolio_dlg
     /// Same shape as qo: a command id plus an unowned interface pointer, with Result starting at
     /// false.
     /// </summary>
-    class qp : PortfolioCommon.IModalDlgActivator
+    abstract class qp : PortfolioCommon.IModalDlgActivator
     {
         unsafe IUnknown* m_pUnk;
         Boolean m_result;
@@ -41,6 +46,11 @@ namespace cli_portfolio_dlg
             m_result = false;
             m_cmdID = cmdID;
         }
+
+        /// <summary>
+        /// Which settings dialog this opens is not known here, and nothing creates this activator.
+        /// </summary>
+        public abstract void DoModal();
 
         public Boolean Result
         {

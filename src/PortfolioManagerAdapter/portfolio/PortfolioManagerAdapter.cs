@@ -207,7 +207,7 @@ namespace PortfolioManagerAdapter.portfolio
     /// </summary>
     unsafe interface PortfolioManagerHostEx : PortfolioManagerHost
     {
-        PortfolioManagerImpl* Implementator();
+        details.PortfolioManagerImpl* Implementator();
 
     } // interface PortfolioManagerHostEx
 

@@ -16,10 +16,15 @@ namespace PortfolioManagerAdapter.portfolio.commands
     {
         protected PortfolioManagerHost m_host;
 
-        public abstract override void Do(object _data);
+        protected BaseCommand(PortfolioManagerHost _host) : base(_host.Environment)
+        {
+            m_host = _host;
+        }
+
+        public override void Do(object _data) { Do(); }
 
         public abstract override void Do();
-        public abstract override void DoCmdID(int cmdID, object _data);
+        public override void DoCmdID(int cmdID, object _data) { Do(_data); }
         public abstract override void DoCmdID(int cmdID);
 
         private void release_host()

@@ -6,7 +6,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
     using PMAdapterInterface.commands;
     using PMAdapterInterface.environment;
     using PMAdapterInterface.portfolio;
-    using SignalsCollection = PortfolioCommon.Signals.SignalsCollection;
+    using SignalsCollection = PortfolioManagerAdapter.portfolio.SignalsCollection;
     using SignalListBuffer = PortfolioCommon.Signals.SignalListBuffer;
 
     /// <summary>

@@ -4,7 +4,7 @@ using PortfolioCommon.dialogs;
 
 namespace PortfolioManagerAdapter.portfolio.commands
 {
-  internal abstract class IESymbolListBaseCmd : PortfolioCommon.BaseCommand
+  internal abstract class IESymbolListBaseCmd : BaseCommand
   {
     public IESymbolListBaseCmd(PortfolioManagerHost _host) : base(_host)
     {

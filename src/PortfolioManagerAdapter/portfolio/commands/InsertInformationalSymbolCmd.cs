@@ -10,7 +10,7 @@ using PortfolioManagerAdapter.portfolio.select_symbols;
 
 namespace PortfolioManagerAdapter.portfolio.commands
 {
-  internal class InsertInformationalSymbolCmd : PortfolioCommon.BaseCommand
+  internal class InsertInformationalSymbolCmd : BaseCommand
   {
     public InsertInformationalSymbolCmd(PortfolioManagerHost _host)
       : base(_host)

@@ -10,7 +10,7 @@ using PortfolioManagerAdapter.portfolio.select_symbols;
 
 namespace PortfolioManagerAdapter.portfolio.commands
 {
-  internal class InsertTradeableSymbolCmd : PortfolioCommon.BaseCommand
+  internal class InsertTradeableSymbolCmd : BaseCommand
   {
     public InsertTradeableSymbolCmd(PortfolioManagerHost _host)
       : base(_host)

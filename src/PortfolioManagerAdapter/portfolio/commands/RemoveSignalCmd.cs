@@ -5,7 +5,7 @@ using PortfolioCommon;
 
 namespace PortfolioManagerAdapter.portfolio.commands
 {
-  internal partial class RemoveSignalCmd : PortfolioCommon.BaseCommand
+  internal partial class RemoveSignalCmd : BaseCommand
   {
     public RemoveSignalCmd(PortfolioManagerHost _host) : base(_host)
     {

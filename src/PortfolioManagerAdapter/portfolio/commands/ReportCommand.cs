@@ -28,6 +28,16 @@ namespace PortfolioManagerAdapter.portfolio.commands
             return CommandID.ReportPerformanceHistory;
         }
 
+        protected override unsafe bs* get_executer( bs* _executer )
+        {
+            throw new NotImplementedException();
+        }
+
+        protected override bool show_calc_progress()
+        {
+            throw new NotImplementedException();
+        }
+
         protected override bool post_loading_data_action()
         {
             return true;
@@ -202,6 +212,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
         public ShowPerfomanceReportH( PortfolioManagerHost _host )
             : base( _host )
         { }
+
+        protected override unsafe PerformanceReportResults* results( PerformanceReportResults* _result )
+        {
+            throw new NotImplementedException();
+        }
     }
 
     internal class ShowPerfomanceReportRT : ShowReportBaseCmd
@@ -209,6 +224,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
         public ShowPerfomanceReportRT( PortfolioManagerHost _host )
             : base( _host )
         {
+        }
+
+        protected override unsafe PerformanceReportResults* results( PerformanceReportResults* _result )
+        {
+            throw new NotImplementedException();
         }
     }
 
@@ -281,6 +301,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
         public ShowOptimizationReportCmd( PortfolioManagerHost _host )
             : base( _host )
         { }
+
+        protected override unsafe OptimizationReportResults* results( OptimizationReportResults* _result )
+        {
+            throw new NotImplementedException();
+        }
         #endregion
 
         #region IBaseCommand
@@ -312,6 +337,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
         public ShowClassicOptimizationReportCmd( PortfolioManagerHost _host )
             : base( _host )
         { }
+
+        protected override unsafe OptimizationReportResults* results( OptimizationReportResults* _result )
+        {
+            throw new NotImplementedException();
+        }
     }
 
     #region ShowWFOOptimizationReportCmd
@@ -321,6 +351,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
         public ShowWFOOptimizationReportCmd( PortfolioManagerHost _host )
             : base( _host )
         { }
+
+        protected override unsafe OptimizationReportResults* results( OptimizationReportResults* _result )
+        {
+            throw new NotImplementedException();
+        }
 
         #endregion
         #region IBaseCommand

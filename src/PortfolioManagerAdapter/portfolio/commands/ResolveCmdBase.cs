@@ -71,7 +71,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
     /// </summary>
     protected virtual void show_report()
     {
-      BaseCommand cmd_report = host.Commands.GetCommand(get_report_id_command()) as BaseCommand;
+      PortfolioCommon.BaseCommand cmd_report = host.Commands.GetCommand(get_report_id_command()) as PortfolioCommon.BaseCommand;
       if (cmd_report.Enabled)
       {
         if (CommandID.ICmdReportID == get_report_id_command())

@@ -11,7 +11,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
   /// <summary>
   /// stop immediatly without showing confirmation dialog. Use it for stopping Trading Manager correctly
   /// </summary>
-  sealed class StopATImmediatelyCmd : PortfolioCommon.BaseCommand
+  sealed class StopATImmediatelyCmd : BaseCommand
   {
     public StopATImmediatelyCmd(PortfolioManagerHost _host) : base(_host)
     {
@@ -38,6 +38,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
       m_enabled = (PMAdapterInterface.environment.Mode.ACTIVE_TRADING == host.Environment.CurrentMode) ;
 
       return (prev_state != m_enabled);
+    }
+
+    public sealed override void Do()
+    {
+      DoCmdID(BugSlayerClientNET.IDSGeneratorNet.nextCmdID());
     }
 
     public sealed override void DoCmdID(int cmdID, object ctx)

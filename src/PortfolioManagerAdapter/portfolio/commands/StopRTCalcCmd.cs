@@ -7,7 +7,7 @@ using PortfolioCommon;
 
 namespace PortfolioManagerAdapter.portfolio.commands
 {
-  sealed class StopRTCalcCmd : PortfolioCommon.BaseCommand
+  sealed class StopRTCalcCmd : BaseCommand
   {
     public StopRTCalcCmd(PortfolioManagerHost _host) : base(_host)
     {
@@ -51,6 +51,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
       m_host.DeactivateRTPortfolio(total_deactivate_cmd_id, ctx);
       host.Environment.EventsGenerators.GetGenerator(PMAdapterInterface.environment.EventsID.TRUE_DEACTIVATE_AT)
                                         .Generate(null);
+    }
+
+    public sealed override void Do()
+    {
+      DoCmdID(BugSlayerClientNET.IDSGeneratorNet.nextCmdID());
     }
 
     public sealed override void DoCmdID(int cmdID, object _data)

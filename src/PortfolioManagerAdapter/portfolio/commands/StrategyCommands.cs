@@ -33,6 +33,14 @@ namespace PortfolioManagerAdapter.portfolio.commands
             this.DoImpl( true );
         }
 
+        /// <summary>
+        /// With data, as when the host runs the command itself, no confirmation is asked.
+        /// </summary>
+        public override void Do(object _data)
+        {
+            this.DoImpl( false );
+        }
+
         public override void DoCmdID(int cmdID, object _data)
         {
             Do(_data);
@@ -81,7 +89,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
                 }
 
                 if( DialogResult.Yes !=
-                    ProductPathInfo.ProductPathInfo.MessageBox(
+                    global::ProductPathInfo.ProductPathInfo.MessageBox(
                         caption.ToString(),
                         MessageBoxButtons.YesNo,
                         MessageBoxIcon.Question ) )

@@ -19,6 +19,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         #region ICommand implementation
 
+        public override void Do()
+        {
+            throw new NotImplementedException();
+        }
+
         public override void Do(object _data)
         {
             this.Do();
@@ -53,6 +58,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         #region ICommand implementation
 
+        public override void Do()
+        {
+            throw new NotImplementedException();
+        }
+
         public override void Do(object _data)
         {
             this.Do();
@@ -86,6 +96,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
         }
 
         #region ICommand implementation
+
+        public override void Do()
+        {
+            throw new NotImplementedException();
+        }
 
         public override void Do(object _data)
         {
@@ -162,6 +177,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
             throw new System.InvalidOperationException("Method not implemented! Call Do(object data)");
         }
 
+        public override void Do(object _data)
+        {
+            throw new NotImplementedException();
+        }
+
         public override void DoCmdID(int cmdID, object _data)
         {
             Do(_data);
@@ -235,6 +255,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
         }
 
         #region ICommand implementation
+
+        public override void Do()
+        {
+            throw new NotImplementedException();
+        }
 
         public override void Do(object _data)
         {
@@ -313,6 +338,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
         }
 
         #region ICommand implementation
+
+        public override void Do()
+        {
+            throw new NotImplementedException();
+        }
 
         public override void Do(object _data)
         {

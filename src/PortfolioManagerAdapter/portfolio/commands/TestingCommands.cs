@@ -46,6 +46,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
             return old_state != m_enabled;
         }
 
+        public override void Do()
+        {
+            DoCmdID( IDSGeneratorNet.nextCmdID() );
+        }
+
         public override void DoCmdID( int cmdID, object ctx )
         {
             Do( cmdID, ctx );
@@ -106,6 +111,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
             m_enabled = host.Environment.IsCurrentModeATorRT;
 
             return old != m_enabled;
+        }
+
+        public override void Do()
+        {
+            DoCmdID( IDSGeneratorNet.nextCmdID() );
         }
 
         public override void DoCmdID( int cmdID, object ctx )

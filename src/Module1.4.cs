@@ -1,0 +1,150 @@
+// Native functions the original mixed-mode assembly linked statically. The Windows and C runtime
+// ones are platform invokes; those no job reaches are declared extern with no body.
+using System;
+using System.Runtime.InteropServices;
+
+internal unsafe partial class Module1
+{
+    // kernel32.dll
+    [DllImport("kernel32.dll")] internal static extern uint GetLastError();
+    [DllImport("kernel32.dll")] internal static extern void SetLastError(uint dwErrCode);
+    [DllImport("kernel32.dll")] internal static extern int InitializeCriticalSectionAndSpinCount(_RTL_CRITICAL_SECTION* lpCriticalSection, uint dwSpinCount);
+    [DllImport("kernel32.dll")] internal static extern void DeleteCriticalSection(_RTL_CRITICAL_SECTION* lpCriticalSection);
+    [DllImport("kernel32.dll")] internal static extern void EnterCriticalSection(_RTL_CRITICAL_SECTION* lpCriticalSection);
+    [DllImport("kernel32.dll")] internal static extern void LeaveCriticalSection(_RTL_CRITICAL_SECTION* lpCriticalSection);
+    [DllImport("kernel32.dll")] internal static extern int lstrlenW(char* lpString);
+    [DllImport("kernel32.dll")] internal static extern int lstrcmpiW(char* lpString1, char* lpString2);
+    [DllImport("kernel32.dll")] internal static extern HRSRC__* FindResourceW(HINSTANCE__* hModule, nuint lpName, nuint lpType);
+    [DllImport("kernel32.dll")] internal static extern HRSRC__* FindResourceExW(HINSTANCE__* hModule, nuint lpType, nuint lpName, ushort wLanguage);
+    [DllImport("kernel32.dll")] internal static extern void RaiseException(uint dwExceptionCode, uint dwExceptionFlags, uint nNumberOfArguments, nint lpArguments);
+    // user32.dll
+    [DllImport("user32.dll")] internal static extern int MessageBoxW(HWND__* hWnd, char* lpText, char* lpCaption, uint uType);
+    [DllImport("user32.dll")] internal static extern char* CharNextW(char* lpsz);
+    // ole32.dll
+    [DllImport("ole32.dll")] internal static extern void* CoTaskMemAlloc(nuint cb);
+    [DllImport("ole32.dll")] internal static extern void* CoTaskMemRealloc(void* pv, nuint cb);
+    // oleaut32.dll
+    [DllImport("oleaut32.dll")] internal static extern void SysFreeString(char* bstrString);
+    [DllImport("oleaut32.dll")] internal static extern uint SysStringByteLen(nint bstr);
+    [DllImport("oleaut32.dll")] internal static extern char* SysAllocStringByteLen(long psz, uint len);
+    [DllImport("oleaut32.dll")] internal static extern void VariantInit(tagVARIANT* pvarg);
+    [DllImport("oleaut32.dll")] internal static extern int VariantCopy(tagVARIANT* pvargDest, tagVARIANT* pvargSrc);
+    [DllImport("oleaut32.dll")] internal static extern int SafeArrayDestroy(long psa);
+    // advapi32.dll
+    [DllImport("advapi32.dll")] internal static extern int RegDeleteValueW(long hKey, char* lpValueName);
+    [DllImport("advapi32.dll")] internal static extern int RegSetValueExW(long hKey, char* lpValueName, uint Reserved, uint dwType, byte* lpData, uint cbData);
+    // C runtime
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)] internal static extern void* malloc(ulong size);
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)] internal static extern void free(void* memblock);
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)] internal static extern void* memmove(void* dest, void* src, ulong count);
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)] internal static extern int memcpy_s(void* dest, ulong destSize, void* src, ulong count);
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)] internal static extern int wmemcpy_s(char* dest, ulong destSize, char* src, ulong count);
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)] internal static extern int wcsncpy_s(char* strDest, ulong numberOfElements, char* strSource, ulong count);
+
+    internal static void _com_issue_error(int hr)
+    {
+        throw new COMException(null, hr);
+    }
+
+    internal static void delete(void* p)
+    {
+        // The project allocates its native structs with Marshal.AllocHGlobal.
+        if (p != null)
+            Marshal.FreeHGlobal((IntPtr)p);
+    }
+
+    internal static void delete_portfolio_impl(PortfolioManagerAdapter.portfolio.details.PortfolioManagerImpl* p)
+    {
+        // Members go in reverse order of declaration. ivl and ixs cannot free an empty slot, so a
+        // handle that was never allocated is skipped.
+        if (*(void**)&p->m_environment != null)
+            ixs(&p->m_environment);
+        if (*(void**)&p->m_manager != null)
+            ivl(&p->m_manager);
+    }
+
+    internal static void delete_portfolio_strategy_impl(PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl* p)
+    {
+        if (*(void**)&p->m_strategy != null)
+            FreeStrategyHandle(&p->m_strategy);
+    }
+
+    internal static extern void __ExceptionPtrCopy(std._Exception_ptr* dest, std._Exception_ptr* src);
+    internal static extern int _atexit_m(delegate*<void> func);
+    internal static extern void jrj();
+
+    internal static extern int hvi(pn* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static extern int hza(qg* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static extern int hzc(qh* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static extern int hze(qi* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static extern int ieu(kc* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static extern int ihy(ta* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static extern int iws(sh* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static extern int iwu(uu* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static extern int iww(vw* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static extern int jef(at* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static extern int iag(qq* p, IUnknown* src);
+    internal static extern int ipm(ul* p, IUnknown* src);
+    internal static extern int izq(at* p, PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* src);
+    internal static extern int jbk(at* p, ATL.wm* src);
+    internal static extern int jjv(at* p, ATL.zg* src);
+    internal static extern int jjw(at* p, ATL.zj* src);
+
+    internal static extern void hxu(_bstr_t* self, long bstr);
+    internal static extern int iqp(_bstr_t* self, _bstr_t* other);
+    internal static extern std.le* gxp(std.le* self, std.le* right);
+    internal static extern std.le* gxp(std.le* self, std.le* right, ulong pos, ulong count);
+
+    internal static extern long ick(std.kf* map, int* key);
+    internal static extern void* idl(std.kg* map, std.re* val);
+    internal static extern void* idn(std.kg* map, std.kk* val);
+    internal static extern std.kh* ida(std.kf* map, std.kh* result, std.kd where, void* node);
+    internal static extern std.kl* idg(std.kl* it);
+    internal static extern long iie(std.su* map, uint* key);
+    internal static extern std.tg._Node* imj(std.tf* map, std.sx* val);
+    internal static extern std.sv* ika(std.su* map, std.sv* result, std.sa where, std.tg._Node* node);
+    internal static extern std.sw* ijh(std.sw* it);
+    internal static extern std.sw* ild(std.sw* it);
+
+    internal static extern void ifl(ITS_PortfolioSymbols.PDM_SymbolInfo* info);
+    internal static extern void jvd(portfolio.data_manager.SPDM_SymbolInfo* self, ITS_PortfolioSymbols.PDM_SymbolInfo* right);
+    internal static extern void jve(portfolio.data_manager.SPDM_SymbolInfoLite* self, ITS_PortfolioSymbols.PDM_SymbolInfoLite* right);
+
+    internal static extern void iol(PortfolioManagerAdapter.portfolio.old_serialize.CDataRangeGroup* obj, mcstg_helpers.CMCStgLoadArhive* arch);
+    internal static extern void iom(PortfolioManagerAdapter.portfolio.old_serialize.CDataSeriesPropertiesGroup* obj, mcstg_helpers.CMCStgLoadArhive* arch);
+    internal static extern mcstg_helpers.serialization.uh* ipu(mcstg_helpers.serialization.uh* self, tp* storage, sg* context);
+    internal static extern void ipv(mcstg_helpers.serialization.uh* self);
+    internal static extern mcstg_helpers.serialization.tr* isq(mcstg_helpers.serialization.tr* self, tp* storage, sg* context);
+    internal static extern void ist(mcstg_helpers.serialization.tr* self);
+    internal static extern int ipz(mcstg_helpers.CMCStgLoadArhive* self, tagVARIANT* data, ushort vt, _bstr_t* propName);
+    internal static extern int ipf(mcstg_helpers.CMCStgLoadArhive* self, _bstr_t* data, _bstr_t* propName);
+
+    internal static extern void izc(sink_helper.details.wo* self);
+    internal static extern void jhx(sink_helper.details.zi* self);
+    internal static extern void jhy(sink_helper.details.zl* self);
+
+    internal static extern void jdm(int hr);
+    internal static extern int jle(ATL.aao* self);
+    internal static extern HINSTANCE__* jnd(uint nID, ushort wLanguage);
+    internal static extern ATL.ATLSTRINGRESOURCEIMAGE* jnf(HINSTANCE__* hInstance, HRSRC__* hResource, uint id);
+    internal static extern int jnt(ATL.uo* self, HINSTANCE__* hInstance, uint nID);
+    internal static extern ATL.CAtlModule* jrk(ATL.CAtlModule* self);
+    internal static extern void jrl(ATL.CAtlModule* self);
+    internal static extern int jsx(ATL.CRegParser.CParseBuffer* self, char* pch, int nChars);
+    internal static extern int jue(ATL.CAtlModule* self, char* lpszRes, int bRegister, ATL._ATL_REGMAP_ENTRY* pMapEntries);
+    internal static extern int jue(ATL.CAtlModule* self, uint nResID, int bRegister, ATL._ATL_REGMAP_ENTRY* pMapEntries);
+    internal static extern int juk(ATL.CComModule* self, ATL._ATL_OBJMAP_ENTRY30* pObjMap, HINSTANCE__* hInstance, _GUID* pLibID);
+    internal static extern void jul(ATL.CComModule* self);
+    internal static extern void kaj(long p);
+
+    internal static extern void kae(std.exception* self);
+    internal static extern void kau(long locimp);
+    internal static extern char* lnb(char* str, char* subStr);
+    internal static extern uint kar();
+
+    internal static uint dcg;
+    internal static bool fnv;
+    internal static bool foo;
+    internal static uint __native_dllmain_reason = uint.MaxValue;
+    internal static uint __native_vcclrit_reason = uint.MaxValue;
+}

@@ -1,0 +1,219 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Runtime.Serialization.Formatters.Binary;
+using PMAdapterInterface.environment;
+using PMAdapterInterface.portfolio;
+using cli_auto_ptr;
+using PortfolioManagerAdapter.portfolio.commands;
+using PortfolioManagerAdapter.portfolio.details;
+
+namespace PortfolioManagerAdapter.portfolio
+{
+    public partial class PortfolioManager
+    {
+        private String m_pmm_signal;
+
+        /// <summary>
+        /// A new portfolio: one default strategy and default settings.
+        /// </summary>
+        public PortfolioManager(IEnvironment _environment)
+            : this(_environment, null)
+        {
+        }
+
+        /// <summary>
+        /// Restores a portfolio from the bytes that Serialize wrote; null bytes give a new one.
+        /// </summary>
+        public unsafe PortfolioManager(IEnvironment _environment, Byte[] _data)
+        {
+            m_environment = _environment;
+            m_impl = new rs(create_impl());
+
+            Boolean success = false;
+            try
+            {
+                details.SerializeHelper info = null;
+                if (null != _data)
+                {
+                    info = (details.SerializeHelper)new BinaryFormatter().Deserialize(new MemoryStream(_data));
+                }
+
+                m_symbols_common = (null != info) ? info.m_symbols_common : new SymbolsCommonSettings();
+                m_portfolio_properties = (null != info) ? info.m_portfolio_properties : new PortfolioProperties();
+                m_default_sym_info = (null != info) ? info.m_default_sym_info : new DefaultSymbolInfo();
+                m_pmm_signal = (null != info) ? (String)from_bytes(info.m_composite_strategy) : null;
+                m_strategies = new StrategiesColl(this, (null != info) ? info.m_strategies : null);
+                m_resolutionPlugins = new ResolutionPluginsImpl();
+                m_at_rt = new PortfolioATRTImpl();
+                m_cmd_coll = new CommandsCollection(this);
+                _bind_generators();
+                success = true;
+            }
+            finally
+            {
+                if (!success)
+                {
+                    Dispose(true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The native portfolio keeps handles back to this manager and to its environment; they are
+        /// freed by delete_portfolio_impl.
+        /// </summary>
+        private unsafe details.PortfolioManagerImpl* create_impl()
+        {
+            details.PortfolioManagerImpl* impl = (details.PortfolioManagerImpl*)Marshal.AllocHGlobal(sizeof(details.PortfolioManagerImpl));
+            Module1.ivk(&impl->m_manager, this);
+            Module1.ize(&impl->m_environment);
+            Module1.iwd(&impl->m_environment, m_environment);
+            return impl;
+        }
+
+        private details.SerializeHelper _get_serialize_state()
+        {
+            return new details.SerializeHelper(m_symbols_common, m_portfolio_properties, m_default_sym_info,
+                                               m_strategies.serialize_info(), to_bytes(m_pmm_signal), null);
+        }
+
+        internal static Byte[] to_bytes(Object _value)
+        {
+            MemoryStream ms = new MemoryStream();
+            new BinaryFormatter().Serialize(ms, _value ?? String.Empty);
+            return ms.ToArray();
+        }
+
+        internal static Object from_bytes(Byte[] _data)
+        {
+            Object value = new BinaryFormatter().Deserialize(new MemoryStream(_data));
+            return String.Empty.Equals(value) ? null : value;
+        }
+
+        private void _apply_data_server_mode(DataServerMode _mode)
+        {
+            throw new NotImplementedException();
+        }
+
+        private void _apply_portfolio_properties()
+        {
+            throw new NotImplementedException();
+        }
+
+        private void _apply_symbols_settings()
+        {
+            throw new NotImplementedException();
+        }
+
+        public sealed override String PMMSignal
+        {
+            get { return m_pmm_signal; }
+        }
+
+        Boolean PortfolioManagerHost.PMMSignalReady
+        {
+            get { return !String.IsNullOrEmpty(m_pmm_signal); }
+        }
+
+        /// <summary>
+        /// Fills the symbol from the host's symbol dictionary; false when the name is unknown.
+        /// </summary>
+        unsafe Boolean PortfolioManagerHost.FindSymbol(ref Instrument _symbol_info)
+        {
+            rd parser;
+            create_universal_parser(&parser);
+            return Module1.GetUniversalParser(&parser)->ParseSymbol(ref _symbol_info);
+        }
+
+        unsafe Boolean PortfolioManagerHost.IsSymbolExist(Instrument _symbol_info)
+        {
+            rd parser;
+            create_universal_parser(&parser);
+            return Module1.GetUniversalParser(&parser)->SymbolExists(_symbol_info);
+        }
+
+        private static unsafe void create_universal_parser(rd* _parser)
+        {
+            Module1.SetNull(_parser);
+            int hr = HostStubs.ComServers.CreateInstance(_parser, "ImcUniversalParser");
+            if (hr < 0)
+            {
+                Module1._com_issue_error(hr);
+            }
+        }
+
+        /// <summary>
+        /// Currency settings are part of the portfolio properties, so applying them is that step.
+        /// </summary>
+        void PortfolioManagerHost.ApplyCurrency()
+        {
+            this._apply_portfolio_properties();
+        }
+
+        unsafe NativeRef* PortfolioManagerHost.get_DataLoader(NativeRef* result)
+        {
+            throw new NotImplementedException();
+        }
+
+        unsafe NativeRef* PortfolioManagerHost.get_BackTester(NativeRef* result)
+        {
+            throw new NotImplementedException();
+        }
+
+        unsafe NativeRef* PortfolioManagerHost.get_Optimizer(NativeRef* result)
+        {
+            throw new NotImplementedException();
+        }
+
+        unsafe NativeRef* PortfolioManagerHost.get_CurrentOptimizer(NativeRef* result)
+        {
+            throw new NotImplementedException();
+        }
+
+        unsafe NativeRef* PortfolioManagerHost.get_WFOOptimizer(NativeRef* result)
+        {
+            throw new NotImplementedException();
+        }
+
+        unsafe NativeRef* PortfolioManagerHost.get_ClassicOptimizer(NativeRef* result)
+        {
+            throw new NotImplementedException();
+        }
+
+        unsafe NativeRef* PortfolioManagerHost.get_RawStrategyManager(NativeRef* result)
+        {
+            throw new NotImplementedException();
+        }
+
+        unsafe NativeRef* PortfolioManagerHost.get_RawOptimizeManager(NativeRef* result)
+        {
+            throw new NotImplementedException();
+        }
+
+        unsafe NativeRef* PortfolioManagerHost.this[NativeRef* result]
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+        void PortfolioManagerHost.PrepareAT(int cmdID, Boolean _switch_at_on)
+        {
+            throw new NotImplementedException();
+        }
+
+        Boolean PortfolioManagerHost.ActivateRTPortfolio()
+        {
+            throw new NotImplementedException();
+        }
+
+        void PortfolioManagerHost.DeactivateRTPortfolio(int cmdID, Object ctx)
+        {
+            throw new NotImplementedException();
+        }
+
+        void PortfolioManagerHost.StopATAferHibernate(int cmdID, Object ctx)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

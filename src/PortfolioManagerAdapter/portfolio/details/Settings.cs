@@ -1,0 +1,57 @@
+using System;
+using PMAdapterInterface.portfolio;
+
+namespace PortfolioManagerAdapter.portfolio.details
+{
+    /// <summary>
+    /// Portfolio-wide symbol settings, saved with the portfolio.
+    /// </summary>
+    [Serializable()]
+    class SymbolsCommonSettings : ISymbolsProperties
+    {
+    }
+
+    /// <summary>
+    /// Portfolio properties, saved with the portfolio.
+    /// </summary>
+    [Serializable()]
+    class PortfolioProperties : IPortfolioProperties
+    {
+    }
+
+    /// <summary>
+    /// The symbol that a new or empty cell starts from: the last symbol the user entered.
+    /// </summary>
+    [Serializable()]
+    class DefaultSymbolInfo : IDefaultSymbolsInfo
+    {
+        public Instrument Defaults { get; set; }
+
+        /// <summary>
+        /// The instrument as the host hands it carries no session type of its own, so there is
+        /// nothing to reset in the managed defaults.
+        /// </summary>
+        public void ResetSessionType()
+        {
+        }
+    }
+
+    class ResolutionPluginsImpl : IResolutionPlugins
+    {
+    }
+
+    /// <summary>
+    /// Automated-trading and real-time state of the portfolio.
+    /// </summary>
+    class PortfolioATRTImpl : IPortfolioAT, IDisposable
+    {
+        public void Update()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Runtime.CompilerServices;
+using PortfolioManagerAdapter.portfolio.details;
+
+namespace cli_auto_ptr
+{
+    partial class rs
+    {
+        [SpecialName]
+        internal static unsafe PortfolioManagerImpl* op_PointerDereference(rs p) => p._Myptr;
+
+        /// <summary>
+        /// The holder owns the native portfolio, so disposing frees it through reset(null).
+        /// </summary>
+        protected virtual unsafe void Dispose(bool disposing)
+        {
+            if (disposing)
+                reset(null);
+        }
+    }
+}

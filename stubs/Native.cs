@@ -1,0 +1,348 @@
+// Stands in for the Windows SDK, the C++ runtime (std, ATL, boost, the comutil/_com_ptr_t holders)
+// and the host's COM interface declarations that the adapter's native code was compiled against:
+// opaque declarations only.
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct _bstr_t { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct _GUID { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct _RTL_CRITICAL_SECTION { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct _variant_t { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct aas { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct at { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct bs { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct bu { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct bv { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct CStoragesFactory { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct HINSTANCE__ { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct HKEY__ { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct HRSRC__ { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct HWND__ { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct hx { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IAddSignalsDialog { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IConnectionPoint { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IConnectionPointContainer { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IFormatSignalDialog { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IFormatStrategyDlg { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioFormatSignalPageFlag { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IRegistrarBase { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISelectedSymbolList { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISelectSymbolDialog { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISignalHelper { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ITypeInfo { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ITypeInfo2 { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IUnknown { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct kb { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct kc { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct lv { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct OptimizationReportResults { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct PerformanceReportResults { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct pm { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct pn { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct po { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct pr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct py { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct pz { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qd { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qg { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qh { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qi { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qj { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qq { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct rb { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct rd { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ru { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct rv { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct rw { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sg { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sh { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct si { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sj { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sk { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sl { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sm { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sn { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ta { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct tagVARIANT { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct tp { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ul { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct uu { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct vd { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct vu { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct vw { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct vx { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct vy { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct wa { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct we { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct wf { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct zb { }
+
+namespace ATL
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ATLSTRINGRESOURCEIMAGE { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CAtlException { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CAtlModule { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CAtlReleaseManagedClassFactories { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CComBSTR { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CComCriticalSection { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CComModule { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CComObjectRootBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CComSafeDeleteCriticalSection { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CComTypeInfoHolder { [StructLayout(LayoutKind.Sequential, Size = 8)] public struct stringdispid { } }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CComVariant { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CEvent { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CMutex { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CRegKey { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CRegObject { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CRegParser { [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CParseBuffer { } }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CSemaphore { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CStringData { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct _ATL_MODULE70 { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct _ATL_OBJMAP_ENTRY30 { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct _ATL_REGMAP_ENTRY { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct aao { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ach { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct aei { [StructLayout(LayoutKind.Sequential, Size = 8)] public struct aej { } }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct aek { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ael { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct aen { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct aeo { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct se { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct sp { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct sq { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct uo { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct uq { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ux { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct uy { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct uz { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct va { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct vb { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct vc { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct wb { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct wm { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct yd { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ye { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct yf { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct yg { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct yh { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zg { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zj { }
+}
+namespace ATL._ATL_SAFE_ALLOCA_IMPL
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct yc { }
+}
+namespace AUServer
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IAUClient { }
+}
+namespace BugSlayerUtil
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct BugSlayerClient { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct FakeBuilderManager { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct NoLock { [StructLayout(LayoutKind.Sequential, Size = 8)] public struct Guard { } }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ProcessResult { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct SaveLastError { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct SimpleBuilderManager { }
+}
+namespace ITS_BugSlayerUtil
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IBugSlayer { }
+}
+namespace ITS_MCDataStorage
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IInputHelper { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyProperties { }
+}
+namespace ITS_MCDataStorage.ITS_MCBroker
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMCBroker { }
+}
+namespace ITS_MCStg
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMCContext { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMCPersist { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMCStorage { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMemoryStg { }
+}
+namespace ITS_Optimization
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IOptimizeManager { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IOptimizer { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IResolveDlg { }
+}
+namespace ITS_OptimizationReport
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IOptimizationResultsHelper { }
+}
+namespace ITS_Portfolio
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioATExecuter { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioExecuter { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioLoadingDataControl { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioManager { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioResolveResults { }
+}
+namespace ITS_PortfolioGrid
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IGridManager { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISymbolsGrid { }
+}
+namespace ITS_PortfolioStrategy
+{
+    public enum EDataChanged { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioProperties { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyCustoms { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyEvents { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyManager { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyObject { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyResolver { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyResults { }
+    public enum ESignalState { ssOff, ssOn }
+}
+namespace ITS_PortfolioSymbols
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISymbolsProperties { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct PDM_SymbolInfo { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct PDM_SymbolInfoLite { }
+}
+namespace ITS_StudyRunner
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPLEditorCommands { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioRTStrategy { }
+}
+namespace ITS_Trading_Server
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ITradingServer { }
+}
+namespace ITS_mcdam
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ImcCustomResolutions { }
+}
+namespace ITS_tsServer
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ItsServer { }
+}
+namespace MCShared
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMCContainerShared { }
+}
+namespace boost._bi
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct vm { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct wk { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct wt { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct xb { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ys { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zc { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zd { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zs { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zt { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zx { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zz { }
+}
+namespace boost._mfi
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct vh { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ym { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct yp { }
+}
+namespace boost
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct afk { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct afl { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct afm { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct afn { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct afo { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct afp { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct escaped_list_error { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct vf { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct vg { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct wd { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct yl { }
+}
+namespace boost.noncopyable_
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct noncopyable { }
+}
+namespace mcstg_helpers
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CMCStgLoadArhive { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CMCStgSaveArhive { }
+}
+namespace mcstg_helpers.serialization
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct tr { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct uh { }
+}
+namespace portfolio.data_manager
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct SPDM_SymbolInfo { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct SPDM_SymbolInfoLite { }
+}
+namespace sink_helper.details
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct wo { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zi { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zl { }
+}
+namespace std
+{
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct _Container_base0 { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public unsafe struct _Container_base12 { public void* _Myproxy; }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct _Exception_ptr { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct _Iterator_base12 { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct _Scalar_ptr_iterator_tag { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct abr { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct agx { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct agz { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ahd { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct aho { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ahw { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct aik { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ail { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct bf { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct exception { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct invalid_argument { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ios_base { [StructLayout(LayoutKind.Sequential, Size = 8)] public struct failure { } }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct kd { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct kf { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct kg { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct kh { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ki { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct kj { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct kk { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct kl { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct km { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct le { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct lf { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct locale { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct logic_error { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ra { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct range_error { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct re { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct rj { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct runtime_error { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct sa { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct sb { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct su { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct sv { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct sw { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct sx { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct system_error { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct tc { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct tf { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct tg { [StructLayout(LayoutKind.Sequential, Size = 8)] public struct _Node { } }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct tj { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct tn { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct tq { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct tx { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct tz { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ua { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ub { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct uv { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct wq { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zo { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct zp { }
+}
