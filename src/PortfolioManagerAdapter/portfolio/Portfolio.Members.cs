@@ -106,16 +106,6 @@ namespace PortfolioManagerAdapter.portfolio
             throw new NotImplementedException();
         }
 
-        public sealed override String PMMSignal
-        {
-            get { return m_pmm_signal; }
-        }
-
-        Boolean PortfolioManagerHost.PMMSignalReady
-        {
-            get { return !String.IsNullOrEmpty(m_pmm_signal); }
-        }
-
         /// <summary>
         /// Fills the symbol from the host's symbol dictionary; false when the name is unknown.
         /// </summary>
@@ -149,71 +139,6 @@ namespace PortfolioManagerAdapter.portfolio
         void PortfolioManagerHost.ApplyCurrency()
         {
             this._apply_portfolio_properties();
-        }
-
-        unsafe NativeRef* PortfolioManagerHost.get_DataLoader(NativeRef* result)
-        {
-            throw new NotImplementedException();
-        }
-
-        unsafe NativeRef* PortfolioManagerHost.get_BackTester(NativeRef* result)
-        {
-            throw new NotImplementedException();
-        }
-
-        unsafe NativeRef* PortfolioManagerHost.get_Optimizer(NativeRef* result)
-        {
-            throw new NotImplementedException();
-        }
-
-        unsafe NativeRef* PortfolioManagerHost.get_CurrentOptimizer(NativeRef* result)
-        {
-            throw new NotImplementedException();
-        }
-
-        unsafe NativeRef* PortfolioManagerHost.get_WFOOptimizer(NativeRef* result)
-        {
-            throw new NotImplementedException();
-        }
-
-        unsafe NativeRef* PortfolioManagerHost.get_ClassicOptimizer(NativeRef* result)
-        {
-            throw new NotImplementedException();
-        }
-
-        unsafe NativeRef* PortfolioManagerHost.get_RawStrategyManager(NativeRef* result)
-        {
-            throw new NotImplementedException();
-        }
-
-        unsafe NativeRef* PortfolioManagerHost.get_RawOptimizeManager(NativeRef* result)
-        {
-            throw new NotImplementedException();
-        }
-
-        unsafe NativeRef* PortfolioManagerHost.this[NativeRef* result]
-        {
-            get { throw new NotImplementedException(); }
-        }
-
-        void PortfolioManagerHost.PrepareAT(int cmdID, Boolean _switch_at_on)
-        {
-            throw new NotImplementedException();
-        }
-
-        Boolean PortfolioManagerHost.ActivateRTPortfolio()
-        {
-            throw new NotImplementedException();
-        }
-
-        void PortfolioManagerHost.DeactivateRTPortfolio(int cmdID, Object ctx)
-        {
-            throw new NotImplementedException();
-        }
-
-        void PortfolioManagerHost.StopATAferHibernate(int cmdID, Object ctx)
-        {
-            throw new NotImplementedException();
         }
     }
 }

@@ -119,21 +119,6 @@ namespace PortfolioManagerAdapter.portfolio
                 return true;
             }
         }
-
-        public unsafe NativeRef* get_RawGrid(NativeRef* result)
-        {
-            throw new NotImplementedException();
-        }
-
-        public unsafe NativeRef* get_RawStrategyObject(NativeRef* result)
-        {
-            throw new NotImplementedException();
-        }
-
-        public unsafe NativeRef* this[NativeRef* result]
-        {
-            get { throw new NotImplementedException(); }
-        }
     }
 
     partial class StrategiesColl

@@ -43,11 +43,6 @@ namespace PortfolioManagerAdapter.portfolio
             }
         }
 
-        public Boolean Verify(IList<GridRangeOwned> _error_ranges)
-        {
-            throw new NotImplementedException();
-        }
-
         /// <summary>
         /// The grid holds no pending bar-by-bar query of its own.
         /// </summary>
