@@ -39,19 +39,4 @@ namespace PortfolioManagerAdapter.portfolio.details
     class ResolutionPluginsImpl : IResolutionPlugins
     {
     }
-
-    /// <summary>
-    /// Automated-trading and real-time state of the portfolio.
-    /// </summary>
-    class PortfolioATRTImpl : IPortfolioAT, IDisposable
-    {
-        public void Update()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void Dispose()
-        {
-        }
-    }
 }
