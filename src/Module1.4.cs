@@ -74,16 +74,16 @@ internal unsafe partial class Module1
     internal static extern void jrj();
 
     internal static extern int hvi(pn* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
-    internal static extern int hza(qg* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
-    internal static extern int hzc(qh* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
-    internal static extern int hze(qi* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
-    internal static extern int ieu(kc* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static int hza(qg* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IFormatStrategyDlg");
+    internal static int hzc(qh* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IAddSignalsDialog");
+    internal static int hze(qi* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IFormatSignalDialog");
+    internal static int ieu(kc* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "ISelectedSymbolList");
     internal static extern int ihy(ta* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
-    internal static extern int iws(sh* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
-    internal static extern int iwu(uu* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static int iws(sh* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "ItsServer");
+    internal static int iwu(uu* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IPortfolioManager");
     internal static extern int iww(vw* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
     internal static extern int jef(at* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
-    internal static extern int iag(qq* p, IUnknown* src);
+    internal static int iag(qq* p, IUnknown* src) { *(IUnknown**)p = src; return 0; } // the host's optimizer is its own optimize manager
     internal static extern int ipm(ul* p, IUnknown* src);
     internal static extern int izq(at* p, PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* src);
     internal static extern int jbk(at* p, ATL.wm* src);

@@ -231,6 +231,16 @@ namespace HostStubs
     {
         public static readonly Dictionary<string, Func<object>> Factories = new Dictionary<string, Func<object>>
         {
+            ["IFormatStrategyDlg"] = () => new StrategyDialogsServer(),
+            ["IAddSignalsDialog"] = () => new StrategyDialogsServer(),
+            ["IFormatSignalDialog"] = () => new StrategyDialogsServer(),
+            ["ITS_StudyRunner.IPLEditorCommands"] = () => new PowerLanguageEditor(),
+            ["ISymbolsProperties"] = () => new EngineSettings(),
+            ["IPortfolioProperties"] = () => new EngineSettings(),
+            ["ItsServer"] = () => new DataServer(),
+            ["IPortfolioManager"] = () => new Engine(),
+            ["ISelectSymbolDialog"] = () => new SelectSymbolDialog(),
+            ["ISelectedSymbolList"] = () => new SelectedSymbolList(),
             ["ImcUniversalParser"] = () => new SymbolDictionary()
         };
 

@@ -18,15 +18,10 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct HRSRC__ { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct HWND__ { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct hx { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IAddSignalsDialog { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IConnectionPoint { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IConnectionPointContainer { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IFormatSignalDialog { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IFormatStrategyDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioFormatSignalPageFlag { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IRegistrarBase { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISelectedSymbolList { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISelectSymbolDialog { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISignalHelper { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ITypeInfo { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ITypeInfo2 { }
@@ -34,8 +29,6 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct kb { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct kc { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct lv { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct OptimizationReportResults { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct PerformanceReportResults { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct pm { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct pn { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct po { }
@@ -168,9 +161,6 @@ namespace ITS_MCStg
 }
 namespace ITS_Optimization
 {
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IOptimizeManager { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IOptimizer { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IResolveDlg { }
 }
 namespace ITS_OptimizationReport
 {
@@ -179,9 +169,6 @@ namespace ITS_OptimizationReport
 namespace ITS_Portfolio
 {
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioATExecuter { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioExecuter { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioLoadingDataControl { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioManager { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioResolveResults { }
 }
 namespace ITS_PortfolioGrid
@@ -192,7 +179,6 @@ namespace ITS_PortfolioGrid
 namespace ITS_PortfolioStrategy
 {
     public enum EDataChanged { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioProperties { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyCustoms { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyEvents { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyManager { }
@@ -203,13 +189,11 @@ namespace ITS_PortfolioStrategy
 }
 namespace ITS_PortfolioSymbols
 {
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISymbolsProperties { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct PDM_SymbolInfo { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct PDM_SymbolInfoLite { }
 }
 namespace ITS_StudyRunner
 {
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPLEditorCommands { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioRTStrategy { }
 }
 namespace ITS_Trading_Server
@@ -222,7 +206,6 @@ namespace ITS_mcdam
 }
 namespace ITS_tsServer
 {
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ItsServer { }
 }
 namespace MCShared
 {

@@ -337,4 +337,18 @@ namespace PortfolioCommon.dialogs
         // The picked name gets the default extension when it has none.
         public string FileName => Path.HasExtension(HostDialogs.FileName) ? HostDialogs.FileName : HostDialogs.FileName + m_default_ext;
     }
+
+    // The host's open-file dialog; the user's pick is HostDialogs.FileName (null: cancelled).
+    public class OpenEx
+    {
+        public string Filter { private get; set; }
+
+        public DialogResult ShowDialog()
+        {
+            HostLog.Write($"open dialog ({Filter}): {HostDialogs.FileName ?? "cancelled"}");
+            return HostDialogs.FileName != null ? DialogResult.OK : DialogResult.Cancel;
+        }
+
+        public string FileName => HostDialogs.FileName;
+    }
 }

@@ -22,9 +22,17 @@ namespace cli_portfolio_dlg
             m_result = false;
         }
 
-        public void DoModal()
+        /// <summary>
+        /// The optimize manager gives the host's optimization dialog for the executer.
+        /// </summary>
+        public unsafe void DoModal()
         {
-            throw new NotImplementedException();
+            qq opt_mngr;
+            Module1.QueryInterface(&opt_mngr, m_opt_mngr);
+            qr dlg;
+            Module1.SetNull(&dlg);
+            Module1.GetOptimizeManager(&opt_mngr)->CreateResolveDlg(m_executer, &dlg);
+            m_result = Module1.GetResolveDlg(&dlg)->DoModal();
         }
 
         public Boolean Result

@@ -91,19 +91,37 @@ namespace PortfolioManagerAdapter.portfolio
             return String.Empty.Equals(value) ? null : value;
         }
 
-        private void _apply_data_server_mode(DataServerMode _mode)
+        /// <summary>
+        /// The host's data server makes the switch; a refused switch raises ChangeServerModeException.
+        /// </summary>
+        private unsafe void _apply_data_server_mode(DataServerMode _mode)
         {
-            throw new NotImplementedException();
+            sh server;
+            Module1.ivb(&server, null, null, 1u);
+            if (!Module1.GetServer(&server)->SwitchMode(_mode))
+            {
+                throw new ChangeServerModeException();
+            }
         }
 
-        private void _apply_portfolio_properties()
+        /// <summary>
+        /// Hands the portfolio properties to the host's calculation engine.
+        /// </summary>
+        private unsafe void _apply_portfolio_properties()
         {
-            throw new NotImplementedException();
+            sm properties;
+            create_host_object(&properties, "IPortfolioProperties");
+            Module1.GetPortfolioProperties(&properties)->Apply(m_portfolio_properties);
         }
 
-        private void _apply_symbols_settings()
+        /// <summary>
+        /// Hands the portfolio-wide symbol settings to the host's calculation engine.
+        /// </summary>
+        private unsafe void _apply_symbols_settings()
         {
-            throw new NotImplementedException();
+            sl settings;
+            create_host_object(&settings, "ISymbolsProperties");
+            Module1.GetSymbolsProperties(&settings)->Apply(m_symbols_common);
         }
 
         /// <summary>
@@ -112,21 +130,23 @@ namespace PortfolioManagerAdapter.portfolio
         unsafe Boolean PortfolioManagerHost.FindSymbol(ref Instrument _symbol_info)
         {
             rd parser;
-            create_universal_parser(&parser);
+            create_host_object(&parser, "ImcUniversalParser");
             return Module1.GetUniversalParser(&parser)->ParseSymbol(ref _symbol_info);
         }
 
         unsafe Boolean PortfolioManagerHost.IsSymbolExist(Instrument _symbol_info)
         {
             rd parser;
-            create_universal_parser(&parser);
+            create_host_object(&parser, "ImcUniversalParser");
             return Module1.GetUniversalParser(&parser)->SymbolExists(_symbol_info);
         }
 
-        private static unsafe void create_universal_parser(rd* _parser)
+        /// <summary>
+        /// Fills the holder with the host's COM object of that interface.
+        /// </summary>
+        private static unsafe void create_host_object(void* _holder, String _interface)
         {
-            Module1.SetNull(_parser);
-            int hr = HostStubs.ComServers.CreateInstance(_parser, "ImcUniversalParser");
+            int hr = HostStubs.ComServers.CreateInstance(_holder, _interface);
             if (hr < 0)
             {
                 Module1._com_issue_error(hr);

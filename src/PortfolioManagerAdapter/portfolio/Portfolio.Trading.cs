@@ -4,64 +4,120 @@ namespace PortfolioManagerAdapter.portfolio
 {
     public partial class PortfolioManager
     {
+        /// <summary>
+        /// The host's calculation engine. It is one object for the process, so each use asks for it.
+        /// </summary>
+        internal static unsafe ITS_Portfolio.IPortfolioManager* get_engine(uu* _engine)
+        {
+            Module1.ivd(_engine, null, null, 0);
+            return Module1.ivf(_engine);
+        }
+
         unsafe NativeRef* PortfolioManagerHost.get_DataLoader(NativeRef* result)
         {
-            throw new NotImplementedException();
+            uu engine;
+            get_engine(&engine)->GetDataLoader((sn*)result);
+            return result;
         }
 
         unsafe NativeRef* PortfolioManagerHost.get_BackTester(NativeRef* result)
         {
-            throw new NotImplementedException();
+            uu engine;
+            get_engine(&engine)->GetBackTester((bs*)result);
+            return result;
         }
 
+        /// <summary>
+        /// The executer of the optimizer that runs a new optimization.
+        /// </summary>
         unsafe NativeRef* PortfolioManagerHost.get_Optimizer(NativeRef* result)
         {
-            throw new NotImplementedException();
+            uu engine;
+            get_engine(&engine)->GetOptimizer((bs*)result);
+            return result;
         }
 
+        /// <summary>
+        /// This and the two below leave the slot empty while that optimizer has no results.
+        /// </summary>
         unsafe NativeRef* PortfolioManagerHost.get_CurrentOptimizer(NativeRef* result)
         {
-            throw new NotImplementedException();
+            uu engine;
+            get_engine(&engine)->GetCurrentOptimizer((hx*)result);
+            return result;
         }
 
         unsafe NativeRef* PortfolioManagerHost.get_WFOOptimizer(NativeRef* result)
         {
-            throw new NotImplementedException();
+            uu engine;
+            get_engine(&engine)->GetWFOOptimizer((hx*)result);
+            return result;
         }
 
         unsafe NativeRef* PortfolioManagerHost.get_ClassicOptimizer(NativeRef* result)
         {
-            throw new NotImplementedException();
+            uu engine;
+            get_engine(&engine)->GetClassicOptimizer((hx*)result);
+            return result;
         }
 
         unsafe NativeRef* PortfolioManagerHost.get_RawOptimizeManager(NativeRef* result)
         {
-            throw new NotImplementedException();
+            bs optimizer;
+            ((PortfolioManagerHost)this).get_Optimizer((NativeRef*)&optimizer);
+            Module1.QueryInterface((qq*)result, (IUnknown*)Module1.GetPortfolioExecuter(&optimizer));
+            return result;
         }
 
         unsafe NativeRef* PortfolioManagerHost.this[NativeRef* result]
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                uu engine;
+                get_engine(&engine)->GetRTBackTester((bs*)result);
+                return result;
+            }
         }
 
-        void PortfolioManagerHost.PrepareAT(int cmdID, Boolean _switch_at_on)
+        unsafe void PortfolioManagerHost.PrepareAT(int cmdID, Boolean _switch_at_on)
         {
-            throw new NotImplementedException();
+            uu engine;
+            get_engine(&engine)->PrepareAT(cmdID, _switch_at_on);
         }
 
-        Boolean PortfolioManagerHost.ActivateRTPortfolio()
+        /// <summary>
+        /// A new real-time run may be deactivated again; the outcome goes to OnResolved.
+        /// </summary>
+        unsafe Boolean PortfolioManagerHost.ActivateRTPortfolio()
         {
-            throw new NotImplementedException();
+            uu engine;
+            Boolean success = get_engine(&engine)->ActivateRT();
+            m_deactivating_AT_in_progress = false;
+            OnResolved(success);
+            return success;
         }
 
-        void PortfolioManagerHost.DeactivateRTPortfolio(int cmdID, Object ctx)
+        /// <summary>
+        /// Deactivates once: the stop commands may call it twice for one stop, and it stays done
+        /// until real time is activated again.
+        /// </summary>
+        unsafe void PortfolioManagerHost.DeactivateRTPortfolio(int cmdID, Object ctx)
         {
-            throw new NotImplementedException();
+            if (m_deactivating_AT_in_progress)
+                return;
+            m_deactivating_AT_in_progress = true;
+            uu engine;
+            get_engine(&engine)->DeactivateRT(cmdID, ctx);
         }
 
-        void PortfolioManagerHost.StopATAferHibernate(int cmdID, Object ctx)
+        /// <summary>
+        /// The engine ends the hibernation first, then trading is deactivated as by a stop.
+        /// </summary>
+        unsafe void PortfolioManagerHost.StopATAferHibernate(int cmdID, Object ctx)
         {
-            throw new NotImplementedException();
+            uu engine;
+            get_engine(&engine)->StopATAfterHibernate(cmdID);
+            ((PortfolioManagerHost)this).DeactivateRTPortfolio(cmdID, ctx);
         }
     }
 }

@@ -1,16 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 
 namespace PortfolioManagerAdapter.portfolio
 {
     /// <summary>
-    /// One signal of a strategy's signal list.
+    /// One signal of a strategy's signal list; the host reaches it through its raw signal object.
     /// </summary>
-    internal class Signal : ISignal_inner
+    internal class Signal : ISignal_inner, HostStubs.ISignalServer
     {
         private String m_name;
         private Int32 m_real_index;
         private ITS_PortfolioStrategy.ESignalState m_state;
+        private IntPtr m_raw;
 
         public Signal(String _name, Int32 _real_index)
         {
@@ -35,9 +37,31 @@ namespace PortfolioManagerAdapter.portfolio
             set { m_real_index = value; }
         }
 
+        /// <summary>
+        /// The raw signal object: made on first use, it holds a weak handle of this signal, so the
+        /// host reaches the signal as its server; freed with the signal.
+        /// </summary>
         public unsafe NativeRef* this[NativeRef* result]
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                if (IntPtr.Zero == m_raw)
+                {
+                    m_raw = Marshal.AllocHGlobal(sizeof(IntPtr));
+                    *(IntPtr*)m_raw = GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak));
+                }
+                *(IntPtr*)result = m_raw;
+                return result;
+            }
+        }
+
+        ~Signal()
+        {
+            if (IntPtr.Zero != m_raw)
+            {
+                GCHandle.FromIntPtr(Marshal.ReadIntPtr(m_raw)).Free();
+                Marshal.FreeHGlobal(m_raw);
+            }
         }
 
         public Object SerializeState

@@ -136,7 +136,7 @@ namespace PortfolioManagerAdapter.portfolio
 
         /// <summary>
         /// Removes the strategies at the given indexes, the highest first so the others keep their
-        /// places.
+        /// places; one ctRemoved event per removed index, in that order.
         /// </summary>
         private void remove_strategy(Int32[] _idxs)
         {
@@ -148,16 +148,22 @@ namespace PortfolioManagerAdapter.portfolio
                 m_strategies.RemoveAt(idxs[i]);
             }
             _reinit_indexes();
-            m_strategy_change.GenerateAsync(null);
+            for (int i = idxs.Length - 1; i >= 0; --i)
+            {
+                m_strategy_change.GenerateAsync(new StrategyChangeInfo(idxs[i], ChangeType.ctRemoved));
+            }
         }
 
+        /// <summary>
+        /// The ctMoved event carries the strategy's new index.
+        /// </summary>
         public virtual void MoveStrategy(Int32 index, Int32 offset)
         {
             Strategy strategy = m_strategies[index];
             m_strategies.RemoveAt(index);
             m_strategies.Insert(index + offset, strategy);
             _reinit_indexes();
-            m_strategy_change.GenerateAsync(null);
+            m_strategy_change.GenerateAsync(new StrategyChangeInfo(strategy.Index, ChangeType.ctMoved));
         }
 
         public virtual void FireChangeForAll(IEnvironment _environment)

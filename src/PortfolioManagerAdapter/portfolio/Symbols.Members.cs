@@ -79,10 +79,15 @@ namespace PortfolioManagerAdapter.portfolio
         }
 
         /// <summary>
-        /// Writing into the entry row (or below it) adds the rows in use up to that row.
+        /// Writing a symbol into the entry row (or below it) adds the rows in use up to that row; an
+        /// empty cell there is empty already.
         /// </summary>
         internal void set_cell_data_impl(GridRC _rc, Instrument _symbol)
         {
+            if (_symbol.Empty && _rc.Row >= m_rows.Count)
+            {
+                return;
+            }
             while (_rc.Row >= m_rows.Count)
             {
                 m_rows.Add(new Instrument[s_column_count]);

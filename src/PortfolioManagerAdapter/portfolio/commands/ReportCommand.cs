@@ -30,12 +30,12 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected override unsafe bs* get_executer( bs* _executer )
         {
-            throw new NotImplementedException();
+            return (bs*)host.get_BackTester( (NativeRef*)_executer );
         }
 
-        protected override bool show_calc_progress()
+        protected override unsafe bool show_calc_progress()
         {
-            throw new NotImplementedException();
+            return run_executer( calculate );
         }
 
         protected override bool post_loading_data_action()
@@ -215,7 +215,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected override unsafe PerformanceReportResults* results( PerformanceReportResults* _result )
         {
-            throw new NotImplementedException();
+            bs back_tester;
+            return executer_results( (bs*)host.get_BackTester( (NativeRef*)&back_tester ), _result );
         }
     }
 
@@ -228,7 +229,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected override unsafe PerformanceReportResults* results( PerformanceReportResults* _result )
         {
-            throw new NotImplementedException();
+            bs rt_back_tester;
+            return executer_results( (bs*)host[ (NativeRef*)&rt_back_tester ], _result );
         }
     }
 
@@ -304,7 +306,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected override unsafe OptimizationReportResults* results( OptimizationReportResults* _result )
         {
-            throw new NotImplementedException();
+            hx optimizer;
+            return optimizer_results( (hx*)host.get_CurrentOptimizer( (NativeRef*)&optimizer ), _result );
         }
         #endregion
 
@@ -340,7 +343,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected override unsafe OptimizationReportResults* results( OptimizationReportResults* _result )
         {
-            throw new NotImplementedException();
+            hx optimizer;
+            return optimizer_results( (hx*)host.get_ClassicOptimizer( (NativeRef*)&optimizer ), _result );
         }
     }
 
@@ -354,7 +358,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected override unsafe OptimizationReportResults* results( OptimizationReportResults* _result )
         {
-            throw new NotImplementedException();
+            hx optimizer;
+            return optimizer_results( (hx*)host.get_WFOOptimizer( (NativeRef*)&optimizer ), _result );
         }
 
         #endregion

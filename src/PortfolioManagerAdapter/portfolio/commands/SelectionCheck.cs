@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using PMAdapterInterface;
 using PMAdapterInterface.environment;
 
@@ -34,6 +36,28 @@ namespace PortfolioManagerAdapter.portfolio.commands
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// The rows in use that the selected ranges cover (only the ranges from column 0 when asked),
+        /// each once as (strategy, row), the highest index first so deleting them in turn is safe.
+        /// </summary>
+        public static IEnumerable<(int id, int row)> selected_rows_bottom_up(ICurrentSymbols _selection, PortfolioManagerHost _host, bool _tradeable_only)
+        {
+            List<(int id, int row)> rows = new List<(int id, int row)>();
+            for (int i = 0; i < _selection.Count; ++i)
+            {
+                GridRangeOwned range = _selection[i];
+                int last = _host.StrategyColl.Get(range.ID).GridInner.RowCount - 1;
+                if (!_tradeable_only || 0 == range.Range.From.Column)
+                {
+                    for (int row = range.Range.From.Row; row <= range.Range.To.Row && row < last; ++row)
+                    {
+                        rows.Add((range.ID, row));
+                    }
+                }
+            }
+            return rows.Distinct().OrderByDescending(r => r.row);
         }
     }
 }

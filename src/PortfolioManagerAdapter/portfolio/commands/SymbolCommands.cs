@@ -19,9 +19,15 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         #region ICommand implementation
 
+        /// <summary>
+        /// Deletes the rows of the ranges that start at column 0, never the entry row.
+        /// </summary>
         public override void Do()
         {
-            throw new NotImplementedException();
+            foreach ((int id, int row) in SelectionCheck.selected_rows_bottom_up(host.Environment.CurrentSymbols, host, true))
+            {
+                host.StrategyColl.Get(id).GridInner.DeleteRow(row);
+            }
         }
 
         public override void Do(object _data)
@@ -60,7 +66,18 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         public override void Do()
         {
-            throw new NotImplementedException();
+            for (int i = 0; i < host.Environment.CurrentSymbols.Count; ++i)
+            {
+                GridRangeOwned range = host.Environment.CurrentSymbols[i];
+                ISymbolsGridSymbols symbols = host.StrategyColl.Get(range.ID).GridInner.Symbols;
+                for (int row = range.Range.From.Row; row <= range.Range.To.Row; ++row)
+                {
+                    for (int col = range.Range.From.Column; col <= range.Range.To.Column; ++col)
+                    {
+                        symbols[row, col] = new Instrument();
+                    }
+                }
+            }
         }
 
         public override void Do(object _data)
@@ -99,7 +116,10 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         public override void Do()
         {
-            throw new NotImplementedException();
+            foreach ((int id, int row) in SelectionCheck.selected_rows_bottom_up(host.Environment.CurrentSymbols, host, false))
+            {
+                delete_row(id, row);
+            }
         }
 
         public override void Do(object _data)
@@ -177,9 +197,23 @@ namespace PortfolioManagerAdapter.portfolio.commands
             throw new System.InvalidOperationException("Method not implemented! Call Do(object data)");
         }
 
+        /// <summary>
+        /// The typed text is parsed over the cell's symbol into the cell; text that does not parse
+        /// opens the format dialog on what was parsed, on the symbol list when the name is unknown.
+        /// </summary>
         public override void Do(object _data)
         {
-            throw new NotImplementedException();
+            Instrument symbol = get_symbol_info();
+            try
+            {
+                new CSymbolInfoParser(host).Parse((string)_data, ref symbol);
+            }
+            catch (SymbolParseException ex)
+            {
+                show_format_symbol_dialog(symbol, ex is UnparsedSymbolNameException ? ESelectSymbolStartPage.eFromList : ESelectSymbolStartPage.Start);
+                return;
+            }
+            apply_symbol_info(symbol);
         }
 
         public override void DoCmdID(int cmdID, object _data)
@@ -256,9 +290,22 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         #region ICommand implementation
 
+        /// <summary>
+        /// Swaps the first selected row with its neighbour in direction() and selects it there.
+        /// </summary>
         public override void Do()
         {
-            throw new NotImplementedException();
+            GridRangeOwned range = host.Environment.CurrentSymbols[0];
+            ISymbolsGrid_inner grid = host.StrategyColl.Get(range.ID).GridInner;
+            int row = range.Range.From.Row;
+            int other = row + (int)direction();
+            for (int col = 0; col < grid.ColumnCount; ++col)
+            {
+                Instrument symbol = grid.Symbols[row, col];
+                grid.Symbols[row, col] = grid.Symbols[other, col];
+                grid.Symbols[other, col] = symbol;
+            }
+            SelectedRow(range.ID, other);
         }
 
         public override void Do(object _data)
@@ -339,9 +386,20 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         #region ICommand implementation
 
+        /// <summary>
+        /// Swaps the selected cell with the cell offset() columns away and selects it there.
+        /// </summary>
         public override void Do()
         {
-            throw new NotImplementedException();
+            GridRangeOwned range = host.Environment.CurrentSymbols[0];
+            ISymbolsGridSymbols symbols = host.StrategyColl.Get(range.ID).GridInner.Symbols;
+            int row = range.Range.From.Row;
+            int col = range.Range.From.Column;
+            int other = col + offset();
+            Instrument symbol = symbols[row, col];
+            symbols[row, col] = symbols[row, other];
+            symbols[row, other] = symbol;
+            SelectedCell(range.ID, row, other);
         }
 
         public override void Do(object _data)

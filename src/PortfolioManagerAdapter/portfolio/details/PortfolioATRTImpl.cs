@@ -8,13 +8,23 @@ namespace PortfolioManagerAdapter.portfolio.details
     /// </summary>
     class PortfolioATRTImpl : IPortfolioAT, IDisposable
     {
-        public void Update()
+        private unsafe ITS_Portfolio.IPortfolioATExecuter* m_executer;
+
+        /// <summary>
+        /// After a successful resolve the engine runs the portfolio; this takes its
+        /// automated-trading executer anew.
+        /// </summary>
+        public unsafe void Update()
         {
-            throw new NotImplementedException();
+            uu engine;
+            si executer;
+            PortfolioManager.get_engine(&engine)->GetATExecuter(&executer);
+            m_executer = Module1.GetATExecuter(&executer);
         }
 
-        public void Dispose()
+        public unsafe void Dispose()
         {
+            m_executer = null;
         }
     }
 }
