@@ -25,6 +25,16 @@ namespace PortfolioManagerAdapter.portfolio.commands
                 throw;
             }
         }
+
+        /// <summary>
+        /// The PMM signal commands are enabled while the portfolio has its PMM signal.
+        /// </summary>
+        public override bool UpdateState()
+        {
+            bool old = m_enabled;
+            m_enabled = host.PMMSignalReady;
+            return old != m_enabled;
+        }
     }//class end
 
     //---------------------------------------------------------------------------

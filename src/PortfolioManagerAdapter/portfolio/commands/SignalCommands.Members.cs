@@ -69,13 +69,6 @@ namespace PortfolioManagerAdapter.portfolio.commands
             NativeRef manager;
             PortfolioCommon.ModalDlgShower.Show(new FormatSignalDlgShower((IUnknown**)host.get_RawStrategyManager(&manager), true));
         }
-
-        public override bool UpdateState()
-        {
-            bool old = m_enabled;
-            m_enabled = host.PMMSignalReady;
-            return old != m_enabled;
-        }
     }
 
     internal partial class RemovePMMSignalCmd
@@ -83,13 +76,6 @@ namespace PortfolioManagerAdapter.portfolio.commands
         public override void Do()
         {
             ((HostStubs.IStrategyManagerServer)host).SetPMMSignal(null);
-        }
-
-        public override bool UpdateState()
-        {
-            bool old = m_enabled;
-            m_enabled = host.PMMSignalReady;
-            return old != m_enabled;
         }
     }
 
