@@ -390,9 +390,10 @@ namespace PMAdapterInterface.portfolio
         public double MinMove { get; set; }
         public string PluginInfo { get; set; }
         public string PluginParams { get; set; }
+        public int SessionType { get; set; }
 
-        private (string, string, PowerLanguage.Resolution, int, double, double, string, string) Key =>
-            (Name, DataFeed, Resolution, ChartType, PriceScale, MinMove, PluginInfo, PluginParams);
+        private (string, string, PowerLanguage.Resolution, int, double, double, string, string, int) Key =>
+            (Name, DataFeed, Resolution, ChartType, PriceScale, MinMove, PluginInfo, PluginParams, SessionType);
 
         public bool Equals(Instrument other) => Key.Equals(other.Key);
         public override bool Equals(object obj) => obj is Instrument other && Equals(other);

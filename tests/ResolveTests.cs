@@ -69,6 +69,9 @@ public class ResolveTests
         Assert.True(Index("engine: back tester calculates: done") < Index("report window: performance report of back tester results"));
         Assert.Equal(1, Events(EventsID.RESULTS_CHANGED));
         Assert.Equal(0, Count("MessageBox"));
+
+        cmd.Do(98, new object());
+        Assert.Equal(1, Count("TALog command 98 -> "));
     }
 
     [Fact]

@@ -256,8 +256,10 @@ public class StrategyTests
         Assert.Equal("Interactive Brokers", PortfolioManager.DefaultDataFeed);
 
         SymbolDictionary.Add("ES", "eSignal");
-        var symbol = new Instrument();
+        var symbol = new Instrument { SessionType = 2 };
         new CSymbolNameParser(manager).Parse("ES", ref symbol);
+        Assert.Equal(0, manager.DefaultSymbolInfo.Defaults.SessionType);
+        symbol.SessionType = 0;
         Assert.Equal(symbol, manager.DefaultSymbolInfo.Defaults);
         Assert.Equal("eSignal", PortfolioManager.DefaultDataFeed);
         Registry.CurrentUser.CreateSubKey(key).DeleteValue("DefaultDataFeed", false);

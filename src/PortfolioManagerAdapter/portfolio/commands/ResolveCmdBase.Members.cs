@@ -21,6 +21,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
             show_report();
         }
 
+        public sealed override void DoCmdID(int cmdID, object _data)
+        {
+            DoCmdID(cmdID);
+        }
+
         /// <summary>
         /// Enabled in its mode when an enabled strategy has ready signals and tradeable symbols.
         /// </summary>

@@ -27,12 +27,11 @@ namespace PortfolioManagerAdapter.portfolio.details
     {
         public Instrument Defaults { get; set; }
 
-        /// <summary>
-        /// The instrument as the host hands it carries no session type of its own, so there is
-        /// nothing to reset in the managed defaults.
-        /// </summary>
         public void ResetSessionType()
         {
+            Instrument defaults = Defaults;
+            defaults.SessionType = default(int);
+            Defaults = defaults;
         }
     }
 
