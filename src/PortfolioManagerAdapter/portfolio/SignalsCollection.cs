@@ -96,13 +96,7 @@ namespace PortfolioManagerAdapter.portfolio
             }
         }
 
-        private Strategy m_master;
         private List<Signal> m_signals = new List<Signal>();
-
-        public SignalsCollection(Strategy _master)
-        {
-            m_master = _master;
-        }
 
         public Int32 Count
         {
@@ -181,7 +175,6 @@ namespace PortfolioManagerAdapter.portfolio
         public void Dispose()
         {
             m_signals.Clear();
-            m_master = null;
         }
     }
 }

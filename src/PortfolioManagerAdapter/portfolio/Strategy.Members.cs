@@ -49,7 +49,7 @@ namespace PortfolioManagerAdapter.portfolio
 
             m_name = "Strategy";
             m_grid = new SymbolsGrid(this);
-            m_signals = new SignalsCollection(this);
+            m_signals = new SignalsCollection();
             _bind_generators();
             if (null != _info)
             {
