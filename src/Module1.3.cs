@@ -538,7 +538,7 @@ internal partial class Module1
     [SpecialName]
     internal static unsafe BugSlayerUtil.SimpleBuilderManager* AssignBuilderManager(BugSlayerUtil.SimpleBuilderManager* self, BugSlayerUtil.SimpleBuilderManager* right)
     {
-        *(sbyte*)right = 1;
+        *(sbyte*)self = 1;
         return self;
     }
 

@@ -115,6 +115,10 @@ public class StrategyTests
         Assert.False(Command(manager, CommandID.StrategyUp).Enabled);
         m_env.Strategies.Set(2);
         Assert.False(Command(manager, CommandID.StrategyDown).Enabled);
+        m_env.Strategies.Set(1);
+        Assert.True(Command(manager, CommandID.StrategyUp).Enabled);
+        m_env.Strategies.Set(1, 2);
+        Assert.False(Command(manager, CommandID.StrategyUp).Enabled);
     }
 
     [Fact]

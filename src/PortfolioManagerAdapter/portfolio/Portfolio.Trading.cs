@@ -98,8 +98,8 @@ namespace PortfolioManagerAdapter.portfolio
         }
 
         /// <summary>
-        /// Deactivates once: the stop commands may call it twice for one stop, and it stays done
-        /// until real time is activated again.
+        /// Deactivates once: it stays done until real time is activated again, so a later stop
+        /// changes nothing.
         /// </summary>
         unsafe void PortfolioManagerHost.DeactivateRTPortfolio(int cmdID, Object ctx)
         {

@@ -33,13 +33,14 @@ namespace PortfolioManagerAdapter.portfolio.commands
     }
 
     /// <summary>
-    /// Enabled as soon as any selected signal has an Id. m_enabled is never set back to false here.
+    /// Enabled as soon as any selected signal has an Id.
     /// </summary>
     public sealed override bool UpdateState()
     {
       bool prev_state = m_enabled;
 
       ICurrentSignals sel_signals = m_environment.CurrentSignals;
+      this.m_enabled = false;
 
       for (int i = 0; i < sel_signals.Count; ++i)
       {

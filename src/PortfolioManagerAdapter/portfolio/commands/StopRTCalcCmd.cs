@@ -33,14 +33,14 @@ namespace PortfolioManagerAdapter.portfolio.commands
     }
 
     /// <summary>
-    /// Logs the stop and deactivates with a new child command id. The progress dialog is shown only
-    /// in active trading.
+    /// Logs the stop and deactivates: in active trading behind the progress dialog, otherwise directly
+    /// with a new child command id.
     /// </summary>
     public sealed override void Do(int cmdID, object ctx)
     {
       Action do_deactivate = new DeactivateRTPortfolioThunk(cmdID, host, ctx).Do;
-      // Outside active trading no thunk runs. Deactivation relies only on the
-      // DeactivateRTPortfolio call below.
+      // In active trading the thunk deactivates behind the progress dialog; otherwise the
+      // DeactivateRTPortfolio call below does.
       if (PMAdapterInterface.environment.Mode.ACTIVE_TRADING == host.Environment.CurrentMode)
       {
         new PortfolioCommon.StopATProgress(do_deactivate).Show(host.Environment);
@@ -48,7 +48,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
       BugSlayerClientNET.BSClientNET.WriteTALog("Co", new talog_trading_packer.StopATRTPortfolio(cmdID));
       int total_deactivate_cmd_id = BugSlayerClientNET.IDSGeneratorNet.nextCmdID();
       BugSlayerClientNET.BSClientNET.WriteTALogCommandGenerateCommand(cmdID, total_deactivate_cmd_id);
-      m_host.DeactivateRTPortfolio(total_deactivate_cmd_id, ctx);
+      if (PMAdapterInterface.environment.Mode.ACTIVE_TRADING != host.Environment.CurrentMode)
+        m_host.DeactivateRTPortfolio(total_deactivate_cmd_id, ctx);
       host.Environment.EventsGenerators.GetGenerator(PMAdapterInterface.environment.EventsID.TRUE_DEACTIVATE_AT)
                                         .Generate(null);
     }

@@ -249,7 +249,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
                 int ClipBoard_RowCount  = _InClipBoard.Symbols.GetLength( 0 );
 
                 for( int i = 0; i < ClipBoard_RowCount; ++i )
-                    for( int j = 0; j < 10; ++j )
+                    for( int j = 0; j < _InClipBoard.Symbols.GetLength( 1 ); ++j )
                         symbol_list.Add( new SelectedSymbol( StrategyID, i + row_count, j, _InClipBoard.Symbols[ i, j ] ) );
 
                 return symbol_list;

@@ -189,11 +189,12 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         public override bool UpdateState()
         {
-            // Returns without touching m_enabled, so a previous enabled state stays when zero or
-            // several strategies are selected; Do still reads that state.
+            // Zero or several selected strategies turn the command off.
             if (host.Environment.CurrentStrategies.Count != 1)
             {
-                return false;
+                bool was_enabled = m_enabled;
+                m_enabled = false;
+                return was_enabled;
             }
 
             bool old = m_enabled;
