@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 internal unsafe partial class Module1
 {
-    internal static bool ina(ru* _Left, int _Right)
+    internal static bool ina(ISymbolsGridPtr* _Left, int _Right)
     {
         // A nonzero right operand is rejected with the null-pointer HRESULT, so only a comparison
         // against a literal 0 is allowed; the result is true when the wrapped pointer is set.
@@ -14,7 +14,7 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static bool inb(hx* _Left, int _Right)
+    internal static bool inb(IOptimizerPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -23,7 +23,7 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static bool inc(sk* _Left, int _Right)
+    internal static bool inc(IMemoryStgPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -40,7 +40,7 @@ internal unsafe partial class Module1
     /// Negated form of ina: true when the wrapped pointer is null, with the same rule that the
     /// right operand must be 0.
     /// </summary>
-    internal static bool ino(ru* _Left, int _Right)
+    internal static bool ino(ISymbolsGridPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -49,7 +49,7 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static bool inp(hx* _Left, int _Right)
+    internal static bool inp(IOptimizerPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -58,7 +58,7 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static bool inq(sk* _Left, int _Right)
+    internal static bool inq(IMemoryStgPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -87,9 +87,9 @@ internal unsafe partial class Module1
 
     internal static sbyte* ioj(sbyte* _Result) => (sbyte*)0;
 
-    internal static ITS_PortfolioStrategy.IStrategyManager* ioo(pr* _Left) => *(ITS_PortfolioStrategy.IStrategyManager**)_Left;
+    internal static ITS_PortfolioStrategy.IStrategyManager* ioo(IStrategyManagerPtr* _Left) => *(ITS_PortfolioStrategy.IStrategyManager**)_Left;
 
-    internal static bool ipb(py* _Left, int _Right)
+    internal static bool ipb(IStrategyObjectPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -98,7 +98,7 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static bool ipc(sm* _Left, int _Right)
+    internal static bool ipc(IPortfolioPropertiesPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -107,7 +107,7 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static bool ipd(py* _Left, int _Right)
+    internal static bool ipd(IStrategyObjectPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -116,7 +116,7 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static bool ipe(sm* _Left, int _Right)
+    internal static bool ipe(IPortfolioPropertiesPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -125,7 +125,7 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static ul* ipn(ul* _Left, IUnknown* _Right)
+    internal static IMCPersistPtr* ipn(IMCPersistPtr* _Left, IUnknown* _Right)
     {
         *(void**)_Left = null;
         // The slot is cleared first so that a failed query leaves a null pointer behind instead of
@@ -140,9 +140,9 @@ internal unsafe partial class Module1
         return _Left;
     }
 
-    internal static bool ipq(ul* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool ipq(IMCPersistPtr* _Left) => (*(void**)_Left != null) ? true : false;
 
-    internal static ITS_MCStg.IMCPersist* ipr(ul* _Left)
+    internal static ITS_MCStg.IMCPersist* ipr(IMCPersistPtr* _Left)
     {
         // A null pointer is raised as the null-pointer HRESULT through _com_issue_error, so a
         // dereference path never receives null.
@@ -157,15 +157,15 @@ internal unsafe partial class Module1
     /// <summary>
     /// Unlike ipx, this accessor does not check for null and may return a null storage pointer.
     /// </summary>
-    internal static ITS_MCStg.IMCStorage* ips(tp* _Left) => *(ITS_MCStg.IMCStorage**)_Left;
+    internal static ITS_MCStg.IMCStorage* ips(IMCStoragePtr* _Left) => *(ITS_MCStg.IMCStorage**)_Left;
 
-    internal static mcstg_helpers.CMCStgSaveArhive* ipw(mcstg_helpers.CMCStgSaveArhive* _obj, tp* _storage, sg* _context)
+    internal static mcstg_helpers.CMCStgSaveArhive* ipw(mcstg_helpers.CMCStgSaveArhive* _obj, IMCStoragePtr* _storage, IMCContextPtr* _context)
     {
-        ipu((mcstg_helpers.serialization.uh*)_obj, _storage, _context);
+        ipu((mcstg_helpers.serialization.SaveArchiveBase*)_obj, _storage, _context);
         return _obj;
     }
 
-    internal static ITS_MCStg.IMCStorage* ipx(tp* _Left)
+    internal static ITS_MCStg.IMCStorage* ipx(IMCStoragePtr* _Left)
     {
         ITS_MCStg.IMCStorage* ptr = *(ITS_MCStg.IMCStorage**)_Left;
         if (ptr == null)
@@ -175,7 +175,7 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static ITS_MCStg.IMCContext* ipy(sg* _Left) => *(ITS_MCStg.IMCContext**)_Left;
+    internal static ITS_MCStg.IMCContext* ipy(IMCContextPtr* _Left) => *(ITS_MCStg.IMCContext**)_Left;
 
     /// <summary>
     /// The variant type tag is read from the first field of the VARIANT and passed along with the
@@ -197,7 +197,7 @@ internal unsafe partial class Module1
 
     internal static bool iqq(_bstr_t* _Left, _bstr_t* str) => (iqp(_Left, str) != 0) ? true : false;
 
-    internal static bool iqu(pr* _Left, int _Right)
+    internal static bool iqu(IStrategyManagerPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -206,7 +206,7 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static bool iqv(pr* _Left, int _Right)
+    internal static bool iqv(IStrategyManagerPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -215,7 +215,7 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static ITS_Portfolio.IPortfolioManager* irf(uu* _Left)
+    internal static ITS_Portfolio.IPortfolioManager* irf(IPortfolioManagerPtr* _Left)
     {
         ITS_Portfolio.IPortfolioManager* ptr = *(ITS_Portfolio.IPortfolioManager**)_Left;
         if (ptr == null)
@@ -273,9 +273,9 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static mcstg_helpers.CMCStgLoadArhive* isu(mcstg_helpers.CMCStgLoadArhive* _obj, tp* _storage, sg* _context)
+    internal static mcstg_helpers.CMCStgLoadArhive* isu(mcstg_helpers.CMCStgLoadArhive* _obj, IMCStoragePtr* _storage, IMCContextPtr* _context)
     {
-        isq((mcstg_helpers.serialization.tr*)_obj, _storage, _context);
+        isq((mcstg_helpers.serialization.LoadArchiveBase*)_obj, _storage, _context);
         return _obj;
     }
 
@@ -359,7 +359,7 @@ internal unsafe partial class Module1
         };
     }
 
-    internal static at* gij(at* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static IUnknownPtr* gij(IUnknownPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(void**)_Result = null;
         // As in ipn, the pointer is cleared before creation so that a "no such interface" result
@@ -372,7 +372,7 @@ internal unsafe partial class Module1
         return _Result;
     }
 
-    internal static sh* ivb(sh* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static ItsServerPtr* ivb(ItsServerPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(void**)_Result = null;
         int status = iws(_Result, clsid, pOuter, dwClsContext);
@@ -383,7 +383,7 @@ internal unsafe partial class Module1
         return _Result;
     }
 
-    internal static ITS_tsServer.ItsServer* ivc(sh* _Left)
+    internal static ITS_tsServer.ItsServer* ivc(ItsServerPtr* _Left)
     {
         ITS_tsServer.ItsServer* itsServer = *(ITS_tsServer.ItsServer**)_Left;
         if (itsServer == null)
@@ -393,7 +393,7 @@ internal unsafe partial class Module1
         return itsServer;
     }
 
-    internal static uu* ivd(uu* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static IPortfolioManagerPtr* ivd(IPortfolioManagerPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(void**)_Result = null;
         int status = iwu(_Result, clsid, pOuter, dwClsContext);
@@ -404,7 +404,7 @@ internal unsafe partial class Module1
         return _Result;
     }
 
-    internal static ITS_Portfolio.IPortfolioManager* ivf(uu* _Left)
+    internal static ITS_Portfolio.IPortfolioManager* ivf(IPortfolioManagerPtr* _Left)
     {
         ITS_Portfolio.IPortfolioManager* ptr = *(ITS_Portfolio.IPortfolioManager**)_Left;
         if (ptr == null)
@@ -414,9 +414,9 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static bool ivg(uu* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool ivg(IPortfolioManagerPtr* _Left) => (*(void**)_Left != null) ? true : false;
 
-    internal static vw* ivh(vw* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static ITradingServerPtr* ivh(ITradingServerPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(void**)_Result = null;
         int status = iww(_Result, clsid, pOuter, dwClsContext);
@@ -430,14 +430,14 @@ internal unsafe partial class Module1
     /// <summary>
     /// Unlike ivc and ivf, this accessor does not check for null.
     /// </summary>
-    internal static ITS_Trading_Server.ITradingServer* ivj(vw* _Left) => *(ITS_Trading_Server.ITradingServer**)_Left;
+    internal static ITS_Trading_Server.ITradingServer* ivj(ITradingServerPtr* _Left) => *(ITS_Trading_Server.ITradingServer**)_Left;
 
     /// <summary>
     /// Allocates a normal GCHandle so the manager stays reachable while native code holds the
     /// handle; each handle must later be released exactly once through ivl, or it is never
     /// collected.
     /// </summary>
-    internal static vx* ivk(vx* _r, PortfolioManagerAdapter.portfolio.PortfolioManager _obj)
+    internal static PortfolioManagerHandle* ivk(PortfolioManagerHandle* _r, PortfolioManagerAdapter.portfolio.PortfolioManager _obj)
     {
         System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.Alloc(_obj);
         *(void**)_r = System.Runtime.InteropServices.GCHandle.ToIntPtr(gCHandle).ToPointer();
@@ -446,7 +446,7 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static void ivl(vx* _h)
+    internal static void ivl(PortfolioManagerHandle* _h)
     {
         // Frees the handle and clears the slot so the same handle cannot be freed twice through
         // this slot.
@@ -457,7 +457,7 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static vx* ivm(vx* _h, PortfolioManagerAdapter.portfolio.PortfolioManager _obj)
+    internal static PortfolioManagerHandle* ivm(PortfolioManagerHandle* _h, PortfolioManagerAdapter.portfolio.PortfolioManager _obj)
     {
         // Retargets the existing handle rather than allocating a new one, so the handle value
         // stored on the native side stays valid.
@@ -467,7 +467,7 @@ internal unsafe partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static PortfolioManagerAdapter.portfolio.PortfolioManager ivn(vx* _h)
+    internal static PortfolioManagerAdapter.portfolio.PortfolioManager ivn(PortfolioManagerHandle* _h)
     {
         // Returns null when the handle's target has been cleared; the cast throws if the target is
         // not a PortfolioManager.
@@ -483,13 +483,13 @@ internal unsafe partial class Module1
 
     internal static bool ivv(bv* _Left) => (*(void**)_Left != null) ? true : false;
 
-    internal static ru* ijx(ru* _Result)
+    internal static ISymbolsGridPtr* ijx(ISymbolsGridPtr* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static py* iop(py* _Result)
+    internal static IStrategyObjectPtr* iop(IStrategyObjectPtr* _Result)
     {
         *(void**)_Result = null;
         return _Result;
@@ -509,7 +509,7 @@ internal unsafe partial class Module1
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static we* iwd(we* _h, PMAdapterInterface.environment.IEnvironment _obj)
+    internal static EnvironmentHandle* iwd(EnvironmentHandle* _h, PMAdapterInterface.environment.IEnvironment _obj)
     {
         // Retargets the existing environment handle in place, as ivm does for the manager handle.
         System.Runtime.InteropServices.GCHandle hnd = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
@@ -518,7 +518,7 @@ internal unsafe partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static PMAdapterInterface.environment.IEnvironment iwe(we* _h)
+    internal static PMAdapterInterface.environment.IEnvironment iwe(EnvironmentHandle* _h)
     {
         System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
         return (PMAdapterInterface.environment.IEnvironment)gCHandle.Target;
@@ -534,7 +534,7 @@ internal unsafe partial class Module1
 
     internal static PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* iwi(boost.wd* _Left) => *(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl**)_Left;
 
-    internal static ITS_PortfolioGrid.IGridManager* iwk(vu* _Left)
+    internal static ITS_PortfolioGrid.IGridManager* iwk(IGridManagerPtr* _Left)
     {
         ITS_PortfolioGrid.IGridManager* ptr = *(ITS_PortfolioGrid.IGridManager**)_Left;
         if (ptr == null)
@@ -544,13 +544,13 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static wf* iwm(wf* _Result)
+    internal static IConnectionPointPtr* iwm(IConnectionPointPtr* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static IConnectionPoint* iwq(wf* _Left)
+    internal static IConnectionPoint* iwq(IConnectionPointPtr* _Left)
     {
         IConnectionPoint* ptr = *(IConnectionPoint**)_Left;
         if (ptr == null)
@@ -560,9 +560,9 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static bool iwr(wf* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool iwr(IConnectionPointPtr* _Left) => (*(void**)_Left != null) ? true : false;
 
-    internal static IConnectionPointContainer* ixd(wa* _Left)
+    internal static IConnectionPointContainer* ixd(IConnectionPointContainerPtr* _Left)
     {
         IConnectionPointContainer* ptr = *(IConnectionPointContainer**)_Left;
         if (ptr == null)
@@ -572,11 +572,11 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static bool ixe(wa* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool ixe(IConnectionPointContainerPtr* _Left) => (*(void**)_Left != null) ? true : false;
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static void ixs(we* _h)
+    internal static void ixs(EnvironmentHandle* _h)
     {
         // Frees the environment handle and clears the slot to prevent a second free.
         System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
@@ -594,7 +594,7 @@ internal unsafe partial class Module1
         *(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl**)rhs = px_;
     }
 
-    internal static at* iyc(at* _Result, PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* p)
+    internal static IUnknownPtr* iyc(IUnknownPtr* _Result, PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* p)
     {
         // Unlike gij, the result slot is not cleared here before the query.
         int status = izq(_Result, p);
@@ -617,7 +617,7 @@ internal unsafe partial class Module1
 
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static we* ize(we* _Result)
+    internal static EnvironmentHandle* ize(EnvironmentHandle* _Result)
     {
         // Allocates a handle with no target so it can be retargeted later with iwd; it must still
         // be freed through ixs.
@@ -632,7 +632,7 @@ internal unsafe partial class Module1
 
     internal static boost._bi.wk* izl(std.wq* _Left) => *(boost._bi.wk**)_Left;
 
-    internal static at* izo(at* _Result, ATL.wm* p)
+    internal static IUnknownPtr* izo(IUnknownPtr* _Result, ATL.wm* p)
     {
         *(void**)_Result = null;
         int status = jbk(_Result, p);
@@ -643,7 +643,7 @@ internal unsafe partial class Module1
         return _Result;
     }
 
-    internal static ITS_PortfolioStrategy.IStrategyEvents* jab(vy* _Left)
+    internal static ITS_PortfolioStrategy.IStrategyEvents* jab(IStrategyEventsPtr* _Left)
     {
         ITS_PortfolioStrategy.IStrategyEvents* ptr = *(ITS_PortfolioStrategy.IStrategyEvents**)_Left;
         if (ptr == null)
@@ -653,7 +653,7 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static bool jac(vy* _Left, int _Right)
+    internal static bool jac(IStrategyEventsPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -662,7 +662,7 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static bool jaw(vy* _Left, int _Right)
+    internal static bool jaw(IStrategyEventsPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -948,7 +948,7 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static sj* jfy(sj* _r, PortfolioManagerAdapter.portfolio.Strategy _obj)
+    internal static StrategyHandle* jfy(StrategyHandle* _r, PortfolioManagerAdapter.portfolio.Strategy _obj)
     {
         // As in ivk, the handle keeps the Strategy reachable from native code until it is freed.
         System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.Alloc(_obj);

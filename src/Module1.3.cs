@@ -8,7 +8,7 @@ internal partial class Module1
 {
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void FreeStrategyHandle(sj* self)
+    internal static unsafe void FreeStrategyHandle(StrategyHandle* self)
     {
         // The slot holds a GCHandle that keeps the managed Strategy reachable from native code. It
         // is zeroed after Free so that the stale handle is not reused.
@@ -19,7 +19,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe PortfolioManagerAdapter.portfolio.Strategy GetStrategyFromHandle(sj* self)
+    internal static unsafe PortfolioManagerAdapter.portfolio.Strategy GetStrategyFromHandle(StrategyHandle* self)
     {
         // A zero slot, for example one already cleared by FreeStrategyHandle, makes the GCHandle
         // conversion throw InvalidOperationException.
@@ -28,7 +28,7 @@ internal partial class Module1
         return (PortfolioManagerAdapter.portfolio.Strategy)handle.Target;
     }
 
-    internal static unsafe ITS_MCDataStorage.ITS_MCBroker.IMCBroker* GetBrokerInterface(zb* self)
+    internal static unsafe ITS_MCDataStorage.ITS_MCBroker.IMCBroker* GetBrokerInterface(IMCBrokerPtr* self)
     {
         ITS_MCDataStorage.ITS_MCBroker.IMCBroker* broker = (ITS_MCDataStorage.ITS_MCBroker.IMCBroker*)(*(long*)self);
         // A null interface pointer is reported as E_POINTER and is never returned silently.
@@ -83,7 +83,7 @@ internal partial class Module1
         return (boost._bi.zd*)(*(long*)self);
     }
 
-    internal static unsafe at* CreateComPointer(at* self, ATL.zg* source)
+    internal static unsafe IUnknownPtr* CreateComPointer(IUnknownPtr* self, ATL.zg* source)
     {
         *(long*)self = 0;
         int hr = jjv(self, source);
@@ -94,7 +94,7 @@ internal partial class Module1
         return self;
     }
 
-    internal static unsafe at* CreateComPointer(at* self, ATL.zj* source)
+    internal static unsafe IUnknownPtr* CreateComPointer(IUnknownPtr* self, ATL.zj* source)
     {
         *(long*)self = 0;
         // E_NOINTERFACE is tolerated here as well, so a zero pointer is a valid outcome.
@@ -252,7 +252,7 @@ internal partial class Module1
         return -2147024362;
     }
 
-    internal static unsafe ISignalHelper* GetSignalHelper(vd* self)
+    internal static unsafe ISignalHelper* GetSignalHelper(ISignalHelperPtr* self)
     {
         ISignalHelper* helper = (ISignalHelper*)(*(long*)self);
         // A null pointer is reported as E_POINTER.
@@ -261,13 +261,13 @@ internal partial class Module1
         return helper;
     }
 
-    internal static unsafe aas* InitInputHelperPointer(aas* self)
+    internal static unsafe IInputHelperPtr* InitInputHelperPointer(IInputHelperPtr* self)
     {
         *(long*)self = 0;
         return self;
     }
 
-    internal static unsafe ITS_MCDataStorage.IInputHelper* GetInputHelper(aas* self)
+    internal static unsafe ITS_MCDataStorage.IInputHelper* GetInputHelper(IInputHelperPtr* self)
     {
         ITS_MCDataStorage.IInputHelper* helper = (ITS_MCDataStorage.IInputHelper*)(*(long*)self);
         // A null pointer is reported as E_POINTER.
@@ -277,7 +277,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsNotNull(vd* self, int @null)
+    internal static unsafe bool IsNotNull(ISignalHelperPtr* self, int @null)
     {
         // Only a comparison with the literal 0 is allowed. Any other integer is reported as
         // E_POINTER.
@@ -287,7 +287,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsNull(vd* self, int @null)
+    internal static unsafe bool IsNull(ISignalHelperPtr* self, int @null)
     {
         // This follows the same rule as IsNotNull: a nonzero comparand is reported as E_POINTER.
         if (@null != 0)

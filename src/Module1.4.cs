@@ -73,22 +73,22 @@ internal unsafe partial class Module1
     internal static extern int _atexit_m(delegate*<void> func);
     internal static extern void jrj();
 
-    internal static extern int hvi(pn* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
-    internal static int hza(qg* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IFormatStrategyDlg");
-    internal static int hzc(qh* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IAddSignalsDialog");
-    internal static int hze(qi* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IFormatSignalDialog");
-    internal static int ieu(kc* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "ISelectedSymbolList");
-    internal static extern int ihy(ta* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
-    internal static int iws(sh* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "ItsServer");
-    internal static int iwu(uu* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IPortfolioManager");
-    internal static extern int iww(vw* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
-    internal static extern int jef(at* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
-    internal static int iag(qq* p, IUnknown* src) { *(IUnknown**)p = src; return 0; } // the host's optimizer is its own optimize manager
-    internal static extern int ipm(ul* p, IUnknown* src);
-    internal static extern int izq(at* p, PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* src);
-    internal static extern int jbk(at* p, ATL.wm* src);
-    internal static extern int jjv(at* p, ATL.zg* src);
-    internal static extern int jjw(at* p, ATL.zj* src);
+    internal static extern int hvi(IOptimizationResultsHelperPtr* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static int hza(IFormatStrategyDlgPtr* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IFormatStrategyDlg");
+    internal static int hzc(IAddSignalsDialogPtr* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IAddSignalsDialog");
+    internal static int hze(IFormatSignalDialogPtr* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IFormatSignalDialog");
+    internal static int ieu(ISelectedSymbolListPtr* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "ISelectedSymbolList");
+    internal static extern int ihy(IMCContainerSharedPtr* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static int iws(ItsServerPtr* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "ItsServer");
+    internal static int iwu(IPortfolioManagerPtr* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext) => HostStubs.ComServers.CreateInstance(p, "IPortfolioManager");
+    internal static extern int iww(ITradingServerPtr* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static extern int jef(IUnknownPtr* p, _GUID* clsid, IUnknown* pOuter, uint dwClsContext);
+    internal static int iag(IOptimizeManagerPtr* p, IUnknown* src) { *(IUnknown**)p = src; return 0; } // the host's optimizer is its own optimize manager
+    internal static extern int ipm(IMCPersistPtr* p, IUnknown* src);
+    internal static extern int izq(IUnknownPtr* p, PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* src);
+    internal static extern int jbk(IUnknownPtr* p, ATL.wm* src);
+    internal static extern int jjv(IUnknownPtr* p, ATL.zg* src);
+    internal static extern int jjw(IUnknownPtr* p, ATL.zj* src);
 
     internal static extern void hxu(_bstr_t* self, long bstr);
     internal static extern int iqp(_bstr_t* self, _bstr_t* other);
@@ -112,10 +112,10 @@ internal unsafe partial class Module1
 
     internal static extern void iol(PortfolioManagerAdapter.portfolio.old_serialize.CDataRangeGroup* obj, mcstg_helpers.CMCStgLoadArhive* arch);
     internal static extern void iom(PortfolioManagerAdapter.portfolio.old_serialize.CDataSeriesPropertiesGroup* obj, mcstg_helpers.CMCStgLoadArhive* arch);
-    internal static extern mcstg_helpers.serialization.uh* ipu(mcstg_helpers.serialization.uh* self, tp* storage, sg* context);
-    internal static extern void ipv(mcstg_helpers.serialization.uh* self);
-    internal static extern mcstg_helpers.serialization.tr* isq(mcstg_helpers.serialization.tr* self, tp* storage, sg* context);
-    internal static extern void ist(mcstg_helpers.serialization.tr* self);
+    internal static extern mcstg_helpers.serialization.SaveArchiveBase* ipu(mcstg_helpers.serialization.SaveArchiveBase* self, IMCStoragePtr* storage, IMCContextPtr* context);
+    internal static extern void ipv(mcstg_helpers.serialization.SaveArchiveBase* self);
+    internal static extern mcstg_helpers.serialization.LoadArchiveBase* isq(mcstg_helpers.serialization.LoadArchiveBase* self, IMCStoragePtr* storage, IMCContextPtr* context);
+    internal static extern void ist(mcstg_helpers.serialization.LoadArchiveBase* self);
     internal static extern int ipz(mcstg_helpers.CMCStgLoadArhive* self, tagVARIANT* data, ushort vt, _bstr_t* propName);
     internal static extern int ipf(mcstg_helpers.CMCStgLoadArhive* self, _bstr_t* data, _bstr_t* propName);
 

@@ -36,7 +36,7 @@ internal partial class Module1
     /// Reads the stored interface pointer without checking it. The result can be null, so callers
     /// should test HasBugSlayer first.
     /// </summary>
-    internal static unsafe ITS_BugSlayerUtil.IBugSlayer* GetBugSlayerPtr(lv* pointer)
+    internal static unsafe ITS_BugSlayerUtil.IBugSlayer* GetBugSlayerPtr(IBugSlayerPtr* pointer)
     {
         return (ITS_BugSlayerUtil.IBugSlayer*)(*(long*)pointer);
     }
@@ -46,7 +46,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool HasBugSlayer(lv* pointer)
+    internal static unsafe bool HasBugSlayer(IBugSlayerPtr* pointer)
     {
         return *(long*)pointer != 0L;
     }
@@ -55,7 +55,7 @@ internal partial class Module1
     /// Hands the stored pointer to the caller and zeroes the slot. The holder no longer refers to
     /// the interface, so releasing it becomes the caller's job.
     /// </summary>
-    internal static unsafe ITS_BugSlayerUtil.IBugSlayer* DetachBugSlayer(lv* pointer)
+    internal static unsafe ITS_BugSlayerUtil.IBugSlayer* DetachBugSlayer(IBugSlayerPtr* pointer)
     {
         // The value is read before the slot is cleared. Swapping these two steps would always
         // return null.
@@ -79,7 +79,7 @@ internal partial class Module1
     /// through _com_issue_error and does not return null. Every Get* accessor below that tests for
     /// zero follows this same rule.
     /// </summary>
-    internal static unsafe ITS_Portfolio.IPortfolioExecuter* GetPortfolioExecuter(bs* pointer)
+    internal static unsafe ITS_Portfolio.IPortfolioExecuter* GetPortfolioExecuter(IPortfolioExecuterPtr* pointer)
     {
         // The slot is read as a 64-bit value, so each holder keeps its interface pointer in its
         // first eight bytes.
@@ -92,13 +92,13 @@ internal partial class Module1
     /// <summary>
     /// The second argument is ignored. The slot is always set to zero, whatever value is passed.
     /// </summary>
-    internal static unsafe at* SetNull(at* pointer, void* nullValue)
+    internal static unsafe IUnknownPtr* SetNull(IUnknownPtr* pointer, void* nullValue)
     {
         *(long*)pointer = 0L;
         return pointer;
     }
 
-    internal static unsafe ITS_Portfolio.IPortfolioResolveResults* GetResolveResults(bu* pointer)
+    internal static unsafe ITS_Portfolio.IPortfolioResolveResults* GetResolveResults(IPortfolioResolveResultsPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -106,7 +106,7 @@ internal partial class Module1
         return (ITS_Portfolio.IPortfolioResolveResults*)raw;
     }
 
-    internal static unsafe ITS_Optimization.IOptimizer* GetOptimizer(hx* pointer)
+    internal static unsafe ITS_Optimization.IOptimizer* GetOptimizer(IOptimizerPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -119,12 +119,12 @@ internal partial class Module1
     /// rather than an error.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool HasOptimizer(hx* pointer)
+    internal static unsafe bool HasOptimizer(IOptimizerPtr* pointer)
     {
         return *(long*)pointer != 0L;
     }
 
-    internal static unsafe ITS_PortfolioStrategy.IStrategyResolver* GetStrategyResolver(pm* pointer)
+    internal static unsafe ITS_PortfolioStrategy.IStrategyResolver* GetStrategyResolver(IStrategyResolverPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -133,7 +133,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool HasStrategyResolver(pm* pointer)
+    internal static unsafe bool HasStrategyResolver(IStrategyResolverPtr* pointer)
     {
         return *(long*)pointer != 0L;
     }
@@ -144,7 +144,7 @@ internal partial class Module1
     /// slot may still be null. The other CreateInstance overloads and QueryInterface follow the
     /// same pattern.
     /// </summary>
-    internal static unsafe pn* CreateInstance(pn* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static unsafe IOptimizationResultsHelperPtr* CreateInstance(IOptimizationResultsHelperPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
         var hr = hvi(pointer, clsid, pOuter, dwClsContext);
@@ -158,12 +158,12 @@ internal partial class Module1
     /// <summary>
     /// Unchecked variant of GetResultsHelper. It returns null instead of raising an error.
     /// </summary>
-    internal static unsafe ITS_OptimizationReport.IOptimizationResultsHelper* GetResultsHelperPtr(pn* pointer)
+    internal static unsafe ITS_OptimizationReport.IOptimizationResultsHelper* GetResultsHelperPtr(IOptimizationResultsHelperPtr* pointer)
     {
         return (ITS_OptimizationReport.IOptimizationResultsHelper*)(*(long*)pointer);
     }
 
-    internal static unsafe ITS_OptimizationReport.IOptimizationResultsHelper* GetResultsHelper(pn* pointer)
+    internal static unsafe ITS_OptimizationReport.IOptimizationResultsHelper* GetResultsHelper(IOptimizationResultsHelperPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -171,7 +171,7 @@ internal partial class Module1
         return (ITS_OptimizationReport.IOptimizationResultsHelper*)raw;
     }
 
-    internal static unsafe ITS_PortfolioStrategy.IStrategyCustoms* GetStrategyCustoms(po* pointer)
+    internal static unsafe ITS_PortfolioStrategy.IStrategyCustoms* GetStrategyCustoms(IStrategyCustomsPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -179,7 +179,7 @@ internal partial class Module1
         return (ITS_PortfolioStrategy.IStrategyCustoms*)raw;
     }
 
-    internal static unsafe ITS_PortfolioStrategy.IStrategyManager* GetStrategyManager(pr* pointer)
+    internal static unsafe ITS_PortfolioStrategy.IStrategyManager* GetStrategyManager(IStrategyManagerPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -187,13 +187,13 @@ internal partial class Module1
         return (ITS_PortfolioStrategy.IStrategyManager*)raw;
     }
 
-    internal static unsafe at* SetNull(at* pointer)
+    internal static unsafe IUnknownPtr* SetNull(IUnknownPtr* pointer)
     {
         *(long*)pointer = 0L;
         return pointer;
     }
 
-    internal static unsafe ITS_PortfolioStrategy.IStrategyObject* GetStrategyObject(py* pointer)
+    internal static unsafe ITS_PortfolioStrategy.IStrategyObject* GetStrategyObject(IStrategyObjectPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -201,7 +201,7 @@ internal partial class Module1
         return (ITS_PortfolioStrategy.IStrategyObject*)raw;
     }
 
-    internal static unsafe ITS_MCDataStorage.IStrategyProperties* GetStrategyProperties(pz* pointer)
+    internal static unsafe ITS_MCDataStorage.IStrategyProperties* GetStrategyProperties(IStrategyPropertiesPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -263,12 +263,12 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool HasPortfolioExecuter(bs* pointer)
+    internal static unsafe bool HasPortfolioExecuter(IPortfolioExecuterPtr* pointer)
     {
         return *(long*)pointer != 0L;
     }
 
-    internal static unsafe ITS_StudyRunner.IPLEditorCommands* GetEditorCommands(qd* pointer)
+    internal static unsafe ITS_StudyRunner.IPLEditorCommands* GetEditorCommands(IPLEditorCommandsPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -296,7 +296,7 @@ internal partial class Module1
         return unchecked((int)0x80070216);
     }
 
-    internal static unsafe qg* CreateInstance(qg* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static unsafe IFormatStrategyDlgPtr* CreateInstance(IFormatStrategyDlgPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
         var hr = hza(pointer, clsid, pOuter, dwClsContext);
@@ -305,7 +305,7 @@ internal partial class Module1
         return pointer;
     }
 
-    internal static unsafe IFormatStrategyDlg* GetFormatStrategyDlg(qg* pointer)
+    internal static unsafe IFormatStrategyDlg* GetFormatStrategyDlg(IFormatStrategyDlgPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -313,7 +313,7 @@ internal partial class Module1
         return (IFormatStrategyDlg*)raw;
     }
 
-    internal static unsafe qh* CreateInstance(qh* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static unsafe IAddSignalsDialogPtr* CreateInstance(IAddSignalsDialogPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
         var hr = hzc(pointer, clsid, pOuter, dwClsContext);
@@ -322,7 +322,7 @@ internal partial class Module1
         return pointer;
     }
 
-    internal static unsafe IAddSignalsDialog* GetAddSignalsDialog(qh* pointer)
+    internal static unsafe IAddSignalsDialog* GetAddSignalsDialog(IAddSignalsDialogPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -330,7 +330,7 @@ internal partial class Module1
         return (IAddSignalsDialog*)raw;
     }
 
-    internal static unsafe qi* CreateInstance(qi* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static unsafe IFormatSignalDialogPtr* CreateInstance(IFormatSignalDialogPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
         var hr = hze(pointer, clsid, pOuter, dwClsContext);
@@ -339,7 +339,7 @@ internal partial class Module1
         return pointer;
     }
 
-    internal static unsafe IFormatSignalDialog* GetFormatSignalDialog(qi* pointer)
+    internal static unsafe IFormatSignalDialog* GetFormatSignalDialog(IFormatSignalDialogPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -347,7 +347,7 @@ internal partial class Module1
         return (IFormatSignalDialog*)raw;
     }
 
-    internal static unsafe IPortfolioFormatSignalPageFlag* GetFormatSignalPageFlag(qj* pointer)
+    internal static unsafe IPortfolioFormatSignalPageFlag* GetFormatSignalPageFlag(IPortfolioFormatSignalPageFlagPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -360,7 +360,7 @@ internal partial class Module1
     /// accepted here. The same rule applies to IsFormatSignalDialogNull.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsFormatSignalDialogSet(qi* pointer, int nullValue)
+    internal static unsafe bool IsFormatSignalDialogSet(IFormatSignalDialogPtr* pointer, int nullValue)
     {
         if (nullValue != 0)
             _com_issue_error(unchecked((int)0x80004003));
@@ -368,7 +368,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsFormatSignalDialogNull(qi* pointer, int nullValue)
+    internal static unsafe bool IsFormatSignalDialogNull(IFormatSignalDialogPtr* pointer, int nullValue)
     {
         if (nullValue != 0)
             _com_issue_error(unchecked((int)0x80004003));
@@ -379,14 +379,14 @@ internal partial class Module1
     /// shows the modal optimization dialog for the given executer and optimize manager
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ShowOptimizeDialog(at* _executer, at* _opt_mngr)
+    internal static unsafe bool ShowOptimizeDialog(IUnknownPtr* _executer, IUnknownPtr* _opt_mngr)
     {
         var activator = new cli_portfolio_dlg.optimize_activator(_executer, _opt_mngr);
         PortfolioCommon.ModalDlgShower.Show(activator);
         return activator.Result;
     }
 
-    internal static unsafe ITS_Optimization.IOptimizeManager* GetOptimizeManager(qq* pointer)
+    internal static unsafe ITS_Optimization.IOptimizeManager* GetOptimizeManager(IOptimizeManagerPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -398,7 +398,7 @@ internal partial class Module1
     /// Clears the slot, then asks p for the interface through iag. As with CreateInstance,
     /// E_NOINTERFACE is not raised, and the slot is then left null.
     /// </summary>
-    internal static unsafe qq* QueryInterface(qq* pointer, IUnknown* p)
+    internal static unsafe IOptimizeManagerPtr* QueryInterface(IOptimizeManagerPtr* pointer, IUnknown* p)
     {
         *(long*)pointer = 0L;
         var hr = iag(pointer, p);
@@ -407,13 +407,13 @@ internal partial class Module1
         return pointer;
     }
 
-    internal static unsafe qr* SetNull(qr* pointer)
+    internal static unsafe IResolveDlgPtr* SetNull(IResolveDlgPtr* pointer)
     {
         *(long*)pointer = 0L;
         return pointer;
     }
 
-    internal static unsafe ITS_Optimization.IResolveDlg* GetResolveDlg(qr* pointer)
+    internal static unsafe ITS_Optimization.IResolveDlg* GetResolveDlg(IResolveDlgPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -502,13 +502,13 @@ internal partial class Module1
         return unchecked((int)0x80070216);
     }
 
-    internal static unsafe rb* SetNull(rb* pointer)
+    internal static unsafe ImcCustomResolutionsPtr* SetNull(ImcCustomResolutionsPtr* pointer)
     {
         *(long*)pointer = 0L;
         return pointer;
     }
 
-    internal static unsafe ITS_mcdam.ImcCustomResolutions* GetCustomResolutions(rb* pointer)
+    internal static unsafe ITS_mcdam.ImcCustomResolutions* GetCustomResolutions(ImcCustomResolutionsPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -516,13 +516,13 @@ internal partial class Module1
         return (ITS_mcdam.ImcCustomResolutions*)raw;
     }
 
-    internal static unsafe rd* SetNull(rd* pointer)
+    internal static unsafe ImcUniversalParserPtr* SetNull(ImcUniversalParserPtr* pointer)
     {
         *(long*)pointer = 0L;
         return pointer;
     }
 
-    internal static unsafe ImcUniversalParser* GetUniversalParser(rd* pointer)
+    internal static unsafe ImcUniversalParser* GetUniversalParser(ImcUniversalParserPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -531,7 +531,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool HasUniversalParser(rd* pointer)
+    internal static unsafe bool HasUniversalParser(ImcUniversalParserPtr* pointer)
     {
         return *(long*)pointer != 0L;
     }
@@ -720,13 +720,13 @@ internal partial class Module1
         return unchecked((int)0x80070216);
     }
 
-    internal static unsafe kc* SetNull(kc* pointer)
+    internal static unsafe ISelectedSymbolListPtr* SetNull(ISelectedSymbolListPtr* pointer)
     {
         *(long*)pointer = 0L;
         return pointer;
     }
 
-    internal static unsafe kc* CreateInstance(kc* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static unsafe ISelectedSymbolListPtr* CreateInstance(ISelectedSymbolListPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
         var hr = ieu(pointer, clsid, pOuter, dwClsContext);
@@ -735,12 +735,12 @@ internal partial class Module1
         return pointer;
     }
 
-    internal static unsafe ISelectedSymbolList* GetSelectedSymbolListPtr(kc* pointer)
+    internal static unsafe ISelectedSymbolList* GetSelectedSymbolListPtr(ISelectedSymbolListPtr* pointer)
     {
         return (ISelectedSymbolList*)(*(long*)pointer);
     }
 
-    internal static unsafe ISelectedSymbolList* GetSelectedSymbolList(kc* pointer)
+    internal static unsafe ISelectedSymbolList* GetSelectedSymbolList(ISelectedSymbolListPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -748,18 +748,18 @@ internal partial class Module1
         return (ISelectedSymbolList*)raw;
     }
 
-    internal static unsafe kb* SetNull(kb* pointer)
+    internal static unsafe ISelectSymbolDialogPtr* SetNull(ISelectSymbolDialogPtr* pointer)
     {
         *(long*)pointer = 0L;
         return pointer;
     }
 
-    internal static unsafe ISelectSymbolDialog* GetSelectSymbolDialogPtr(kb* pointer)
+    internal static unsafe ISelectSymbolDialog* GetSelectSymbolDialogPtr(ISelectSymbolDialogPtr* pointer)
     {
         return (ISelectSymbolDialog*)(*(long*)pointer);
     }
 
-    internal static unsafe ISelectSymbolDialog* GetSelectSymbolDialog(kb* pointer)
+    internal static unsafe ISelectSymbolDialog* GetSelectSymbolDialog(ISelectSymbolDialogPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -805,7 +805,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyLoadArchive(mcstg_helpers.CMCStgLoadArhive* archive)
     {
-        ist((mcstg_helpers.serialization.tr*)archive);
+        ist((mcstg_helpers.serialization.LoadArchiveBase*)archive);
     }
 
     /// <summary>
@@ -817,13 +817,13 @@ internal partial class Module1
         dcg = kar() - 7u;
     }
 
-    internal static unsafe sg* SetNull(sg* pointer)
+    internal static unsafe IMCContextPtr* SetNull(IMCContextPtr* pointer)
     {
         *(long*)pointer = 0L;
         return pointer;
     }
 
-    internal static unsafe ITS_tsServer.ItsServer* GetServer(sh* pointer)
+    internal static unsafe ITS_tsServer.ItsServer* GetServer(ItsServerPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -831,7 +831,7 @@ internal partial class Module1
         return (ITS_tsServer.ItsServer*)raw;
     }
 
-    internal static unsafe ITS_Portfolio.IPortfolioATExecuter* GetATExecuter(si* pointer)
+    internal static unsafe ITS_Portfolio.IPortfolioATExecuter* GetATExecuter(IPortfolioATExecuterPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -839,12 +839,12 @@ internal partial class Module1
         return (ITS_Portfolio.IPortfolioATExecuter*)raw;
     }
 
-    internal static unsafe ITS_PortfolioStrategy.IStrategyResults* GetStrategyResultsPtr(rw* pointer)
+    internal static unsafe ITS_PortfolioStrategy.IStrategyResults* GetStrategyResultsPtr(IStrategyResultsPtr* pointer)
     {
         return (ITS_PortfolioStrategy.IStrategyResults*)(*(long*)pointer);
     }
 
-    internal static unsafe ITS_PortfolioStrategy.IStrategyResults* GetStrategyResults(rw* pointer)
+    internal static unsafe ITS_PortfolioStrategy.IStrategyResults* GetStrategyResults(IStrategyResultsPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -852,13 +852,13 @@ internal partial class Module1
         return (ITS_PortfolioStrategy.IStrategyResults*)raw;
     }
 
-    internal static unsafe sk* SetNull(sk* pointer)
+    internal static unsafe IMemoryStgPtr* SetNull(IMemoryStgPtr* pointer)
     {
         *(long*)pointer = 0L;
         return pointer;
     }
 
-    internal static unsafe ITS_MCStg.IMemoryStg* GetMemoryStg(sk* pointer)
+    internal static unsafe ITS_MCStg.IMemoryStg* GetMemoryStg(IMemoryStgPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -866,7 +866,7 @@ internal partial class Module1
         return (ITS_MCStg.IMemoryStg*)raw;
     }
 
-    internal static unsafe ITS_PortfolioSymbols.ISymbolsProperties* GetSymbolsProperties(sl* pointer)
+    internal static unsafe ITS_PortfolioSymbols.ISymbolsProperties* GetSymbolsProperties(ISymbolsPropertiesPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -874,7 +874,7 @@ internal partial class Module1
         return (ITS_PortfolioSymbols.ISymbolsProperties*)raw;
     }
 
-    internal static unsafe ITS_PortfolioStrategy.IPortfolioProperties* GetPortfolioProperties(sm* pointer)
+    internal static unsafe ITS_PortfolioStrategy.IPortfolioProperties* GetPortfolioProperties(IPortfolioPropertiesPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -882,7 +882,7 @@ internal partial class Module1
         return (ITS_PortfolioStrategy.IPortfolioProperties*)raw;
     }
 
-    internal static unsafe ITS_Portfolio.IPortfolioLoadingDataControl* GetLoadingDataControl(sn* pointer)
+    internal static unsafe ITS_Portfolio.IPortfolioLoadingDataControl* GetLoadingDataControl(IPortfolioLoadingDataControlPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -890,12 +890,12 @@ internal partial class Module1
         return (ITS_Portfolio.IPortfolioLoadingDataControl*)raw;
     }
 
-    internal static unsafe ITS_StudyRunner.IPortfolioRTStrategy* GetRTStrategyPtr(rv* pointer)
+    internal static unsafe ITS_StudyRunner.IPortfolioRTStrategy* GetRTStrategyPtr(IPortfolioRTStrategyPtr* pointer)
     {
         return (ITS_StudyRunner.IPortfolioRTStrategy*)(*(long*)pointer);
     }
 
-    internal static unsafe ITS_StudyRunner.IPortfolioRTStrategy* GetRTStrategy(rv* pointer)
+    internal static unsafe ITS_StudyRunner.IPortfolioRTStrategy* GetRTStrategy(IPortfolioRTStrategyPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -944,7 +944,7 @@ internal partial class Module1
         return (std.sx*)(*(long*)iterator + 24L);
     }
 
-    internal static unsafe ta* CreateInstance(ta* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static unsafe IMCContainerSharedPtr* CreateInstance(IMCContainerSharedPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
         var hr = ihy(pointer, clsid, pOuter, dwClsContext);
@@ -953,7 +953,7 @@ internal partial class Module1
         return pointer;
     }
 
-    internal static unsafe MCShared.IMCContainerShared* GetContainerShared(ta* pointer)
+    internal static unsafe MCShared.IMCContainerShared* GetContainerShared(IMCContainerSharedPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -965,7 +965,7 @@ internal partial class Module1
     /// Same checked read as GetContainerShared: an empty holder raises E_POINTER instead of
     /// returning null.
     /// </summary>
-    internal static unsafe MCShared.IMCContainerShared* DereferenceContainerShared(ta* pointer)
+    internal static unsafe MCShared.IMCContainerShared* DereferenceContainerShared(IMCContainerSharedPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -1095,7 +1095,7 @@ internal partial class Module1
         return allocator;
     }
 
-    internal static unsafe int LoadArchiveCall(mcstg_helpers.serialization.tr* archive, _bstr_t* _data, _bstr_t* _PropName)
+    internal static unsafe int LoadArchiveCall(mcstg_helpers.serialization.LoadArchiveBase* archive, _bstr_t* _data, _bstr_t* _PropName)
     {
         return ipf((mcstg_helpers.CMCStgLoadArhive*)archive, _data, _PropName);
     }
@@ -1109,7 +1109,7 @@ internal partial class Module1
         return (sbyte*)(*(long*)vector);
     }
 
-    internal static unsafe ITS_MCStg.IMCContext* GetContext(sg* pointer)
+    internal static unsafe ITS_MCStg.IMCContext* GetContext(IMCContextPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)
@@ -1118,7 +1118,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool HasContext(sg* pointer)
+    internal static unsafe bool HasContext(IMCContextPtr* pointer)
     {
         return *(long*)pointer != 0L;
     }
@@ -1274,10 +1274,10 @@ internal partial class Module1
 
     internal static unsafe void DestroySaveArchive(mcstg_helpers.CMCStgSaveArhive* archive)
     {
-        ipv((mcstg_helpers.serialization.uh*)archive);
+        ipv((mcstg_helpers.serialization.SaveArchiveBase*)archive);
     }
 
-    internal static unsafe ITS_PortfolioGrid.ISymbolsGrid* GetSymbolsGrid(ru* pointer)
+    internal static unsafe ITS_PortfolioGrid.ISymbolsGrid* GetSymbolsGrid(ISymbolsGridPtr* pointer)
     {
         var raw = (ulong)(*(long*)pointer);
         if (raw == 0ul)

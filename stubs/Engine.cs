@@ -144,14 +144,14 @@ namespace ITS_Portfolio
         public void StopATAfterHibernate(int cmdID) => Server.StopATAfterHibernate(cmdID);
 
         // The engine is its own data loader and automated-trading executer.
-        public void GetDataLoader(sn* loader) => ComServers.CreateInstance(loader, "IPortfolioManager");
-        public void GetATExecuter(si* executer) => ComServers.CreateInstance(executer, "IPortfolioManager");
-        public void GetBackTester(bs* executer) => Engine.HandOut(executer, Engine.BackTester);
-        public void GetRTBackTester(bs* executer) => Engine.HandOut(executer, Engine.RTBackTester);
-        public void GetOptimizer(bs* executer) => Engine.HandOut(executer, Engine.CurrentOptimizer);
-        public void GetCurrentOptimizer(hx* optimizer) => Engine.HandOutOptimizer(optimizer, Engine.CurrentOptimizer);
-        public void GetClassicOptimizer(hx* optimizer) => Engine.HandOutOptimizer(optimizer, Engine.ClassicOptimizer);
-        public void GetWFOOptimizer(hx* optimizer) => Engine.HandOutOptimizer(optimizer, Engine.WFOOptimizer);
+        public void GetDataLoader(IPortfolioLoadingDataControlPtr* loader) => ComServers.CreateInstance(loader, "IPortfolioManager");
+        public void GetATExecuter(IPortfolioATExecuterPtr* executer) => ComServers.CreateInstance(executer, "IPortfolioManager");
+        public void GetBackTester(IPortfolioExecuterPtr* executer) => Engine.HandOut(executer, Engine.BackTester);
+        public void GetRTBackTester(IPortfolioExecuterPtr* executer) => Engine.HandOut(executer, Engine.RTBackTester);
+        public void GetOptimizer(IPortfolioExecuterPtr* executer) => Engine.HandOut(executer, Engine.CurrentOptimizer);
+        public void GetCurrentOptimizer(IOptimizerPtr* optimizer) => Engine.HandOutOptimizer(optimizer, Engine.CurrentOptimizer);
+        public void GetClassicOptimizer(IOptimizerPtr* optimizer) => Engine.HandOutOptimizer(optimizer, Engine.ClassicOptimizer);
+        public void GetWFOOptimizer(IOptimizerPtr* optimizer) => Engine.HandOutOptimizer(optimizer, Engine.WFOOptimizer);
 
         public void ShowReport(PerformanceReportResults* results) => Server.ShowReport("performance", results->Calculation);
         public void ShowReport(OptimizationReportResults* results) => Server.ShowReport("optimization", results->Calculation);
@@ -199,7 +199,7 @@ namespace ITS_Optimization
         private IntPtr m_server;
 
         // The optimization dialog of the executer's calculation.
-        public void CreateResolveDlg(IUnknown* executer, qr* dlg) => *(IntPtr*)dlg = (IntPtr)executer;
+        public void CreateResolveDlg(IUnknown* executer, IResolveDlgPtr* dlg) => *(IntPtr*)dlg = (IntPtr)executer;
     }
 
     public unsafe struct IResolveDlg

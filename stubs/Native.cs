@@ -7,17 +7,17 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct _GUID { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct _RTL_CRITICAL_SECTION { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct _variant_t { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct aas { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct at { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct bs { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct bu { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IInputHelperPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IUnknownPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioExecuterPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioResolveResultsPtr { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct bv { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct CStoragesFactory { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct HINSTANCE__ { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct HKEY__ { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct HRSRC__ { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct HWND__ { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct hx { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IOptimizerPtr { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IConnectionPoint { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IConnectionPointContainer { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioFormatSignalPageFlag { }
@@ -26,49 +26,49 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ITypeInfo { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct ITypeInfo2 { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct IUnknown { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct kb { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct kc { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct lv { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct pm { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct pn { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct po { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct pr { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct py { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct pz { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qd { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qg { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qh { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qi { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qj { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qq { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct qr { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct rb { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct rd { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ru { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct rv { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct rw { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sg { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sh { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct si { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sj { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sk { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sl { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sm { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct sn { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ta { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISelectSymbolDialogPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISelectedSymbolListPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IBugSlayerPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyResolverPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IOptimizationResultsHelperPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyCustomsPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyManagerPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyObjectPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyPropertiesPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPLEditorCommandsPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IFormatStrategyDlgPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IAddSignalsDialogPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IFormatSignalDialogPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioFormatSignalPageFlagPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IOptimizeManagerPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IResolveDlgPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ImcCustomResolutionsPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ImcUniversalParserPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISymbolsGridPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioRTStrategyPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyResultsPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMCContextPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ItsServerPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioATExecuterPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct StrategyHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMemoryStgPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISymbolsPropertiesPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioPropertiesPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioLoadingDataControlPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMCContainerSharedPtr { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct tagVARIANT { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct tp { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ul { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct uu { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct vd { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct vu { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct vw { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct vx { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct vy { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct wa { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct we { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct wf { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct zb { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMCStoragePtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMCPersistPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IPortfolioManagerPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ISignalHelperPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IGridManagerPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct ITradingServerPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct PortfolioManagerHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IStrategyEventsPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IConnectionPointContainerPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct EnvironmentHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IConnectionPointPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct IMCBrokerPtr { }
 
 namespace ATL
 {
@@ -256,8 +256,8 @@ namespace mcstg_helpers
 }
 namespace mcstg_helpers.serialization
 {
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct tr { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct uh { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct LoadArchiveBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] public struct SaveArchiveBase { }
 }
 namespace portfolio.data_manager
 {

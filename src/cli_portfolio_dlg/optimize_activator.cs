@@ -12,7 +12,7 @@ namespace cli_portfolio_dlg
         unsafe IUnknown* m_opt_mngr;
         Boolean m_result;
         
-        public unsafe optimize_activator( at* _executer,  at* _opt_mngr )
+        public unsafe optimize_activator( IUnknownPtr* _executer,  IUnknownPtr* _opt_mngr )
         { 
             // Each argument holds an interface pointer, so it is read through one level of
             // indirection. The pointer is copied without AddRef, so the caller must keep both
@@ -27,9 +27,9 @@ namespace cli_portfolio_dlg
         /// </summary>
         public unsafe void DoModal()
         {
-            qq opt_mngr;
+            IOptimizeManagerPtr opt_mngr;
             Module1.QueryInterface(&opt_mngr, m_opt_mngr);
-            qr dlg;
+            IResolveDlgPtr dlg;
             Module1.SetNull(&dlg);
             Module1.GetOptimizeManager(&opt_mngr)->CreateResolveDlg(m_executer, &dlg);
             m_result = Module1.GetResolveDlg(&dlg)->DoModal();

@@ -8,7 +8,7 @@ namespace PortfolioManagerAdapter.dialogs
     {
         public unsafe void DoModal()
         {
-            qg dlg;
+            IFormatStrategyDlgPtr dlg;
             _GUID clsid = default;
             Module1.CreateInstance(&dlg, &clsid, null, 1);
             Module1.GetFormatStrategyDlg(&dlg)->DoModal(m_strategy, m_strategy_manager, m_start_page);
@@ -19,7 +19,7 @@ namespace PortfolioManagerAdapter.dialogs
     {
         public unsafe void DoModal()
         {
-            qh dlg;
+            IAddSignalsDialogPtr dlg;
             _GUID clsid = default;
             Module1.CreateInstance(&dlg, &clsid, null, 1);
             Module1.GetAddSignalsDialog(&dlg)->AddSignals(m_strategy);
@@ -33,7 +33,7 @@ namespace PortfolioManagerAdapter.dialogs
     {
         public unsafe void DoModal()
         {
-            qh dlg;
+            IAddSignalsDialogPtr dlg;
             _GUID clsid = default;
             Module1.CreateInstance(&dlg, &clsid, null, 1);
             Module1.GetAddSignalsDialog(&dlg)->SelectPMMSignal(m_portfolio_strategy_manager);
@@ -44,7 +44,7 @@ namespace PortfolioManagerAdapter.dialogs
     {
         public unsafe void DoModal()
         {
-            qi dlg;
+            IFormatSignalDialogPtr dlg;
             _GUID clsid = default;
             Module1.CreateInstance(&dlg, &clsid, null, 1);
             Module1.GetFormatSignalDialog(&dlg)->DoModal(m_signal, m_for_PMM);

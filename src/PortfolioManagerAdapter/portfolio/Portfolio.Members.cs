@@ -28,7 +28,7 @@ namespace PortfolioManagerAdapter.portfolio
         public unsafe PortfolioManager(IEnvironment _environment, Byte[] _data)
         {
             m_environment = _environment;
-            m_impl = new rs(create_impl());
+            m_impl = new PortfolioManagerImplPtr(create_impl());
 
             Boolean success = false;
             try
@@ -96,7 +96,7 @@ namespace PortfolioManagerAdapter.portfolio
         /// </summary>
         private unsafe void _apply_data_server_mode(DataServerMode _mode)
         {
-            sh server;
+            ItsServerPtr server;
             Module1.ivb(&server, null, null, 1u);
             if (!Module1.GetServer(&server)->SwitchMode(_mode))
             {
@@ -109,7 +109,7 @@ namespace PortfolioManagerAdapter.portfolio
         /// </summary>
         private unsafe void _apply_portfolio_properties()
         {
-            sm properties;
+            IPortfolioPropertiesPtr properties;
             create_host_object(&properties, "IPortfolioProperties");
             Module1.GetPortfolioProperties(&properties)->Apply(m_portfolio_properties);
         }
@@ -119,7 +119,7 @@ namespace PortfolioManagerAdapter.portfolio
         /// </summary>
         private unsafe void _apply_symbols_settings()
         {
-            sl settings;
+            ISymbolsPropertiesPtr settings;
             create_host_object(&settings, "ISymbolsProperties");
             Module1.GetSymbolsProperties(&settings)->Apply(m_symbols_common);
         }
@@ -129,14 +129,14 @@ namespace PortfolioManagerAdapter.portfolio
         /// </summary>
         unsafe Boolean PortfolioManagerHost.FindSymbol(ref Instrument _symbol_info)
         {
-            rd parser;
+            ImcUniversalParserPtr parser;
             create_host_object(&parser, "ImcUniversalParser");
             return Module1.GetUniversalParser(&parser)->ParseSymbol(ref _symbol_info);
         }
 
         unsafe Boolean PortfolioManagerHost.IsSymbolExist(Instrument _symbol_info)
         {
-            rd parser;
+            ImcUniversalParserPtr parser;
             create_host_object(&parser, "ImcUniversalParser");
             return Module1.GetUniversalParser(&parser)->SymbolExists(_symbol_info);
         }

@@ -29,7 +29,7 @@ namespace PortfolioManagerAdapter.portfolio
         /// </summary>
         unsafe NativeRef* PortfolioManagerHost.get_RawStrategyManager(NativeRef* result)
         {
-            *(details.PortfolioManagerImpl**)result = cli_auto_ptr.rs.op_PointerDereference(m_impl);
+            *(details.PortfolioManagerImpl**)result = cli_auto_ptr.PortfolioManagerImplPtr.op_PointerDereference(m_impl);
             return result;
         }
     }

@@ -7,7 +7,7 @@ namespace PortfolioManagerAdapter.portfolio
         /// <summary>
         /// The host's calculation engine. It is one object for the process, so each use asks for it.
         /// </summary>
-        internal static unsafe ITS_Portfolio.IPortfolioManager* get_engine(uu* _engine)
+        internal static unsafe ITS_Portfolio.IPortfolioManager* get_engine(IPortfolioManagerPtr* _engine)
         {
             Module1.ivd(_engine, null, null, 0);
             return Module1.ivf(_engine);
@@ -15,15 +15,15 @@ namespace PortfolioManagerAdapter.portfolio
 
         unsafe NativeRef* PortfolioManagerHost.get_DataLoader(NativeRef* result)
         {
-            uu engine;
-            get_engine(&engine)->GetDataLoader((sn*)result);
+            IPortfolioManagerPtr engine;
+            get_engine(&engine)->GetDataLoader((IPortfolioLoadingDataControlPtr*)result);
             return result;
         }
 
         unsafe NativeRef* PortfolioManagerHost.get_BackTester(NativeRef* result)
         {
-            uu engine;
-            get_engine(&engine)->GetBackTester((bs*)result);
+            IPortfolioManagerPtr engine;
+            get_engine(&engine)->GetBackTester((IPortfolioExecuterPtr*)result);
             return result;
         }
 
@@ -32,8 +32,8 @@ namespace PortfolioManagerAdapter.portfolio
         /// </summary>
         unsafe NativeRef* PortfolioManagerHost.get_Optimizer(NativeRef* result)
         {
-            uu engine;
-            get_engine(&engine)->GetOptimizer((bs*)result);
+            IPortfolioManagerPtr engine;
+            get_engine(&engine)->GetOptimizer((IPortfolioExecuterPtr*)result);
             return result;
         }
 
@@ -42,30 +42,30 @@ namespace PortfolioManagerAdapter.portfolio
         /// </summary>
         unsafe NativeRef* PortfolioManagerHost.get_CurrentOptimizer(NativeRef* result)
         {
-            uu engine;
-            get_engine(&engine)->GetCurrentOptimizer((hx*)result);
+            IPortfolioManagerPtr engine;
+            get_engine(&engine)->GetCurrentOptimizer((IOptimizerPtr*)result);
             return result;
         }
 
         unsafe NativeRef* PortfolioManagerHost.get_WFOOptimizer(NativeRef* result)
         {
-            uu engine;
-            get_engine(&engine)->GetWFOOptimizer((hx*)result);
+            IPortfolioManagerPtr engine;
+            get_engine(&engine)->GetWFOOptimizer((IOptimizerPtr*)result);
             return result;
         }
 
         unsafe NativeRef* PortfolioManagerHost.get_ClassicOptimizer(NativeRef* result)
         {
-            uu engine;
-            get_engine(&engine)->GetClassicOptimizer((hx*)result);
+            IPortfolioManagerPtr engine;
+            get_engine(&engine)->GetClassicOptimizer((IOptimizerPtr*)result);
             return result;
         }
 
         unsafe NativeRef* PortfolioManagerHost.get_RawOptimizeManager(NativeRef* result)
         {
-            bs optimizer;
+            IPortfolioExecuterPtr optimizer;
             ((PortfolioManagerHost)this).get_Optimizer((NativeRef*)&optimizer);
-            Module1.QueryInterface((qq*)result, (IUnknown*)Module1.GetPortfolioExecuter(&optimizer));
+            Module1.QueryInterface((IOptimizeManagerPtr*)result, (IUnknown*)Module1.GetPortfolioExecuter(&optimizer));
             return result;
         }
 
@@ -73,15 +73,15 @@ namespace PortfolioManagerAdapter.portfolio
         {
             get
             {
-                uu engine;
-                get_engine(&engine)->GetRTBackTester((bs*)result);
+                IPortfolioManagerPtr engine;
+                get_engine(&engine)->GetRTBackTester((IPortfolioExecuterPtr*)result);
                 return result;
             }
         }
 
         unsafe void PortfolioManagerHost.PrepareAT(int cmdID, Boolean _switch_at_on)
         {
-            uu engine;
+            IPortfolioManagerPtr engine;
             get_engine(&engine)->PrepareAT(cmdID, _switch_at_on);
         }
 
@@ -90,7 +90,7 @@ namespace PortfolioManagerAdapter.portfolio
         /// </summary>
         unsafe Boolean PortfolioManagerHost.ActivateRTPortfolio()
         {
-            uu engine;
+            IPortfolioManagerPtr engine;
             Boolean success = get_engine(&engine)->ActivateRT();
             m_deactivating_AT_in_progress = false;
             OnResolved(success);
@@ -106,7 +106,7 @@ namespace PortfolioManagerAdapter.portfolio
             if (m_deactivating_AT_in_progress)
                 return;
             m_deactivating_AT_in_progress = true;
-            uu engine;
+            IPortfolioManagerPtr engine;
             get_engine(&engine)->DeactivateRT(cmdID, ctx);
         }
 
@@ -115,7 +115,7 @@ namespace PortfolioManagerAdapter.portfolio
         /// </summary>
         unsafe void PortfolioManagerHost.StopATAferHibernate(int cmdID, Object ctx)
         {
-            uu engine;
+            IPortfolioManagerPtr engine;
             get_engine(&engine)->StopATAfterHibernate(cmdID);
             ((PortfolioManagerHost)this).DeactivateRTPortfolio(cmdID, ctx);
         }

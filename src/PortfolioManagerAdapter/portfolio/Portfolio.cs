@@ -17,7 +17,7 @@ namespace PortfolioManagerAdapter.portfolio
     public partial class PortfolioManager : PMAdapterInterface.portfolio.PortfolioManagerImpl, PortfolioManagerHostEx, PMAdapterInterface.portfolio.IPortfolioBarPerformanceRaw
     {
         private IEnvironment m_environment;
-        private readonly rs m_impl;
+        private readonly PortfolioManagerImplPtr m_impl;
         private CommandsCollection m_cmd_coll;
         private SymbolsCommonSettings m_symbols_common;
         private PortfolioProperties m_portfolio_properties;
@@ -136,7 +136,7 @@ namespace PortfolioManagerAdapter.portfolio
         // PortfolioManagerHostEx implementation
         unsafe details.PortfolioManagerImpl* PortfolioManagerHostEx.Implementator()
         {
-            return cli_auto_ptr.rs.op_PointerDereference(m_impl);
+            return cli_auto_ptr.PortfolioManagerImplPtr.op_PointerDereference(m_impl);
         }
 
         // implementation for internal resolutions resolve operations       

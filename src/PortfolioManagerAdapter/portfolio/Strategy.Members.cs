@@ -44,7 +44,7 @@ namespace PortfolioManagerAdapter.portfolio
         {
             details.PortfolioStrategyImpl* impl = (details.PortfolioStrategyImpl*)Marshal.AllocHGlobal(sizeof(details.PortfolioStrategyImpl));
             Module1.jfy(&impl->m_strategy, this);
-            m_impl = new rr();
+            m_impl = new PortfolioStrategyImplPtr();
             m_impl.reset(impl);
 
             m_name = "Strategy";

@@ -143,7 +143,7 @@ namespace PortfolioManagerAdapter.portfolio
 
         private unsafe details.PortfolioStrategyImpl* strategy()
         {
-            return cli_auto_ptr.rr.op_PointerDereference(m_impl);
+            return cli_auto_ptr.PortfolioStrategyImplPtr.op_PointerDereference(m_impl);
         }
 
         private static Boolean is_signal_on( ITS_PortfolioStrategy.ESignalState _state )
@@ -195,7 +195,7 @@ namespace PortfolioManagerAdapter.portfolio
             }
         }
 
-        private readonly rr m_impl;
+        private readonly PortfolioStrategyImplPtr m_impl;
         private SymbolsGrid m_grid;
         private SignalsCollection m_signals;
         private Boolean m_is_locked;

@@ -28,9 +28,9 @@ namespace PortfolioManagerAdapter.portfolio.commands
             return CommandID.ReportPerformanceHistory;
         }
 
-        protected override unsafe bs* get_executer( bs* _executer )
+        protected override unsafe IPortfolioExecuterPtr* get_executer( IPortfolioExecuterPtr* _executer )
         {
-            return (bs*)host.get_BackTester( (NativeRef*)_executer );
+            return (IPortfolioExecuterPtr*)host.get_BackTester( (NativeRef*)_executer );
         }
 
         protected override unsafe bool show_calc_progress()
@@ -215,8 +215,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected override unsafe PerformanceReportResults* results( PerformanceReportResults* _result )
         {
-            bs back_tester;
-            return executer_results( (bs*)host.get_BackTester( (NativeRef*)&back_tester ), _result );
+            IPortfolioExecuterPtr back_tester;
+            return executer_results( (IPortfolioExecuterPtr*)host.get_BackTester( (NativeRef*)&back_tester ), _result );
         }
     }
 
@@ -229,8 +229,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected override unsafe PerformanceReportResults* results( PerformanceReportResults* _result )
         {
-            bs rt_back_tester;
-            return executer_results( (bs*)host[ (NativeRef*)&rt_back_tester ], _result );
+            IPortfolioExecuterPtr rt_back_tester;
+            return executer_results( (IPortfolioExecuterPtr*)host[ (NativeRef*)&rt_back_tester ], _result );
         }
     }
 
@@ -306,8 +306,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected override unsafe OptimizationReportResults* results( OptimizationReportResults* _result )
         {
-            hx optimizer;
-            return optimizer_results( (hx*)host.get_CurrentOptimizer( (NativeRef*)&optimizer ), _result );
+            IOptimizerPtr optimizer;
+            return optimizer_results( (IOptimizerPtr*)host.get_CurrentOptimizer( (NativeRef*)&optimizer ), _result );
         }
         #endregion
 
@@ -343,8 +343,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected override unsafe OptimizationReportResults* results( OptimizationReportResults* _result )
         {
-            hx optimizer;
-            return optimizer_results( (hx*)host.get_ClassicOptimizer( (NativeRef*)&optimizer ), _result );
+            IOptimizerPtr optimizer;
+            return optimizer_results( (IOptimizerPtr*)host.get_ClassicOptimizer( (NativeRef*)&optimizer ), _result );
         }
     }
 
@@ -358,8 +358,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected override unsafe OptimizationReportResults* results( OptimizationReportResults* _result )
         {
-            hx optimizer;
-            return optimizer_results( (hx*)host.get_WFOOptimizer( (NativeRef*)&optimizer ), _result );
+            IOptimizerPtr optimizer;
+            return optimizer_results( (IOptimizerPtr*)host.get_WFOOptimizer( (NativeRef*)&optimizer ), _result );
         }
 
         #endregion

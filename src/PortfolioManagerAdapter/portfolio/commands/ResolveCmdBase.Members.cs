@@ -45,21 +45,21 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         protected unsafe bool run_executer(show_progress_dlg_impl _show_progress)
         {
-            bs executer;
+            IPortfolioExecuterPtr executer;
             get_executer(&executer);
-            return _show_progress((at*)&executer);
+            return _show_progress((IUnknownPtr*)&executer);
         }
 
-        protected unsafe bool calculate(at* _executer)
+        protected unsafe bool calculate(IUnknownPtr* _executer)
         {
-            return Module1.GetPortfolioExecuter((bs*)_executer)->Resolve();
+            return Module1.GetPortfolioExecuter((IPortfolioExecuterPtr*)_executer)->Resolve();
         }
 
-        private unsafe bool load_data(at* _executer)
+        private unsafe bool load_data(IUnknownPtr* _executer)
         {
             NativeRef loader;
             host.get_DataLoader(&loader);
-            return Module1.GetLoadingDataControl((sn*)&loader)->LoadData(*(IUnknown**)_executer);
+            return Module1.GetLoadingDataControl((IPortfolioLoadingDataControlPtr*)&loader)->LoadData(*(IUnknown**)_executer);
         }
     }
 
@@ -74,9 +74,9 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
     internal partial class OptimizeCmd
     {
-        protected override unsafe bs* get_executer(bs* _executer)
+        protected override unsafe IPortfolioExecuterPtr* get_executer(IPortfolioExecuterPtr* _executer)
         {
-            return (bs*)host.get_Optimizer((NativeRef*)_executer);
+            return (IPortfolioExecuterPtr*)host.get_Optimizer((NativeRef*)_executer);
         }
 
         protected override unsafe bool show_calc_progress()
@@ -89,11 +89,11 @@ namespace PortfolioManagerAdapter.portfolio.commands
         /// </summary>
         public unsafe void DoModal()
         {
-            bs executer;
+            IPortfolioExecuterPtr executer;
             get_executer(&executer);
             NativeRef opt_mngr;
             host.get_RawOptimizeManager(&opt_mngr);
-            m_MR = Module1.ShowOptimizeDialog((at*)&executer, (at*)&opt_mngr);
+            m_MR = Module1.ShowOptimizeDialog((IUnknownPtr*)&executer, (IUnknownPtr*)&opt_mngr);
         }
     }
 
@@ -104,7 +104,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             PerformanceReportResults report;
             if (null != results(&report))
             {
-                uu engine;
+                IPortfolioManagerPtr engine;
                 PortfolioManager.get_engine(&engine)->ShowReport(&report);
             }
         }
@@ -120,7 +120,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             return old_state != m_enabled;
         }
 
-        protected static unsafe PerformanceReportResults* executer_results(bs* _executer, PerformanceReportResults* _result)
+        protected static unsafe PerformanceReportResults* executer_results(IPortfolioExecuterPtr* _executer, PerformanceReportResults* _result)
         {
             return Module1.GetPortfolioExecuter(_executer)->GetReportResults(_result) ? _result : null;
         }
@@ -133,7 +133,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             OptimizationReportResults report;
             if (null != results(&report))
             {
-                uu engine;
+                IPortfolioManagerPtr engine;
                 PortfolioManager.get_engine(&engine)->ShowReport(&report);
             }
         }
@@ -152,7 +152,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
         /// <summary>
         /// The host hands out no optimizer while it has no results.
         /// </summary>
-        protected static unsafe OptimizationReportResults* optimizer_results(hx* _optimizer, OptimizationReportResults* _result)
+        protected static unsafe OptimizationReportResults* optimizer_results(IOptimizerPtr* _optimizer, OptimizationReportResults* _result)
         {
             if (!Module1.HasOptimizer(_optimizer))
                 return null;

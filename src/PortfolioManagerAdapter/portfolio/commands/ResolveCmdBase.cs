@@ -63,8 +63,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
       return true;
     }
 
-    protected unsafe delegate bool show_progress_dlg_impl(at* _executer);
-    protected unsafe abstract bs* get_executer(bs* _executer);
+    protected unsafe delegate bool show_progress_dlg_impl(IUnknownPtr* _executer);
+    protected unsafe abstract IPortfolioExecuterPtr* get_executer(IPortfolioExecuterPtr* _executer);
     /// <summary>
     /// Assumes the command lookup returns a BaseCommand. The report command only gets a logged
     /// child id.

@@ -110,7 +110,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
         {
             SignalIdOwned id = host.Environment.CurrentSignals[0];
             Signal signal = (Signal)host.StrategyColl.Get(id.StrategyID).SignalsInner.Get(id.Id.Value);
-            qd editor;
+            IPLEditorCommandsPtr editor;
             int hr = HostStubs.ComServers.CreateInstance(&editor, "ITS_StudyRunner.IPLEditorCommands");
             if (hr < 0)
             {

@@ -13,25 +13,25 @@ namespace PortfolioManagerAdapter.portfolio
 namespace PortfolioManagerAdapter.portfolio.details
 {
     /// <summary>
-    /// Native side of PortfolioManager, owned by cli_auto_ptr.rs and destroyed by
-    /// Module1.delete_portfolio_impl. It holds GCHandles to the manager and to its environment.
+    /// Native side of PortfolioManager, owned by cli_auto_ptr.PortfolioManagerImplPtr and destroyed
+    /// by Module1.delete_portfolio_impl. It holds GCHandles to the manager and to its environment.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     internal struct PortfolioManagerImpl
     {
-        internal vx m_manager;
-        internal we m_environment;
+        internal PortfolioManagerHandle m_manager;
+        internal EnvironmentHandle m_environment;
     }
 
     /// <summary>
-    /// Native side of Strategy, owned by cli_auto_ptr.rr and destroyed by
-    /// Module1.delete_portfolio_strategy_impl. Module1 reads the Strategy's GCHandle from the first
-    /// eight bytes, so m_strategy must stay the first field.
+    /// Native side of Strategy, owned by cli_auto_ptr.PortfolioStrategyImplPtr and destroyed by
+    /// Module1.delete_portfolio_strategy_impl. Module1 reads the Strategy's GCHandle from the
+    /// first eight bytes, so m_strategy must stay the first field.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     internal struct PortfolioStrategyImpl
     {
-        internal sj m_strategy;
+        internal StrategyHandle m_strategy;
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PortfolioClientEnviromentImpl { }
@@ -46,7 +46,7 @@ namespace PortfolioManagerAdapter.portfolio.old_serialize
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CDataSeriesPropertiesGroup { }
 }
 
-// Imported by cli_auto_ptr/rs.cs and details/SerializeHelper.cs; no type lives here.
+// Imported by cli_auto_ptr/PortfolioManagerImplPtr.cs and details/SerializeHelper.cs; no type lives here.
 namespace PortfolioManagerAdapter.helpers.NativeWrappers
 {
 }

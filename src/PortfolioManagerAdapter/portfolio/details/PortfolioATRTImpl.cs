@@ -16,8 +16,8 @@ namespace PortfolioManagerAdapter.portfolio.details
         /// </summary>
         public unsafe void Update()
         {
-            uu engine;
-            si executer;
+            IPortfolioManagerPtr engine;
+            IPortfolioATExecuterPtr executer;
             PortfolioManager.get_engine(&engine)->GetATExecuter(&executer);
             m_executer = Module1.GetATExecuter(&executer);
         }

@@ -70,7 +70,7 @@ namespace PortfolioManagerAdapter.portfolio.select_symbols
         /// </summary>
         protected unsafe List<Instrument> show_dialog(ESelectSymbolStartPage _start_page)
         {
-            kc list_ptr;
+            ISelectedSymbolListPtr list_ptr;
             Module1.CreateInstance(&list_ptr, null, null, 1u);
             ISelectedSymbolList* list = Module1.GetSelectedSymbolList(&list_ptr);
             list->Clear();
@@ -81,7 +81,7 @@ namespace PortfolioManagerAdapter.portfolio.select_symbols
 
             // Module1 has no creation overload for the dialog's holder; it is filled like the
             // universal parser's.
-            kb dialog_ptr;
+            ISelectSymbolDialogPtr dialog_ptr;
             Module1.SetNull(&dialog_ptr);
             int hr = HostStubs.ComServers.CreateInstance(&dialog_ptr, "ISelectSymbolDialog");
             if (hr < 0)

@@ -3,10 +3,10 @@ using PortfolioManagerAdapter.portfolio.details;
 
 namespace cli_auto_ptr
 {
-    partial class rs
+    partial class PortfolioManagerImplPtr
     {
         [SpecialName]
-        internal static unsafe PortfolioManagerImpl* op_PointerDereference(rs p) => p._Myptr;
+        internal static unsafe PortfolioManagerImpl* op_PointerDereference(PortfolioManagerImplPtr p) => p._Myptr;
 
         /// <summary>
         /// The holder owns the native portfolio, so disposing frees it through reset(null).

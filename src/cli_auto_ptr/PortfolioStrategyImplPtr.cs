@@ -4,7 +4,7 @@ using PortfolioManagerAdapter;
 
 namespace cli_auto_ptr
 {
-    partial class rr : IDisposable
+    partial class PortfolioStrategyImplPtr : IDisposable
     {
         private unsafe PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl* _Myptr;
 
@@ -36,7 +36,7 @@ namespace cli_auto_ptr
             GC.SuppressFinalize(this);
         }
 
-        public unsafe rr()
+        public unsafe PortfolioStrategyImplPtr()
         {
             _Myptr = null;
         }

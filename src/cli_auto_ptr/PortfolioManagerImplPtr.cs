@@ -6,16 +6,16 @@ using PortfolioManagerAdapter.portfolio.details;
 
 namespace cli_auto_ptr
 {
-    partial class rs : IDisposable
+    partial class PortfolioManagerImplPtr : IDisposable
     {
         private unsafe PortfolioManagerImpl* _Myptr;
 
-        public unsafe rs(PortfolioManagerImpl* _Ptr)
+        public unsafe PortfolioManagerImplPtr(PortfolioManagerImpl* _Ptr)
         {
             _Myptr = _Ptr;
         }
 
-        public unsafe rs()
+        public unsafe PortfolioManagerImplPtr()
         {
             _Myptr = null;
         }
@@ -26,7 +26,7 @@ namespace cli_auto_ptr
         /// here is freed unless it is the same one.
         /// </summary>
         [System.Runtime.CompilerServices.SpecialName]
-        public unsafe rs op_Assign(rs _Right)
+        public unsafe PortfolioManagerImplPtr op_Assign(PortfolioManagerImplPtr _Right)
         {
             PortfolioManagerImpl* _egsPtr = _Right._Myptr;
             _Right._Myptr = null;
@@ -58,7 +58,7 @@ namespace cli_auto_ptr
         }
 
         /// <summary>
-        /// Same rule as rr.reset: the old object is deleted only when it differs from the new one.
+        /// Same rule as PortfolioStrategyImplPtr.reset: the old object is deleted only when it differs from the new one.
         /// </summary>
         public unsafe void reset(PortfolioManagerImpl* _Ptr)
         { 
