@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 internal unsafe partial class Module1
 {
-    internal static bool ina(ISymbolsGridPtr* _Left, int _Right)
+    internal static bool IsSymbolsGridSet(ISymbolsGridPtr* _Left, int _Right)
     {
         // A nonzero right operand is rejected with the null-pointer HRESULT, so only a comparison
         // against a literal 0 is allowed; the result is true when the wrapped pointer is set.
@@ -14,7 +14,7 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static bool inb(IOptimizerPtr* _Left, int _Right)
+    internal static bool IsOptimizerSet(IOptimizerPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -23,7 +23,7 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static bool inc(IMemoryStgPtr* _Left, int _Right)
+    internal static bool IsMemoryStgSet(IMemoryStgPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -32,15 +32,15 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static void inl(PortfolioManagerAdapter.portfolio.old_serialize.CDataRangeGroup* _obj, mcstg_helpers.CMCStgLoadArhive* _arch) => iol(_obj, _arch);
+    internal static void ExtractDataRangeGroup(PortfolioManagerAdapter.portfolio.old_serialize.CDataRangeGroup* _obj, mcstg_helpers.CMCStgLoadArhive* _arch) => LoadDataRangeGroup(_obj, _arch);
 
-    internal static void inm(PortfolioManagerAdapter.portfolio.old_serialize.CDataSeriesPropertiesGroup* _obj, mcstg_helpers.CMCStgLoadArhive* _arch) => iom(_obj, _arch);
+    internal static void ExtractDataSeriesPropertiesGroup(PortfolioManagerAdapter.portfolio.old_serialize.CDataSeriesPropertiesGroup* _obj, mcstg_helpers.CMCStgLoadArhive* _arch) => LoadDataSeriesPropertiesGroup(_obj, _arch);
 
     /// <summary>
-    /// Negated form of ina: true when the wrapped pointer is null, with the same rule that the
-    /// right operand must be 0.
+    /// Negated form of IsSymbolsGridSet: true when the wrapped pointer is null, with the same rule
+    /// that the right operand must be 0.
     /// </summary>
-    internal static bool ino(ISymbolsGridPtr* _Left, int _Right)
+    internal static bool IsSymbolsGridNull(ISymbolsGridPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -49,7 +49,7 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static bool inp(IOptimizerPtr* _Left, int _Right)
+    internal static bool IsOptimizerNull(IOptimizerPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -58,7 +58,7 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static bool inq(IMemoryStgPtr* _Left, int _Right)
+    internal static bool IsMemoryStgNull(IMemoryStgPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -67,38 +67,29 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static void inv(PortfolioManagerAdapter.portfolio.old_serialize.CDataRangeGroup* _obj, mcstg_helpers.CMCStgLoadArhive* _arch) => iol(_obj, _arch);
+    internal static void SerializeDataRangeGroup(PortfolioManagerAdapter.portfolio.old_serialize.CDataRangeGroup* _obj, mcstg_helpers.CMCStgLoadArhive* _arch) => LoadDataRangeGroup(_obj, _arch);
 
-    internal static void inw(PortfolioManagerAdapter.portfolio.old_serialize.CDataSeriesPropertiesGroup* _obj, mcstg_helpers.CMCStgLoadArhive* _arch) => iom(_obj, _arch);
+    internal static void SerializeDataSeriesPropertiesGroup(PortfolioManagerAdapter.portfolio.old_serialize.CDataSeriesPropertiesGroup* _obj, mcstg_helpers.CMCStgLoadArhive* _arch) => LoadDataSeriesPropertiesGroup(_obj, _arch);
 
-    internal static std.sv* iod(std.sv* _Arg) => _Arg;
+    internal static std.sv* Move(std.sv* _Arg) => _Arg;
 
-    internal static std._Scalar_ptr_iterator_tag iof(sbyte* _Param_1, sbyte* _Param_2)
+    internal static std._Scalar_ptr_iterator_tag PointerCategory(sbyte* _Param_1, sbyte* _Param_2)
     {
         std._Scalar_ptr_iterator_tag _Result = default(std._Scalar_ptr_iterator_tag);
         return _Result;
     }
 
-    internal static sbyte* ioh(sbyte* _Src) => _Src;
+    internal static sbyte* UnwrapIterator(sbyte* _Src) => _Src;
 
-    internal static void ims(sbyte* _First, sbyte* _Last, std.ub* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+    internal static void DestroyRange(sbyte* _First, sbyte* _Last, std.ub* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
     {
     }
 
-    internal static sbyte* ioj(sbyte* _Result) => (sbyte*)0;
+    internal static sbyte* GetNullPointer(sbyte* _Result) => (sbyte*)0;
 
-    internal static ITS_PortfolioStrategy.IStrategyManager* ioo(IStrategyManagerPtr* _Left) => *(ITS_PortfolioStrategy.IStrategyManager**)_Left;
+    internal static ITS_PortfolioStrategy.IStrategyManager* GetStrategyManagerPtr(IStrategyManagerPtr* _Left) => *(ITS_PortfolioStrategy.IStrategyManager**)_Left;
 
-    internal static bool ipb(IStrategyObjectPtr* _Left, int _Right)
-    {
-        if (_Right != 0)
-        {
-            _com_issue_error(unchecked((int)0x80004003));
-        }
-        return *(void**)_Left != null;
-    }
-
-    internal static bool ipc(IPortfolioPropertiesPtr* _Left, int _Right)
+    internal static bool IsStrategyObjectSet(IStrategyObjectPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -107,7 +98,16 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static bool ipd(IStrategyObjectPtr* _Left, int _Right)
+    internal static bool IsPortfolioPropertiesSet(IPortfolioPropertiesPtr* _Left, int _Right)
+    {
+        if (_Right != 0)
+        {
+            _com_issue_error(unchecked((int)0x80004003));
+        }
+        return *(void**)_Left != null;
+    }
+
+    internal static bool IsStrategyObjectNull(IStrategyObjectPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -116,7 +116,7 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static bool ipe(IPortfolioPropertiesPtr* _Left, int _Right)
+    internal static bool IsPortfolioPropertiesNull(IPortfolioPropertiesPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -125,14 +125,14 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static IMCPersistPtr* ipn(IMCPersistPtr* _Left, IUnknown* _Right)
+    internal static IMCPersistPtr* QueryInterface(IMCPersistPtr* _Left, IUnknown* _Right)
     {
         *(void**)_Left = null;
         // The slot is cleared first so that a failed query leaves a null pointer behind instead of
         // stale data.
-        int status = ipm(_Left, _Right);
+        int status = _QueryInterface(_Left, _Right);
         // A "no such interface" result is not raised; the pointer simply stays null, so callers
-        // must check it (for example with ipq) before use.
+        // must check it (for example with HasMCPersist) before use.
         if (status < 0 && status != unchecked((int)0x80004002))
         {
             _com_issue_error(status);
@@ -140,9 +140,9 @@ internal unsafe partial class Module1
         return _Left;
     }
 
-    internal static bool ipq(IMCPersistPtr* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool HasMCPersist(IMCPersistPtr* _Left) => (*(void**)_Left != null) ? true : false;
 
-    internal static ITS_MCStg.IMCPersist* ipr(IMCPersistPtr* _Left)
+    internal static ITS_MCStg.IMCPersist* GetMCPersist(IMCPersistPtr* _Left)
     {
         // A null pointer is raised as the null-pointer HRESULT through _com_issue_error, so a
         // dereference path never receives null.
@@ -155,17 +155,18 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Unlike ipx, this accessor does not check for null and may return a null storage pointer.
+    /// Unlike GetMCStorage, this accessor does not check for null and may return a null storage
+    /// pointer.
     /// </summary>
-    internal static ITS_MCStg.IMCStorage* ips(IMCStoragePtr* _Left) => *(ITS_MCStg.IMCStorage**)_Left;
+    internal static ITS_MCStg.IMCStorage* GetMCStoragePtr(IMCStoragePtr* _Left) => *(ITS_MCStg.IMCStorage**)_Left;
 
-    internal static mcstg_helpers.CMCStgSaveArhive* ipw(mcstg_helpers.CMCStgSaveArhive* _obj, IMCStoragePtr* _storage, IMCContextPtr* _context)
+    internal static mcstg_helpers.CMCStgSaveArhive* SaveArchiveCtor(mcstg_helpers.CMCStgSaveArhive* _obj, IMCStoragePtr* _storage, IMCContextPtr* _context)
     {
-        ipu((mcstg_helpers.serialization.SaveArchiveBase*)_obj, _storage, _context);
+        SaveArchiveBaseCtor((mcstg_helpers.serialization.SaveArchiveBase*)_obj, _storage, _context);
         return _obj;
     }
 
-    internal static ITS_MCStg.IMCStorage* ipx(IMCStoragePtr* _Left)
+    internal static ITS_MCStg.IMCStorage* GetMCStorage(IMCStoragePtr* _Left)
     {
         ITS_MCStg.IMCStorage* ptr = *(ITS_MCStg.IMCStorage**)_Left;
         if (ptr == null)
@@ -175,29 +176,29 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static ITS_MCStg.IMCContext* ipy(IMCContextPtr* _Left) => *(ITS_MCStg.IMCContext**)_Left;
+    internal static ITS_MCStg.IMCContext* GetContextPtr(IMCContextPtr* _Left) => *(ITS_MCStg.IMCContext**)_Left;
 
     /// <summary>
     /// The variant type tag is read from the first field of the VARIANT and passed along with the
     /// data.
     /// </summary>
-    internal static int ipf(mcstg_helpers.CMCStgLoadArhive* _obj, tagVARIANT* _data, _bstr_t* _PropName) => ipz(_obj, _data, *(ushort*)_data, _PropName);
+    internal static int LoadProperty(mcstg_helpers.CMCStgLoadArhive* _obj, tagVARIANT* _data, _bstr_t* _PropName) => LoadVariantProperty(_obj, _data, *(ushort*)_data, _PropName);
 
-    internal static sbyte* iqd(sbyte* _First1, sbyte* _First2, ulong _Count) => (sbyte*)memmove(_First1, _First2, _Count);
+    internal static sbyte* Move(sbyte* _First1, sbyte* _First2, ulong _Count) => (sbyte*)memmove(_First1, _First2, _Count);
 
     /// <summary>
     /// The maximum allocation size reported here is the largest ulong value.
     /// </summary>
-    internal static ulong iqh(std.ub* _Al_present) => unchecked((ulong)(-1));
+    internal static ulong MaxSize(std.ub* _Al_present) => unchecked((ulong)(-1));
 
     /// <summary>
     /// The maximum reported here is one less than the largest ulong value.
     /// </summary>
-    internal static ulong iqi(std.tq* _Al_present) => unchecked((ulong)(-2));
+    internal static ulong MaxSize(std.tq* _Al_present) => unchecked((ulong)(-2));
 
-    internal static bool iqq(_bstr_t* _Left, _bstr_t* str) => (iqp(_Left, str) != 0) ? true : false;
+    internal static bool BstrNotEquals(_bstr_t* _Left, _bstr_t* str) => (CompareBstr(_Left, str) != 0) ? true : false;
 
-    internal static bool iqu(IStrategyManagerPtr* _Left, int _Right)
+    internal static bool IsStrategyManagerNull(IStrategyManagerPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -206,7 +207,7 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static bool iqv(IStrategyManagerPtr* _Left, int _Right)
+    internal static bool IsStrategyManagerSet(IStrategyManagerPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -215,7 +216,7 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static ITS_Portfolio.IPortfolioManager* irf(IPortfolioManagerPtr* _Left)
+    internal static ITS_Portfolio.IPortfolioManager* DereferencePortfolioManager(IPortfolioManagerPtr* _Left)
     {
         ITS_Portfolio.IPortfolioManager* ptr = *(ITS_Portfolio.IPortfolioManager**)_Left;
         if (ptr == null)
@@ -225,27 +226,27 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static std.ub* irl(std.ub* _Left, std.ub* _Al) => _Left;
+    internal static std.ub* AllocatorCtor(std.ub* _Left, std.ub* _Al) => _Left;
 
-    internal static std.uv* irm(std.uv* _Result, std.ub* _Al) => _Result;
+    internal static std.uv* InitEmpty(std.uv* _Result, std.ub* _Al) => _Result;
 
-    internal static std.ub* irl(std.ub* _Al) => _Al;
+    internal static std.ub* AllocatorCtor(std.ub* _Al) => _Al;
 
-    internal static void irn(std.uv* _Ptr)
+    internal static void DestroyEmpty(std.uv* _Ptr)
     {
     }
 
-    internal static void irp(std.ub* __unnamed000, sbyte* _Ptr, ulong __unnamed002)
+    internal static void Deallocate(std.ub* __unnamed000, sbyte* _Ptr, ulong __unnamed002)
     {
         delete(_Ptr);
     }
 
-    internal static void irq(sbyte* _Left, sbyte* _Right)
+    internal static void Assign(sbyte* _Left, sbyte* _Right)
     {
         *_Left = *_Right;
     }
 
-    internal static int isj(uint uAugend, uint uAddend, uint* puResult)
+    internal static int UIntAdd6(uint uAugend, uint uAddend, uint* puResult)
     {
         // Unsigned addition wraps instead of throwing, so a sum smaller than an operand shows that
         // it overflowed. For example, 0xFFFFFFFF + 2 wraps to 1, which is less than 2.
@@ -260,7 +261,7 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static int isk(uint uMultiplicand, uint uMultiplier, uint* puResult)
+    internal static int UIntMult6(uint uMultiplicand, uint uMultiplier, uint* puResult)
     {
         // The product is computed in 64 bits so it cannot wrap. For example, 0x10000 * 0x10000 =
         // 0x100000000, which is above uint.MaxValue and is rejected.
@@ -273,13 +274,13 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static mcstg_helpers.CMCStgLoadArhive* isu(mcstg_helpers.CMCStgLoadArhive* _obj, IMCStoragePtr* _storage, IMCContextPtr* _context)
+    internal static mcstg_helpers.CMCStgLoadArhive* LoadArchiveCtor(mcstg_helpers.CMCStgLoadArhive* _obj, IMCStoragePtr* _storage, IMCContextPtr* _context)
     {
-        isq((mcstg_helpers.serialization.LoadArchiveBase*)_obj, _storage, _context);
+        LoadArchiveBaseCtor((mcstg_helpers.serialization.LoadArchiveBase*)_obj, _storage, _context);
         return _obj;
     }
 
-    internal static CStoragesFactory* isx(CStoragesFactory* _Result)
+    internal static CStoragesFactory* SetNull(CStoragesFactory* _Result)
     {
         *(void**)_Result = null;
         return _Result;
@@ -292,39 +293,39 @@ internal unsafe partial class Module1
     /// </summary>
     internal static int HRESULT_FROM_WIN32(uint x) => (int)((int)x <= 0 ? x : ((x & 0xFFFF) | 0x80070000));
 
-    internal static ATL.ux* isz(ATL.ux* _Result)
+    internal static ATL.ux* SetNull(ATL.ux* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static ATL.uy* ita(ATL.uy* _Result)
+    internal static ATL.uy* SetNull(ATL.uy* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static IUnknown** itd(ATL.ux* _U) => (IUnknown**)_U;
+    internal static IUnknown** GetUnknownAddress(ATL.ux* _U) => (IUnknown**)_U;
 
-    internal static ATL.uz* ite(ATL.ux* _pp) => *(ATL.uz**)_pp;
+    internal static ATL.uz* GetUnknownNoAddRef(ATL.ux* _pp) => *(ATL.uz**)_pp;
 
-    internal static ATL.va* itg(ATL.va* _Result)
+    internal static ATL.va* SetNull(ATL.va* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static ATL.vb* ith(ATL.vb* _Result)
+    internal static ATL.vb* SetNull(ATL.vb* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static ATL.vc* itl(ATL.va* _pp) => *(ATL.vc**)_pp;
+    internal static ATL.vc* GetInterfaceNoAddRef(ATL.va* _pp) => *(ATL.vc**)_pp;
 
-    internal static int ito(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* _this) => 0;
+    internal static int FinalConstruct(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* _this) => 0;
 
-    internal static void itp(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* _this)
+    internal static void FinalRelease(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* _this)
     {
     }
 
@@ -332,7 +333,7 @@ internal unsafe partial class Module1
     /// Only 0 and 1 have their own mapping; every other value, including negative ones, is reported
     /// as a graph change.
     /// </summary>
-    internal static PMAdapterInterface.ChangeType iuu(int _ch_t)
+    internal static PMAdapterInterface.ChangeType ToChangeType(int _ch_t)
     {
         if (_ch_t == 0)
         {
@@ -349,7 +350,7 @@ internal unsafe partial class Module1
     /// Only the two known back types map to numeric codes; any other value throws instead of
     /// passing an unknown code to native code.
     /// </summary>
-    internal static int iuv(PMAdapterInterface.portfolio.SBackInterval.BackType type)
+    internal static int ToTSBackType(PMAdapterInterface.portfolio.SBackInterval.BackType type)
     {
         return type switch
         {
@@ -359,12 +360,12 @@ internal unsafe partial class Module1
         };
     }
 
-    internal static IUnknownPtr* gij(IUnknownPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static IUnknownPtr* CreateInstance(IUnknownPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(void**)_Result = null;
-        // As in ipn, the pointer is cleared before creation so that a "no such interface" result
-        // leaves it null rather than raising an error.
-        int status = jef(_Result, clsid, pOuter, dwClsContext);
+        // As in QueryInterface, the pointer is cleared before creation so that a "no such
+        // interface" result leaves it null rather than raising an error.
+        int status = CoCreateInstance(_Result, clsid, pOuter, dwClsContext);
         if (status < 0 && status != unchecked((int)0x80004002))
         {
             _com_issue_error(status);
@@ -372,10 +373,10 @@ internal unsafe partial class Module1
         return _Result;
     }
 
-    internal static ItsServerPtr* ivb(ItsServerPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static ItsServerPtr* CreateInstance(ItsServerPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(void**)_Result = null;
-        int status = iws(_Result, clsid, pOuter, dwClsContext);
+        int status = CoCreateInstance(_Result, clsid, pOuter, dwClsContext);
         if (status < 0 && status != unchecked((int)0x80004002))
         {
             _com_issue_error(status);
@@ -383,7 +384,7 @@ internal unsafe partial class Module1
         return _Result;
     }
 
-    internal static ITS_tsServer.ItsServer* ivc(ItsServerPtr* _Left)
+    internal static ITS_tsServer.ItsServer* DereferenceServer(ItsServerPtr* _Left)
     {
         ITS_tsServer.ItsServer* itsServer = *(ITS_tsServer.ItsServer**)_Left;
         if (itsServer == null)
@@ -393,10 +394,10 @@ internal unsafe partial class Module1
         return itsServer;
     }
 
-    internal static IPortfolioManagerPtr* ivd(IPortfolioManagerPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static IPortfolioManagerPtr* CreateInstance(IPortfolioManagerPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(void**)_Result = null;
-        int status = iwu(_Result, clsid, pOuter, dwClsContext);
+        int status = CoCreateInstance(_Result, clsid, pOuter, dwClsContext);
         if (status < 0 && status != unchecked((int)0x80004002))
         {
             _com_issue_error(status);
@@ -404,7 +405,7 @@ internal unsafe partial class Module1
         return _Result;
     }
 
-    internal static ITS_Portfolio.IPortfolioManager* ivf(IPortfolioManagerPtr* _Left)
+    internal static ITS_Portfolio.IPortfolioManager* GetPortfolioManager(IPortfolioManagerPtr* _Left)
     {
         ITS_Portfolio.IPortfolioManager* ptr = *(ITS_Portfolio.IPortfolioManager**)_Left;
         if (ptr == null)
@@ -414,12 +415,12 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static bool ivg(IPortfolioManagerPtr* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool HasPortfolioManager(IPortfolioManagerPtr* _Left) => (*(void**)_Left != null) ? true : false;
 
-    internal static ITradingServerPtr* ivh(ITradingServerPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
+    internal static ITradingServerPtr* CreateInstance(ITradingServerPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(void**)_Result = null;
-        int status = iww(_Result, clsid, pOuter, dwClsContext);
+        int status = CoCreateInstance(_Result, clsid, pOuter, dwClsContext);
         if (status < 0 && status != unchecked((int)0x80004002))
         {
             _com_issue_error(status);
@@ -428,16 +429,16 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Unlike ivc and ivf, this accessor does not check for null.
+    /// Unlike DereferenceServer and GetPortfolioManager, this accessor does not check for null.
     /// </summary>
-    internal static ITS_Trading_Server.ITradingServer* ivj(ITradingServerPtr* _Left) => *(ITS_Trading_Server.ITradingServer**)_Left;
+    internal static ITS_Trading_Server.ITradingServer* GetTradingServerPtr(ITradingServerPtr* _Left) => *(ITS_Trading_Server.ITradingServer**)_Left;
 
     /// <summary>
     /// Allocates a normal GCHandle so the manager stays reachable while native code holds the
-    /// handle; each handle must later be released exactly once through ivl, or it is never
-    /// collected.
+    /// handle; each handle must later be released exactly once through FreePortfolioManagerHandle,
+    /// or it is never collected.
     /// </summary>
-    internal static PortfolioManagerHandle* ivk(PortfolioManagerHandle* _r, PortfolioManagerAdapter.portfolio.PortfolioManager _obj)
+    internal static PortfolioManagerHandle* AllocPortfolioManagerHandle(PortfolioManagerHandle* _r, PortfolioManagerAdapter.portfolio.PortfolioManager _obj)
     {
         System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.Alloc(_obj);
         *(void**)_r = System.Runtime.InteropServices.GCHandle.ToIntPtr(gCHandle).ToPointer();
@@ -446,7 +447,7 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static void ivl(PortfolioManagerHandle* _h)
+    internal static void FreePortfolioManagerHandle(PortfolioManagerHandle* _h)
     {
         // Frees the handle and clears the slot so the same handle cannot be freed twice through
         // this slot.
@@ -457,7 +458,7 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static PortfolioManagerHandle* ivm(PortfolioManagerHandle* _h, PortfolioManagerAdapter.portfolio.PortfolioManager _obj)
+    internal static PortfolioManagerHandle* SetPortfolioManagerHandle(PortfolioManagerHandle* _h, PortfolioManagerAdapter.portfolio.PortfolioManager _obj)
     {
         // Retargets the existing handle rather than allocating a new one, so the handle value
         // stored on the native side stays valid.
@@ -467,7 +468,7 @@ internal unsafe partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static PortfolioManagerAdapter.portfolio.PortfolioManager ivn(PortfolioManagerHandle* _h)
+    internal static PortfolioManagerAdapter.portfolio.PortfolioManager GetPortfolioManagerFromHandle(PortfolioManagerHandle* _h)
     {
         // Returns null when the handle's target has been cleared; the cast throws if the target is
         // not a PortfolioManager.
@@ -475,27 +476,27 @@ internal unsafe partial class Module1
         return (PortfolioManagerAdapter.portfolio.PortfolioManager)gCHandle.Target;
     }
 
-    internal static bv* ivt(bv* _Result)
+    internal static bv* SetNull(bv* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static bool ivv(bv* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool IsNotNull(bv* _Left) => (*(void**)_Left != null) ? true : false;
 
-    internal static ISymbolsGridPtr* ijx(ISymbolsGridPtr* _Result)
+    internal static ISymbolsGridPtr* SetNull(ISymbolsGridPtr* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static IStrategyObjectPtr* iop(IStrategyObjectPtr* _Result)
+    internal static IStrategyObjectPtr* SetNull(IStrategyObjectPtr* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static int ivy(ATL.wb* _pSub, uint* pctinfo)
+    internal static int GetTypeInfoCount(ATL.wb* _pSub, uint* pctinfo)
     {
         // A null output pointer is reported as the null-pointer HRESULT; otherwise exactly one
         // type info is reported.
@@ -509,32 +510,33 @@ internal unsafe partial class Module1
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static EnvironmentHandle* iwd(EnvironmentHandle* _h, PMAdapterInterface.environment.IEnvironment _obj)
+    internal static EnvironmentHandle* SetEnvironmentHandle(EnvironmentHandle* _h, PMAdapterInterface.environment.IEnvironment _obj)
     {
-        // Retargets the existing environment handle in place, as ivm does for the manager handle.
+        // Retargets the existing environment handle in place, as SetPortfolioManagerHandle does for
+        // the manager handle.
         System.Runtime.InteropServices.GCHandle hnd = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
         hnd.Target = _obj;
         return _h;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static PMAdapterInterface.environment.IEnvironment iwe(EnvironmentHandle* _h)
+    internal static PMAdapterInterface.environment.IEnvironment GetEnvironmentFromHandle(EnvironmentHandle* _h)
     {
         System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
         return (PMAdapterInterface.environment.IEnvironment)gCHandle.Target;
     }
 
-    internal static boost.wd* iwf(boost.wd* _Result)
+    internal static boost.wd* SetNull(boost.wd* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* iwh(boost.wd* _Left) => *(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl**)_Left;
+    internal static PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* GetEnvironmentImpl(boost.wd* _Left) => *(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl**)_Left;
 
-    internal static PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* iwi(boost.wd* _Left) => *(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl**)_Left;
+    internal static PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* DereferenceEnvironmentImpl(boost.wd* _Left) => *(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl**)_Left;
 
-    internal static ITS_PortfolioGrid.IGridManager* iwk(IGridManagerPtr* _Left)
+    internal static ITS_PortfolioGrid.IGridManager* GetGridManager(IGridManagerPtr* _Left)
     {
         ITS_PortfolioGrid.IGridManager* ptr = *(ITS_PortfolioGrid.IGridManager**)_Left;
         if (ptr == null)
@@ -544,13 +546,13 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static IConnectionPointPtr* iwm(IConnectionPointPtr* _Result)
+    internal static IConnectionPointPtr* SetNull(IConnectionPointPtr* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static IConnectionPoint* iwq(IConnectionPointPtr* _Left)
+    internal static IConnectionPoint* GetConnectionPoint(IConnectionPointPtr* _Left)
     {
         IConnectionPoint* ptr = *(IConnectionPoint**)_Left;
         if (ptr == null)
@@ -560,9 +562,9 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static bool iwr(IConnectionPointPtr* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool HasConnectionPoint(IConnectionPointPtr* _Left) => (*(void**)_Left != null) ? true : false;
 
-    internal static IConnectionPointContainer* ixd(IConnectionPointContainerPtr* _Left)
+    internal static IConnectionPointContainer* GetConnectionPointContainer(IConnectionPointContainerPtr* _Left)
     {
         IConnectionPointContainer* ptr = *(IConnectionPointContainer**)_Left;
         if (ptr == null)
@@ -572,11 +574,11 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static bool ixe(IConnectionPointContainerPtr* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool HasConnectionPointContainer(IConnectionPointContainerPtr* _Left) => (*(void**)_Left != null) ? true : false;
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static void ixs(EnvironmentHandle* _h)
+    internal static void FreeEnvironmentHandle(EnvironmentHandle* _h)
     {
         // Frees the environment handle and clears the slot to prevent a second free.
         System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
@@ -587,17 +589,17 @@ internal unsafe partial class Module1
     /// <summary>
     /// Swaps the raw pointers only; no reference counts or ownership change.
     /// </summary>
-    internal static void ixt(boost.wd* x, boost.wd* rhs)
+    internal static void Swap(boost.wd* x, boost.wd* rhs)
     {
         PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* px_ = *(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl**)x;
         *(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl**)x = *(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl**)rhs;
         *(PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl**)rhs = px_;
     }
 
-    internal static IUnknownPtr* iyc(IUnknownPtr* _Result, PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* p)
+    internal static IUnknownPtr* CreateComPointer(IUnknownPtr* _Result, PortfolioManagerAdapter.portfolio.details.PortfolioClientEnviromentImpl* p)
     {
-        // Unlike gij, the result slot is not cleared here before the query.
-        int status = izq(_Result, p);
+        // Unlike CreateInstance, the result slot is not cleared here before the query.
+        int status = _QueryInterface(_Result, p);
         if (status < 0 && status != unchecked((int)0x80004002))
         {
             _com_issue_error(status);
@@ -605,37 +607,37 @@ internal unsafe partial class Module1
         return _Result;
     }
 
-    internal static boost._bi.vm* iyp(boost._bi.vm* _Result, PortfolioManagerAdapter.portfolio.details.PortfolioManagerImpl** t)
+    internal static boost._bi.vm* InitManagerImplRef(boost._bi.vm* _Result, PortfolioManagerAdapter.portfolio.details.PortfolioManagerImpl** t)
     {
         *(void**)_Result = *(void**)t;
         return _Result;
     }
 
-    internal static void iyz(PortfolioManagerAdapter.portfolio.details.wn* _this) => izc((sink_helper.details.wo*)_this);
+    internal static void DestroySink(PortfolioManagerAdapter.portfolio.details.wn* _this) => SinkDtor((sink_helper.details.wo*)_this);
 
-    internal static ATL.wb* iza(ATL.wb* _U) => _U;
+    internal static ATL.wb* Forward(ATL.wb* _U) => _U;
 
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static EnvironmentHandle* ize(EnvironmentHandle* _Result)
+    internal static EnvironmentHandle* AllocEnvironmentHandle(EnvironmentHandle* _Result)
     {
-        // Allocates a handle with no target so it can be retargeted later with iwd; it must still
-        // be freed through ixs.
+        // Allocates a handle with no target so it can be retargeted later with
+        // SetEnvironmentHandle; it must still be freed through FreeEnvironmentHandle.
         System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(void**)_Result = System.Runtime.InteropServices.GCHandle.ToIntPtr(gCHandle).ToPointer();
         return _Result;
     }
 
-    internal static void izh(std.wq* _Left) => delete(*(void**)_Left);
+    internal static void DeleteOwnedPointer(std.wq* _Left) => delete(*(void**)_Left);
 
-    internal static boost._bi.wk* izk(std.wq* _Left) => *(boost._bi.wk**)_Left;
+    internal static boost._bi.wk* GetOwnedPointer(std.wq* _Left) => *(boost._bi.wk**)_Left;
 
-    internal static boost._bi.wk* izl(std.wq* _Left) => *(boost._bi.wk**)_Left;
+    internal static boost._bi.wk* PeekOwnedPointer(std.wq* _Left) => *(boost._bi.wk**)_Left;
 
-    internal static IUnknownPtr* izo(IUnknownPtr* _Result, ATL.wm* p)
+    internal static IUnknownPtr* CreateComPointer(IUnknownPtr* _Result, ATL.wm* p)
     {
         *(void**)_Result = null;
-        int status = jbk(_Result, p);
+        int status = _QueryInterface(_Result, p);
         if (status < 0 && status != unchecked((int)0x80004002))
         {
             _com_issue_error(status);
@@ -643,7 +645,7 @@ internal unsafe partial class Module1
         return _Result;
     }
 
-    internal static ITS_PortfolioStrategy.IStrategyEvents* jab(IStrategyEventsPtr* _Left)
+    internal static ITS_PortfolioStrategy.IStrategyEvents* GetStrategyEvents(IStrategyEventsPtr* _Left)
     {
         ITS_PortfolioStrategy.IStrategyEvents* ptr = *(ITS_PortfolioStrategy.IStrategyEvents**)_Left;
         if (ptr == null)
@@ -653,7 +655,7 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static bool jac(IStrategyEventsPtr* _Left, int _Right)
+    internal static bool IsStrategyEventsSet(IStrategyEventsPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -662,7 +664,7 @@ internal unsafe partial class Module1
         return *(void**)_Left != null;
     }
 
-    internal static bool jaw(IStrategyEventsPtr* _Left, int _Right)
+    internal static bool IsStrategyEventsNull(IStrategyEventsPtr* _Left, int _Right)
     {
         if (_Right != 0)
         {
@@ -671,45 +673,45 @@ internal unsafe partial class Module1
         return *(void**)_Left == null;
     }
 
-    internal static std.wq* jbh(std.wq* _Result, boost._bi.wk* _Ptr)
+    internal static std.wq* InitOwnedPointer(std.wq* _Result, boost._bi.wk* _Ptr)
     {
         *(boost._bi.wk**)_Result = _Ptr;
         return _Result;
     }
 
-    internal static boost._bi.xb* jbj(boost._bi.xb* _Result, ITS_PortfolioStrategy.EDataChanged* a1)
+    internal static boost._bi.xb* InitValueRef(boost._bi.xb* _Result, ITS_PortfolioStrategy.EDataChanged* a1)
     {
         *(ITS_PortfolioStrategy.EDataChanged**)_Result = a1;
         return _Result;
     }
 
-    internal static boost.vf* jbn(boost.vf* _U) => _U;
+    internal static boost.vf* Forward(boost.vf* _U) => _U;
 
-    internal static boost.vg* jbo(boost.vg* x) => x;
+    internal static boost.vg* Forward(boost.vg* x) => x;
 
-    internal static boost._mfi.vh* jbq(boost._mfi.vh* f, int __unnamed001) => f;
+    internal static boost._mfi.vh* InitMemberFunction(boost._mfi.vh* f, int __unnamed001) => f;
 
-    internal static PortfolioManagerAdapter.portfolio.details.PortfolioManagerImpl** jbr(boost._bi.wt* _Left, boost._bi.vm* v) => (PortfolioManagerAdapter.portfolio.details.PortfolioManagerImpl**)v;
+    internal static PortfolioManagerAdapter.portfolio.details.PortfolioManagerImpl** SelectManagerImpl(boost._bi.wt* _Left, boost._bi.vm* v) => (PortfolioManagerAdapter.portfolio.details.PortfolioManagerImpl**)v;
 
-    internal static PortfolioManagerAdapter.portfolio.details.PortfolioManagerImpl** jbs(boost._bi.vm* _Left) => (PortfolioManagerAdapter.portfolio.details.PortfolioManagerImpl**)_Left;
+    internal static PortfolioManagerAdapter.portfolio.details.PortfolioManagerImpl** GetManagerImpl(boost._bi.vm* _Left) => (PortfolioManagerAdapter.portfolio.details.PortfolioManagerImpl**)_Left;
 
-    internal static int jbu(ATL.CComObjectRootBase* _this) => 0;
+    internal static int FinalConstruct(ATL.CComObjectRootBase* _this) => 0;
 
-    internal static void jbv(ATL.CComObjectRootBase* _this)
+    internal static void FinalRelease(ATL.CComObjectRootBase* _this)
     {
     }
 
-    internal static ATL.CComObjectRootBase* jbz(ATL.CComObjectRootBase* _Result)
+    internal static ATL.CComObjectRootBase* ComObjectRootBaseCtor(ATL.CComObjectRootBase* _Result)
     {
         *(int*)_Result = 0;
         return _Result;
     }
 
-    internal static void jca(ATL.CComObjectRootBase* _Result)
+    internal static void ComObjectRootBaseDtor(ATL.CComObjectRootBase* _Result)
     {
     }
 
-    internal static int jcb(ATL.CComCriticalSection* x)
+    internal static int InitCriticalSection(ATL.CComCriticalSection* x)
     {
         int result = 0;
         // A zero return means the critical section could not be initialised; the result stays 0
@@ -724,21 +726,21 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static int jcd(ATL.CComObjectRootBase* _this) => 0;
+    internal static int _AtlFinalConstruct(ATL.CComObjectRootBase* _this) => 0;
 
-    internal static void jce(ATL.CComObjectRootBase* _this, void* __unnamed001)
+    internal static void SetVoid(ATL.CComObjectRootBase* _this, void* __unnamed001)
     {
     }
 
-    internal static void jcf(ATL.CComObjectRootBase* _this)
+    internal static void _AtlFinalRelease(ATL.CComObjectRootBase* _this)
     {
     }
 
-    internal static void jcg(ATL.CComCriticalSection* _Result)
+    internal static void CriticalSectionCtor(ATL.CComCriticalSection* _Result)
     {
     }
 
-    internal static int jch(ATL.CComCriticalSection* _cs)
+    internal static int TermCriticalSection(ATL.CComCriticalSection* _cs)
     {
         // The critical section must not be in use when it is deleted, and it must not be entered
         // afterwards.
@@ -748,53 +750,53 @@ internal unsafe partial class Module1
 
     internal static int ocslen(char* x) => lstrlenW(x);
 
-    internal static ATL._ATL_SAFE_ALLOCA_IMPL.yc* jco(ATL._ATL_SAFE_ALLOCA_IMPL.yc* _Result)
+    internal static ATL._ATL_SAFE_ALLOCA_IMPL.yc* SetNull(ATL._ATL_SAFE_ALLOCA_IMPL.yc* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static void jcp(void* p) => free(p);
+    internal static void CrtFree(void* p) => free(p);
 
     internal static char* T2OLE_EX(char* lp, uint __unnamed001) => lp;
 
-    internal static ATL.yd* jcr(ATL.yd* _Result)
+    internal static ATL.yd* SetNull(ATL.yd* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static ATL.ye* jcs(ATL.ye* _Result)
+    internal static ATL.ye* SetNull(ATL.ye* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static ITypeInfo** jct(ATL.yd* _pInfo) => (ITypeInfo**)_pInfo;
+    internal static ITypeInfo** GetTypeInfoAddress(ATL.yd* _pInfo) => (ITypeInfo**)_pInfo;
 
-    internal static ATL.yf* jcw(ATL.yf* _Result)
+    internal static ATL.yf* SetNull(ATL.yf* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static ATL.yg* jcx(ATL.yg* _Result)
+    internal static ATL.yg* SetNull(ATL.yg* _Result)
     {
         *(void**)_Result = null;
         return _Result;
     }
 
-    internal static ATL.yh* jdb(ATL.yd* _pInfo) => *(ATL.yh**)_pInfo;
+    internal static ATL.yh* GetTypeInfoNoAddRef(ATL.yd* _pInfo) => *(ATL.yh**)_pInfo;
 
-    internal static ITypeInfo2** jdc(ATL.yf* _pInfo) => (ITypeInfo2**)_pInfo;
+    internal static ITypeInfo2** GetTypeInfo2Address(ATL.yf* _pInfo) => (ITypeInfo2**)_pInfo;
 
-    internal static IUnknown* jde(ATL.ux* _pp) => *(IUnknown**)_pp;
+    internal static IUnknown* GetUnknown(ATL.ux* _pp) => *(IUnknown**)_pp;
 
-    internal static ITypeInfo2* jdh(ATL.yf* _pInfo) => *(ITypeInfo2**)_pInfo;
+    internal static ITypeInfo2* GetTypeInfo2(ATL.yf* _pInfo) => *(ITypeInfo2**)_pInfo;
 
-    internal static ITypeInfo* jdi(ATL.yd* _pInfo) => *(ITypeInfo**)_pInfo;
+    internal static ITypeInfo* GetTypeInfo(ATL.yd* _pInfo) => *(ITypeInfo**)_pInfo;
 
-    internal static ITypeInfo* jdk(ATL.yd* _pInfo)
+    internal static ITypeInfo* DetachTypeInfo(ATL.yd* _pInfo)
     {
         // Hands over ownership: the holder is cleared, so the caller becomes responsible for
         // releasing the returned type info.
@@ -803,25 +805,25 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static ATL.CAtlException* jdl(ATL.CAtlException* _Result, int hr)
+    internal static ATL.CAtlException* AtlExceptionCtor(ATL.CAtlException* _Result, int hr)
     {
         *(int*)_Result = hr;
         return _Result;
     }
 
-    internal static void jdv(ATL.CComTypeInfoHolder.stringdispid* _pInfo) => SysFreeString(*(char**)_pInfo);
+    internal static void StringDispidDtor(ATL.CComTypeInfoHolder.stringdispid* _pInfo) => SysFreeString(*(char**)_pInfo);
 
-    internal static ATL.CComBSTR* jdx(ATL.CComBSTR* _Result)
+    internal static ATL.CComBSTR* ComBSTRCtor(ATL.CComBSTR* _Result)
     {
         *(char**)_Result = null;
         return _Result;
     }
 
-    internal static void jdy(ATL.CComBSTR* _this) => SysFreeString(*(char**)_this);
+    internal static void ComBSTRDtor(ATL.CComBSTR* _this) => SysFreeString(*(char**)_this);
 
-    internal static char** jdz(ATL.CComBSTR* _this) => (char**)_this;
+    internal static char** GetBstrAddress(ATL.CComBSTR* _this) => (char**)_this;
 
-    internal static char* jeb(ATL.CComBSTR* _this)
+    internal static char* DetachBstr(ATL.CComBSTR* _this)
     {
         // Detaches the BSTR: the holder no longer owns it, and the caller must free it with
         // SysFreeString.
@@ -830,9 +832,9 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static char* jec(ATL.CComBSTR* _this) => *(char**)_this;
+    internal static char* GetBstr(ATL.CComBSTR* _this) => *(char**)_this;
 
-    internal static _variant_t* gxc(_variant_t* _Result, tagVARIANT* varSrc)
+    internal static _variant_t* VariantCopyCtor(_variant_t* _Result, tagVARIANT* varSrc)
     {
         // The destination must be initialised before VariantCopy, which clears the destination
         // before copying into it.
@@ -846,19 +848,19 @@ internal unsafe partial class Module1
         return _Result;
     }
 
-    internal static boost.vg* jep(boost.vg* x) => x;
+    internal static boost.vg* Move(boost.vg* x) => x;
 
-    internal static boost.vf* jeq(boost.vf* _U) => _U;
+    internal static boost.vf* Move(boost.vf* _U) => _U;
 
-    internal static void jer(boost.noncopyable_.noncopyable* _this)
+    internal static void DestroyEmpty(boost.noncopyable_.noncopyable* _this)
     {
     }
 
-    internal static boost.noncopyable_.noncopyable* jes(boost.noncopyable_.noncopyable* _U) => _U;
+    internal static boost.noncopyable_.noncopyable* Forward(boost.noncopyable_.noncopyable* _U) => _U;
 
-    internal static int jey(uint uAugend, uint uAddend, uint* puResult)
+    internal static int UIntAdd7(uint uAugend, uint uAddend, uint* puResult)
     {
-        // Same wrap-around overflow check as isj; on overflow *puResult is not written.
+        // Same wrap-around overflow check as UIntAdd6; on overflow *puResult is not written.
         uint result = uAugend + uAddend;
         if (result < uAddend)
         {
@@ -868,10 +870,10 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static int jez(uint uMultiplicand, uint uMultiplier, uint* puResult)
+    internal static int UIntMult7(uint uMultiplicand, uint uMultiplier, uint* puResult)
     {
-        // Same 64-bit overflow check as isk; *puResult is written only when the product fits in 32
-        // bits.
+        // Same 64-bit overflow check as UIntMult6; *puResult is written only when the product fits
+        // in 32 bits.
         ulong num = (ulong)uMultiplicand * (ulong)uMultiplier;
         if (num > 4294967295L)
         {
@@ -881,21 +883,21 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static int jfc(ATL.CComCriticalSection* _cs)
+    internal static int UnlockCriticalSection(ATL.CComCriticalSection* _cs)
     {
         LeaveCriticalSection((_RTL_CRITICAL_SECTION*)(void*)_cs);
         return 0;
     }
 
-    internal static int jfd(ATL.CComCriticalSection* _cs)
+    internal static int LockCriticalSection(ATL.CComCriticalSection* _cs)
     {
         EnterCriticalSection((_RTL_CRITICAL_SECTION*)(void*)_cs);
         return 0;
     }
 
-    internal static int jfg(uint uAugend, uint uAddend, uint* puResult)
+    internal static int UIntAdd8(uint uAugend, uint uAddend, uint* puResult)
     {
-        // Same wrap-around overflow check as isj.
+        // Same wrap-around overflow check as UIntAdd6.
         uint result = uAugend + uAddend;
         if (result < uAddend)
         {
@@ -905,9 +907,9 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static int jfh(uint uMultiplicand, uint uMultiplier, uint* puResult)
+    internal static int UIntMult8(uint uMultiplicand, uint uMultiplier, uint* puResult)
     {
-        // Same 64-bit overflow check as isk.
+        // Same 64-bit overflow check as UIntMult6.
         ulong num = (ulong)uMultiplicand * (ulong)uMultiplier;
         if (num > 4294967295L)
         {
@@ -917,7 +919,7 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static bool jfm(PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl* x)
+    internal static bool IsEditMode(PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl* x)
     {
         // The native object's first field holds a GCHandle to its managed Strategy; the cast
         // throws if the target is of another type.
@@ -925,7 +927,7 @@ internal unsafe partial class Module1
         return ((PortfolioManagerAdapter.portfolio.Strategy)gCHandle.Target).IsEditMode();
     }
 
-    internal static int jfs(PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl* _this, ulong* _Begin, ulong* _End, int _change_t)
+    internal static int OnGridChange(PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl* _this, ulong* _Begin, ulong* _End, int _change_t)
     {
         // Each packed 64-bit cell value is turned into a GridRC, and the two cells then form the
         // range passed with the change notification.
@@ -933,12 +935,12 @@ internal unsafe partial class Module1
         PMAdapterInterface.GridRC begin = new PMAdapterInterface.GridRC(*_Begin);
         PMAdapterInterface.GridRange range = new PMAdapterInterface.GridRange(begin, end);
         System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_this));
-        ((PortfolioManagerAdapter.portfolio.Strategy)gCHandle.Target).on_grid_change(range, iuu(_change_t));
+        ((PortfolioManagerAdapter.portfolio.Strategy)gCHandle.Target).on_grid_change(range, ToChangeType(_change_t));
         // The notification always reports success to native code.
         return 0;
     }
 
-    internal static int jft(PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl* _this, short _force)
+    internal static int OnStrategyChange(PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl* _this, short _force)
     {
         // Only -1 (VARIANT_TRUE) counts as a forced change; any other value, including 1, is taken
         // as false.
@@ -948,9 +950,10 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static StrategyHandle* jfy(StrategyHandle* _r, PortfolioManagerAdapter.portfolio.Strategy _obj)
+    internal static StrategyHandle* AllocStrategyHandle(StrategyHandle* _r, PortfolioManagerAdapter.portfolio.Strategy _obj)
     {
-        // As in ivk, the handle keeps the Strategy reachable from native code until it is freed.
+        // As in AllocPortfolioManagerHandle, the handle keeps the Strategy reachable from native
+        // code until it is freed.
         System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.Alloc(_obj);
         *(void**)_r = System.Runtime.InteropServices.GCHandle.ToIntPtr(gCHandle).ToPointer();
         return _r;

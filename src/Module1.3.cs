@@ -45,12 +45,12 @@ internal partial class Module1
 
     internal static unsafe void DestroyStrategySink(PortfolioManagerAdapter.portfolio.details.zh* self)
     {
-        jhx((sink_helper.details.zi*)self);
+        SinkDtor((sink_helper.details.zi*)self);
     }
 
     internal static unsafe void DestroyStrategySink(PortfolioManagerAdapter.portfolio.details.zk* self)
     {
-        jhy((sink_helper.details.zl*)self);
+        SinkDtor((sink_helper.details.zl*)self);
     }
 
     internal static unsafe void DeleteOwnedPointer(std.zo* self)
@@ -86,7 +86,7 @@ internal partial class Module1
     internal static unsafe IUnknownPtr* CreateComPointer(IUnknownPtr* self, ATL.zg* source)
     {
         *(long*)self = 0;
-        int hr = jjv(self, source);
+        int hr = _QueryInterface(self, source);
         // E_NOINTERFACE is deliberately not reported, so the pointer may still be zero on return
         // and callers must test it. Other failures go to _com_issue_error.
         if (hr < 0 && hr != -2147467262)
@@ -98,7 +98,7 @@ internal partial class Module1
     {
         *(long*)self = 0;
         // E_NOINTERFACE is tolerated here as well, so a zero pointer is a valid outcome.
-        int hr = jjw(self, source);
+        int hr = _QueryInterface(self, source);
         if (hr < 0 && hr != -2147467262)
             _com_issue_error(hr);
         return self;
@@ -215,7 +215,7 @@ internal partial class Module1
         // succeeds, so on failure the array is still referenced and its HRESULT is returned.
         if (*(long*)self != 0)
         {
-            hr = jle(self);
+            hr = UnlockSafeArray(self);
             if (hr >= 0)
             {
                 hr = SafeArrayDestroy(*(long*)self);
@@ -364,12 +364,12 @@ internal partial class Module1
         HRSRC__* result = FindResourceExW(hInstance, 6, (uint)(((id >> 4) + 1) & ushort.MaxValue), wLanguage);
         if (result == null)
             return null;
-        return jnf(hInstance, result, id);
+        return AtlGetStringResourceImage(hInstance, result, id);
     }
 
     internal static unsafe HINSTANCE__* FindStringResourceInstance(uint nID)
     {
-        return jnd(nID, 0);
+        return AtlFindStringResourceInstance(nID, 0);
     }
 
     internal static unsafe ATL.ATLSTRINGRESOURCEIMAGE* FindStringResourceImage(HINSTANCE__* hInstance, uint id)
@@ -379,7 +379,7 @@ internal partial class Module1
         HRSRC__* result = FindResourceW(hInstance, (uint)(((id >> 4) + 1) & ushort.MaxValue), 6);
         if (result == null)
             return null;
-        return jnf(hInstance, result, id);
+        return AtlGetStringResourceImage(hInstance, result, id);
     }
 
     internal static unsafe int GetStringLength(char* pszSrc, int nLength)
@@ -396,7 +396,7 @@ internal partial class Module1
 
     internal static void ThrowOutOfMemory()
     {
-        jdm(-2147024882);
+        AtlThrow(-2147024882);
     }
 
     internal static int CheckCrtError(int nError)
@@ -410,17 +410,17 @@ internal partial class Module1
             case 80:
                 break;
             case 12:
-                jdm(-2147024882);
+                AtlThrow(-2147024882);
                 break;
             case 22:
             case 34:
-                jdm(-2147024809);
-                jdm(-2147024882);
+                AtlThrow(-2147024809);
+                AtlThrow(-2147024882);
                 break;
             default:
-                jdm(-2147467259);
-                jdm(-2147024809);
-                jdm(-2147024882);
+                AtlThrow(-2147467259);
+                AtlThrow(-2147024809);
+                AtlThrow(-2147024882);
                 break;
         }
         return nError;
@@ -436,28 +436,28 @@ internal partial class Module1
             case 80:
                 break;
             case 12:
-                jdm(-2147024882);
+                AtlThrow(-2147024882);
                 break;
             case 22:
             case 34:
-                jdm(-2147024809);
-                jdm(-2147024882);
+                AtlThrow(-2147024809);
+                AtlThrow(-2147024882);
                 break;
             default:
-                jdm(-2147467259);
-                jdm(-2147024809);
-                jdm(-2147024882);
+                AtlThrow(-2147467259);
+                AtlThrow(-2147024809);
+                AtlThrow(-2147024882);
                 break;
         }
     }
 
     internal static unsafe int LoadStringResource(ATL.uo* self, uint nID)
     {
-        HINSTANCE__* hInstance = jnd(nID, 0);
+        HINSTANCE__* hInstance = AtlFindStringResourceInstance(nID, 0);
         // If no module holds the string id, the method returns 0 before any load is attempted.
         if (hInstance == null)
             return 0;
-        return jnt(self, hInstance, nID);
+        return LoadStringFromInstance(self, hInstance, nID);
     }
 
     internal static unsafe ATL.CStringData* GetStringData(ATL.uq* self)
@@ -469,7 +469,7 @@ internal partial class Module1
 
     internal static unsafe char* wcsstr(char* _Str, char* _SubStr)
     {
-        return lnb(_Str, _SubStr);
+        return FindWideSubstring(_Str, _SubStr);
     }
 
     [SpecialName]
@@ -498,22 +498,22 @@ internal partial class Module1
 
     internal static unsafe void DestroyException(std.logic_error* self)
     {
-        kae((std.exception*)self);
+        ExceptionDtor((std.exception*)self);
     }
 
     internal static unsafe void DestroyException(std.invalid_argument* self)
     {
-        kae((std.exception*)self);
+        ExceptionDtor((std.exception*)self);
     }
 
     internal static unsafe void DestroyException(std.runtime_error* self)
     {
-        kae((std.exception*)self);
+        ExceptionDtor((std.exception*)self);
     }
 
     internal static unsafe void DestroyException(std.range_error* self)
     {
-        kae((std.exception*)self);
+        ExceptionDtor((std.exception*)self);
     }
 
     [SpecialName]
@@ -521,18 +521,18 @@ internal partial class Module1
     {
         long num = (long)(*(long*)_Right);
         *(long*)self = num;
-        kau(num);
+        LocaleIncref(num);
         return self;
     }
 
     internal static unsafe void DestroyException(std.system_error* self)
     {
-        kae((std.exception*)self);
+        ExceptionDtor((std.exception*)self);
     }
 
     internal static unsafe void DestroyException(std.ios_base.failure* self)
     {
-        kae((std.exception*)self);
+        ExceptionDtor((std.exception*)self);
     }
 
     [SpecialName]
@@ -623,17 +623,17 @@ internal partial class Module1
             case 80:
                 break;
             case 12:
-                jdm(-2147024882);
+                AtlThrow(-2147024882);
                 break;
             case 22:
             case 34:
-                jdm(-2147024809);
-                jdm(-2147024882);
+                AtlThrow(-2147024809);
+                AtlThrow(-2147024882);
                 break;
             default:
-                jdm(-2147467259);
-                jdm(-2147024809);
-                jdm(-2147024882);
+                AtlThrow(-2147467259);
+                AtlThrow(-2147024809);
+                AtlThrow(-2147024882);
                 break;
         }
     }
@@ -649,17 +649,17 @@ internal partial class Module1
             case 80:
                 break;
             case 12:
-                jdm(-2147024882);
+                AtlThrow(-2147024882);
                 break;
             case 22:
             case 34:
-                jdm(-2147024809);
-                jdm(-2147024882);
+                AtlThrow(-2147024809);
+                AtlThrow(-2147024882);
                 break;
             default:
-                jdm(-2147467259);
-                jdm(-2147024809);
-                jdm(-2147024882);
+                AtlThrow(-2147467259);
+                AtlThrow(-2147024809);
+                AtlThrow(-2147024882);
                 break;
         }
         return result;
@@ -750,12 +750,12 @@ internal partial class Module1
 
     internal static unsafe void RegisterModuleCleanup()
     {
-        _atexit_m(&jrj);
+        _atexit_m(&ModuleCleanup);
     }
 
     internal static unsafe void TermAtlModule(ATL.CAtlModule* self)
     {
-        jrl(self);
+        AtlModuleTerm(self);
     }
 
     internal static unsafe void DestroyModule70(ATL._ATL_MODULE70* self)
@@ -777,13 +777,13 @@ internal partial class Module1
     internal static unsafe int UpdateRegistryStatic(ATL.CComModule* self, char* lpszRes, int bRegister,
         ATL._ATL_REGMAP_ENTRY* pMapEntries)
     {
-        return jue((ATL.CAtlModule*)self, lpszRes, bRegister, pMapEntries);
+        return UpdateRegistryFromResourceS((ATL.CAtlModule*)self, lpszRes, bRegister, pMapEntries);
     }
 
     internal static unsafe int UpdateRegistryStatic(ATL.CComModule* self, uint nResID, int bRegister,
         ATL._ATL_REGMAP_ENTRY* pMapEntries)
     {
-        return jue((ATL.CAtlModule*)self, nResID, bRegister, pMapEntries);
+        return UpdateRegistryFromResourceS((ATL.CAtlModule*)self, nResID, bRegister, pMapEntries);
     }
 
     internal static unsafe int HandleDllMain(ATL.CComModule* self, HINSTANCE__* hInstance, uint dwReason, void* reserved,
@@ -795,24 +795,24 @@ internal partial class Module1
         {
             if (fnv)
                 return 0;
-            if (juk(self, pObjMap, hInstance, pLibID) >= 0)
+            if (ComModuleInit(self, pObjMap, hInstance, pLibID) >= 0)
             {
                 return 1;
             }
 
-            jul(self);
+            ComModuleTerm(self);
             return 0;
         }
 
         // Reasons other than attach, including detach, return 1.
         if (dwReason == 0)
-            jul(self);
+            ComModuleTerm(self);
         return 1;
     }
 
     internal static unsafe void TermModule(ATL.ach* self)
     {
-        jrl((ATL.CAtlModule*)self);
+        AtlModuleTerm((ATL.CAtlModule*)self);
     }
 
     internal static unsafe HKEY__* GetRegKeyHandle(ATL.CRegKey* self)
@@ -851,7 +851,7 @@ internal partial class Module1
 
     internal static unsafe int AddCharToBuffer(ATL.CRegParser.CParseBuffer* self, char* pch)
     {
-        return jsx(self, pch, 1);
+        return AddChars(self, pch, 1);
     }
 
     internal static unsafe int QueryRegObjectInterface(ATL.CRegObject* self, _GUID* f, void** h)
@@ -965,7 +965,7 @@ internal partial class Module1
         // A null out-pointer gets E_POINTER, and nothing is written.
         if (pbEnabled != null)
         {
-            *pbEnabled = foo;
+            *pbEnabled = s_enabled;
             return 0;
         }
 
@@ -1007,25 +1007,25 @@ internal partial class Module1
 
     internal static unsafe void DestroyException(boost.escaped_list_error* self)
     {
-        kae((std.exception*)self);
+        ExceptionDtor((std.exception*)self);
     }
 
     internal static unsafe portfolio.data_manager.SPDM_SymbolInfo* CopySymbolInfo(portfolio.data_manager.SPDM_SymbolInfo* self,
         portfolio.data_manager.SPDM_SymbolInfo* _right)
     {
-        jvd(self, (ITS_PortfolioSymbols.PDM_SymbolInfo*)_right);
+        AssignSymbolInfo(self, (ITS_PortfolioSymbols.PDM_SymbolInfo*)_right);
         return self;
     }
 
     internal static unsafe portfolio.data_manager.SPDM_SymbolInfoLite* CopySymbolInfoLite(portfolio.data_manager.SPDM_SymbolInfoLite* self, portfolio.data_manager.SPDM_SymbolInfoLite* _right)
     {
-        jve(self, (ITS_PortfolioSymbols.PDM_SymbolInfoLite*)_right);
+        AssignSymbolInfo(self, (ITS_PortfolioSymbols.PDM_SymbolInfoLite*)_right);
         return self;
     }
 
     internal static unsafe ATL.ach* InitAtlModule(ATL.ach* self)
     {
-        jrk((ATL.CAtlModule*)self);
+        AtlModuleCtor((ATL.CAtlModule*)self);
         return self;
     }
 
@@ -1037,7 +1037,7 @@ internal partial class Module1
 
     internal static unsafe void FreeBuffer(ATL.aek* self)
     {
-        kaj(*(long*)self);
+        CrtFree(*(long*)self);
         *(long*)self = 0;
     }
 
@@ -1123,7 +1123,7 @@ internal partial class Module1
 
     internal static unsafe void DisposeBuffer(ATL.aek* self)
     {
-        kaj(*(long*)self);
+        CrtFree(*(long*)self);
         *(long*)self = 0;
     }
 
@@ -1158,9 +1158,9 @@ internal partial class Module1
     internal static unsafe void AllocateBuffer(ATL.ael* self, ulong nBytes)
     {
         char* ptr = (char*)malloc(nBytes);
-        // A failed malloc is passed to jdm as E_OUTOFMEMORY.
+        // A failed malloc is passed to AtlThrow as E_OUTOFMEMORY.
         if (ptr == null)
-            jdm(-2147024882);
+            AtlThrow(-2147024882);
         *(long*)self = (long)ptr;
     }
 
@@ -1168,7 +1168,7 @@ internal partial class Module1
     {
         char* ptr = (char*)malloc(nBytes);
         if (ptr == null)
-            jdm(-2147024882);
+            AtlThrow(-2147024882);
         *(long*)self = (long)ptr;
     }
 
@@ -1176,7 +1176,7 @@ internal partial class Module1
     {
         byte* ptr = (byte*)malloc(nBytes);
         if (ptr == null)
-            jdm(-2147024882);
+            AtlThrow(-2147024882);
         *(long*)self = (long)ptr;
     }
 
@@ -1229,9 +1229,9 @@ internal partial class Module1
         }
         else
         {
-            // Overflow is passed to jdm as an arithmetic-overflow HRESULT. If jdm returns, the
-            // method returns 0.
-            jdm(-2147024362);
+            // Overflow is passed to AtlThrow as an arithmetic-overflow HRESULT. If AtlThrow
+            // returns, the method returns 0.
+            AtlThrow(-2147024362);
         }
 
         return result;

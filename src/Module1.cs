@@ -139,15 +139,15 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Clears the slot, then creates the COM object through hvi. A failing HRESULT raises a COM
-    /// error, except E_NOINTERFACE (0x80004002). In that case the call returns normally and the
-    /// slot may still be null. The other CreateInstance overloads and QueryInterface follow the
-    /// same pattern.
+    /// Clears the slot, then creates the COM object through CoCreateInstance. A failing HRESULT
+    /// raises a COM error, except E_NOINTERFACE (0x80004002). In that case the call returns
+    /// normally and the slot may still be null. The other CreateInstance overloads and
+    /// QueryInterface follow the same pattern.
     /// </summary>
     internal static unsafe IOptimizationResultsHelperPtr* CreateInstance(IOptimizationResultsHelperPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
-        var hr = hvi(pointer, clsid, pOuter, dwClsContext);
+        var hr = CoCreateInstance(pointer, clsid, pOuter, dwClsContext);
         // E_NOINTERFACE is deliberately let through, so callers must check the slot before using
         // it.
         if (hr < 0 && hr != unchecked((int)0x80004002))
@@ -253,12 +253,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// hxu is called with zero before the address is taken, so the first eight bytes of the wrapper
-    /// are read only after that call.
+    /// AttachBstr is called with zero before the address is taken, so the first eight bytes of the
+    /// wrapper are read only after that call.
     /// </summary>
     internal static unsafe char** GetBstrAddress(_bstr_t* bstr)
     {
-        hxu(bstr, 0L);
+        AttachBstr(bstr, 0L);
         return (char**)(*(long*)bstr);
     }
 
@@ -299,7 +299,7 @@ internal partial class Module1
     internal static unsafe IFormatStrategyDlgPtr* CreateInstance(IFormatStrategyDlgPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
-        var hr = hza(pointer, clsid, pOuter, dwClsContext);
+        var hr = CoCreateInstance(pointer, clsid, pOuter, dwClsContext);
         if (hr < 0 && hr != unchecked((int)0x80004002))
             _com_issue_error(hr);
         return pointer;
@@ -316,7 +316,7 @@ internal partial class Module1
     internal static unsafe IAddSignalsDialogPtr* CreateInstance(IAddSignalsDialogPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
-        var hr = hzc(pointer, clsid, pOuter, dwClsContext);
+        var hr = CoCreateInstance(pointer, clsid, pOuter, dwClsContext);
         if (hr < 0 && hr != unchecked((int)0x80004002))
             _com_issue_error(hr);
         return pointer;
@@ -333,7 +333,7 @@ internal partial class Module1
     internal static unsafe IFormatSignalDialogPtr* CreateInstance(IFormatSignalDialogPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
-        var hr = hze(pointer, clsid, pOuter, dwClsContext);
+        var hr = CoCreateInstance(pointer, clsid, pOuter, dwClsContext);
         if (hr < 0 && hr != unchecked((int)0x80004002))
             _com_issue_error(hr);
         return pointer;
@@ -395,13 +395,13 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Clears the slot, then asks p for the interface through iag. As with CreateInstance,
-    /// E_NOINTERFACE is not raised, and the slot is then left null.
+    /// Clears the slot, then asks p for the interface through _QueryInterface. As with
+    /// CreateInstance, E_NOINTERFACE is not raised, and the slot is then left null.
     /// </summary>
     internal static unsafe IOptimizeManagerPtr* QueryInterface(IOptimizeManagerPtr* pointer, IUnknown* p)
     {
         *(long*)pointer = 0L;
-        var hr = iag(pointer, p);
+        var hr = _QueryInterface(pointer, p);
         if (hr < 0 && hr != unchecked((int)0x80004002))
             _com_issue_error(hr);
         return pointer;
@@ -464,7 +464,7 @@ internal partial class Module1
 
     internal static unsafe std.le* Assign(std.le* target, std.le* _Right)
     {
-        return gxp(target, _Right);
+        return StringAssign(target, _Right);
     }
 
     /// <summary>
@@ -474,12 +474,12 @@ internal partial class Module1
     /// </summary>
     internal static unsafe std.le* AssignRange(std.le* target, std.le* _Right)
     {
-        return gxp(target, _Right, 0ul, ulong.MaxValue);
+        return StringAssign(target, _Right, 0ul, ulong.MaxValue);
     }
 
     internal static unsafe std.le* AssignSubstring(std.le* target, std.le* _Right)
     {
-        return gxp(target, _Right, 0ul, ulong.MaxValue);
+        return StringAssign(target, _Right, 0ul, ulong.MaxValue);
     }
 
     internal static unsafe int UIntAdd3(uint uAugend, uint uAddend, uint* puResult)
@@ -537,12 +537,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Stores the position ick returns into the first eight bytes of result and returns result, so
-    /// the call can be chained.
+    /// Stores the position FindNode returns into the first eight bytes of result and returns
+    /// result, so the call can be chained.
     /// </summary>
     internal static unsafe std.kh* Find(std.kf* map, std.kh* result, int* _Keyval)
     {
-        *(long*)result = ick(map, _Keyval);
+        *(long*)result = FindNode(map, _Keyval);
         return result;
     }
 
@@ -593,18 +593,18 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The value is first made into a node by idl. The node is then linked near the hint _Where by
-    /// ida, and the resulting position is written into result.
+    /// The value is first made into a node by BuyNode. The node is then linked near the hint _Where
+    /// by InsertAt, and the resulting position is written into result.
     /// </summary>
     internal static unsafe std.kh* InsertHint(std.kf* map, std.kh* result, std.kd _Where, std.re* _Val)
     {
-        ida(map, result, _Where, idl((std.kg*)map, _Val));
+        InsertAt(map, result, _Where, BuyNode((std.kg*)map, _Val));
         return result;
     }
 
     internal static unsafe std.kh* InsertHint(std.kf* map, std.kh* result, std.kd _Where, std.kk* _Val)
     {
-        ida(map, result, _Where, idn((std.kg*)map, _Val));
+        InsertAt(map, result, _Where, BuyNode((std.kg*)map, _Val));
         return result;
     }
 
@@ -635,7 +635,7 @@ internal partial class Module1
 
     internal static unsafe std.kd* IteratorCtor(std.kd* iterator)
     {
-        idg((std.kl*)iterator);
+        IteratorBaseCtor((std.kl*)iterator);
         return iterator;
     }
 
@@ -650,7 +650,7 @@ internal partial class Module1
 
     internal static unsafe std.kh* IteratorCtor(std.kh* iterator)
     {
-        idg((std.kl*)iterator);
+        IteratorBaseCtor((std.kl*)iterator);
         return iterator;
     }
 
@@ -729,7 +729,7 @@ internal partial class Module1
     internal static unsafe ISelectedSymbolListPtr* CreateInstance(ISelectedSymbolListPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
-        var hr = ieu(pointer, clsid, pOuter, dwClsContext);
+        var hr = CoCreateInstance(pointer, clsid, pOuter, dwClsContext);
         if (hr < 0 && hr != unchecked((int)0x80004002))
             _com_issue_error(hr);
         return pointer;
@@ -805,7 +805,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyLoadArchive(mcstg_helpers.CMCStgLoadArhive* archive)
     {
-        ist((mcstg_helpers.serialization.LoadArchiveBase*)archive);
+        LoadArchiveBaseDtor((mcstg_helpers.serialization.LoadArchiveBase*)archive);
     }
 
     /// <summary>
@@ -947,7 +947,7 @@ internal partial class Module1
     internal static unsafe IMCContainerSharedPtr* CreateInstance(IMCContainerSharedPtr* pointer, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
         *(long*)pointer = 0L;
-        var hr = ihy(pointer, clsid, pOuter, dwClsContext);
+        var hr = CoCreateInstance(pointer, clsid, pOuter, dwClsContext);
         if (hr < 0 && hr != unchecked((int)0x80004002))
             _com_issue_error(hr);
         return pointer;
@@ -975,7 +975,7 @@ internal partial class Module1
 
     internal static unsafe std.sv* Find(std.su* map, std.sv* result, uint* _Keyval)
     {
-        *(long*)result = iie(map, _Keyval);
+        *(long*)result = FindNode(map, _Keyval);
         return result;
     }
 
@@ -1066,13 +1066,13 @@ internal partial class Module1
 
     internal static unsafe std.sa* IteratorCtor(std.sa* iterator)
     {
-        ijh((std.sw*)iterator);
+        IteratorBaseCtor((std.sw*)iterator);
         return iterator;
     }
 
     internal static unsafe std.sv* InsertHint(std.su* map, std.sv* result, std.sa _Where, std.sx* _Val)
     {
-        ika(map, result, _Where, imj((std.tf*)map, _Val));
+        InsertAt(map, result, _Where, BuyNode((std.tf*)map, _Val));
         return result;
     }
 
@@ -1097,7 +1097,7 @@ internal partial class Module1
 
     internal static unsafe int LoadArchiveCall(mcstg_helpers.serialization.LoadArchiveBase* archive, _bstr_t* _data, _bstr_t* _PropName)
     {
-        return ipf((mcstg_helpers.CMCStgLoadArhive*)archive, _data, _PropName);
+        return LoadProperty((mcstg_helpers.CMCStgLoadArhive*)archive, _data, _PropName);
     }
 
     internal static unsafe void Destroy(std.tc* allocator, std.sx* _Ptr)
@@ -1131,7 +1131,7 @@ internal partial class Module1
 
     internal static unsafe std.sa* IteratorInit(std.sa* iterator)
     {
-        ild((std.sw*)iterator);
+        IteratorBaseInit((std.sw*)iterator);
         return iterator;
     }
 
@@ -1170,7 +1170,7 @@ internal partial class Module1
 
     internal static unsafe std.sv* IteratorInit(std.sv* iterator)
     {
-        ild((std.sw*)iterator);
+        IteratorBaseInit((std.sw*)iterator);
         return iterator;
     }
 
@@ -1274,7 +1274,7 @@ internal partial class Module1
 
     internal static unsafe void DestroySaveArchive(mcstg_helpers.CMCStgSaveArhive* archive)
     {
-        ipv((mcstg_helpers.serialization.SaveArchiveBase*)archive);
+        SaveArchiveBaseDtor((mcstg_helpers.serialization.SaveArchiveBase*)archive);
     }
 
     internal static unsafe ITS_PortfolioGrid.ISymbolsGrid* GetSymbolsGrid(ISymbolsGridPtr* pointer)

@@ -66,9 +66,9 @@ namespace PortfolioManagerAdapter.portfolio
         private unsafe details.PortfolioManagerImpl* create_impl()
         {
             details.PortfolioManagerImpl* impl = (details.PortfolioManagerImpl*)Marshal.AllocHGlobal(sizeof(details.PortfolioManagerImpl));
-            Module1.ivk(&impl->m_manager, this);
-            Module1.ize(&impl->m_environment);
-            Module1.iwd(&impl->m_environment, m_environment);
+            Module1.AllocPortfolioManagerHandle(&impl->m_manager, this);
+            Module1.AllocEnvironmentHandle(&impl->m_environment);
+            Module1.SetEnvironmentHandle(&impl->m_environment, m_environment);
             return impl;
         }
 
@@ -97,7 +97,7 @@ namespace PortfolioManagerAdapter.portfolio
         private unsafe void _apply_data_server_mode(DataServerMode _mode)
         {
             ItsServerPtr server;
-            Module1.ivb(&server, null, null, 1u);
+            Module1.CreateInstance(&server, null, null, 1u);
             if (!Module1.GetServer(&server)->SwitchMode(_mode))
             {
                 throw new ChangeServerModeException();

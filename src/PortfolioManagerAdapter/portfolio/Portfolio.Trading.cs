@@ -9,8 +9,8 @@ namespace PortfolioManagerAdapter.portfolio
         /// </summary>
         internal static unsafe ITS_Portfolio.IPortfolioManager* get_engine(IPortfolioManagerPtr* _engine)
         {
-            Module1.ivd(_engine, null, null, 0);
-            return Module1.ivf(_engine);
+            Module1.CreateInstance(_engine, null, null, 0);
+            return Module1.GetPortfolioManager(_engine);
         }
 
         unsafe NativeRef* PortfolioManagerHost.get_DataLoader(NativeRef* result)

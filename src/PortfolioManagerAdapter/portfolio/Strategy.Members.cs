@@ -43,7 +43,7 @@ namespace PortfolioManagerAdapter.portfolio
             : base(_host)
         {
             details.PortfolioStrategyImpl* impl = (details.PortfolioStrategyImpl*)Marshal.AllocHGlobal(sizeof(details.PortfolioStrategyImpl));
-            Module1.jfy(&impl->m_strategy, this);
+            Module1.AllocStrategyHandle(&impl->m_strategy, this);
             m_impl = new PortfolioStrategyImplPtr();
             m_impl.reset(impl);
 

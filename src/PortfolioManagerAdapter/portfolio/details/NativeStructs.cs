@@ -46,7 +46,8 @@ namespace PortfolioManagerAdapter.portfolio.old_serialize
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CDataSeriesPropertiesGroup { }
 }
 
-// Imported by cli_auto_ptr/PortfolioManagerImplPtr.cs and details/SerializeHelper.cs; no type lives here.
+// Imported by cli_auto_ptr/PortfolioManagerImplPtr.cs and details/SerializeHelper.cs; no type lives
+// here.
 namespace PortfolioManagerAdapter.helpers.NativeWrappers
 {
 }
