@@ -140,7 +140,7 @@ internal unsafe partial class Module1
         return _Left;
     }
 
-    internal static bool HasMCPersist(IMCPersistPtr* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool HasMCPersist(IMCPersistPtr* _Left) => *(void**)_Left != null;
 
     internal static ITS_MCStg.IMCPersist* GetMCPersist(IMCPersistPtr* _Left)
     {
@@ -196,7 +196,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static ulong MaxSize(std.tq* _Al_present) => unchecked((ulong)(-2));
 
-    internal static bool BstrNotEquals(_bstr_t* _Left, _bstr_t* str) => (CompareBstr(_Left, str) != 0) ? true : false;
+    internal static bool BstrNotEquals(_bstr_t* _Left, _bstr_t* str) => CompareBstr(_Left, str) != 0;
 
     internal static bool IsStrategyManagerNull(IStrategyManagerPtr* _Left, int _Right)
     {
@@ -415,7 +415,7 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static bool HasPortfolioManager(IPortfolioManagerPtr* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool HasPortfolioManager(IPortfolioManagerPtr* _Left) => *(void**)_Left != null;
 
     internal static ITradingServerPtr* CreateInstance(ITradingServerPtr* _Result, _GUID* clsid, IUnknown* pOuter, uint dwClsContext)
     {
@@ -440,8 +440,8 @@ internal unsafe partial class Module1
     /// </summary>
     internal static PortfolioManagerHandle* AllocPortfolioManagerHandle(PortfolioManagerHandle* _r, PortfolioManagerAdapter.portfolio.PortfolioManager _obj)
     {
-        System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.Alloc(_obj);
-        *(void**)_r = System.Runtime.InteropServices.GCHandle.ToIntPtr(gCHandle).ToPointer();
+        GCHandle gCHandle = GCHandle.Alloc(_obj);
+        *(void**)_r = GCHandle.ToIntPtr(gCHandle).ToPointer();
         return _r;
     }
 
@@ -451,7 +451,7 @@ internal unsafe partial class Module1
     {
         // Frees the handle and clears the slot so the same handle cannot be freed twice through
         // this slot.
-        System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
+        GCHandle gCHandle = GCHandle.FromIntPtr(new IntPtr(*(void**)_h));
         gCHandle.Free();
         *(void**)_h = null;
     }
@@ -462,7 +462,7 @@ internal unsafe partial class Module1
     {
         // Retargets the existing handle rather than allocating a new one, so the handle value
         // stored on the native side stays valid.
-        System.Runtime.InteropServices.GCHandle hnd = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
+        GCHandle hnd = GCHandle.FromIntPtr(new IntPtr(*(void**)_h));
         hnd.Target = _obj;
         return _h;
     }
@@ -472,7 +472,7 @@ internal unsafe partial class Module1
     {
         // Returns null when the handle's target has been cleared; the cast throws if the target is
         // not a PortfolioManager.
-        System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
+        GCHandle gCHandle = GCHandle.FromIntPtr(new IntPtr(*(void**)_h));
         return (PortfolioManagerAdapter.portfolio.PortfolioManager)gCHandle.Target;
     }
 
@@ -482,7 +482,7 @@ internal unsafe partial class Module1
         return _Result;
     }
 
-    internal static bool IsNotNull(bv* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool IsNotNull(bv* _Left) => *(void**)_Left != null;
 
     internal static ISymbolsGridPtr* SetNull(ISymbolsGridPtr* _Result)
     {
@@ -514,7 +514,7 @@ internal unsafe partial class Module1
     {
         // Retargets the existing environment handle in place, as SetPortfolioManagerHandle does for
         // the manager handle.
-        System.Runtime.InteropServices.GCHandle hnd = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
+        GCHandle hnd = GCHandle.FromIntPtr(new IntPtr(*(void**)_h));
         hnd.Target = _obj;
         return _h;
     }
@@ -522,7 +522,7 @@ internal unsafe partial class Module1
     [System.Security.SecuritySafeCritical]
     internal static PMAdapterInterface.environment.IEnvironment GetEnvironmentFromHandle(EnvironmentHandle* _h)
     {
-        System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
+        GCHandle gCHandle = GCHandle.FromIntPtr(new IntPtr(*(void**)_h));
         return (PMAdapterInterface.environment.IEnvironment)gCHandle.Target;
     }
 
@@ -562,7 +562,7 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static bool HasConnectionPoint(IConnectionPointPtr* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool HasConnectionPoint(IConnectionPointPtr* _Left) => *(void**)_Left != null;
 
     internal static IConnectionPointContainer* GetConnectionPointContainer(IConnectionPointContainerPtr* _Left)
     {
@@ -574,14 +574,14 @@ internal unsafe partial class Module1
         return ptr;
     }
 
-    internal static bool HasConnectionPointContainer(IConnectionPointContainerPtr* _Left) => (*(void**)_Left != null) ? true : false;
+    internal static bool HasConnectionPointContainer(IConnectionPointContainerPtr* _Left) => *(void**)_Left != null;
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     internal static void FreeEnvironmentHandle(EnvironmentHandle* _h)
     {
         // Frees the environment handle and clears the slot to prevent a second free.
-        System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_h));
+        GCHandle gCHandle = GCHandle.FromIntPtr(new IntPtr(*(void**)_h));
         gCHandle.Free();
         *(void**)_h = null;
     }
@@ -623,8 +623,8 @@ internal unsafe partial class Module1
     {
         // Allocates a handle with no target so it can be retargeted later with
         // SetEnvironmentHandle; it must still be freed through FreeEnvironmentHandle.
-        System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(void**)_Result = System.Runtime.InteropServices.GCHandle.ToIntPtr(gCHandle).ToPointer();
+        GCHandle gCHandle = GCHandle.Alloc(null);
+        *(void**)_Result = GCHandle.ToIntPtr(gCHandle).ToPointer();
         return _Result;
     }
 
@@ -923,7 +923,7 @@ internal unsafe partial class Module1
     {
         // The native object's first field holds a GCHandle to its managed Strategy; the cast
         // throws if the target is of another type.
-        System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)x));
+        GCHandle gCHandle = GCHandle.FromIntPtr(new IntPtr(*(void**)x));
         return ((PortfolioManagerAdapter.portfolio.Strategy)gCHandle.Target).IsEditMode();
     }
 
@@ -934,7 +934,7 @@ internal unsafe partial class Module1
         PMAdapterInterface.GridRC end = new PMAdapterInterface.GridRC(*_End);
         PMAdapterInterface.GridRC begin = new PMAdapterInterface.GridRC(*_Begin);
         PMAdapterInterface.GridRange range = new PMAdapterInterface.GridRange(begin, end);
-        System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_this));
+        GCHandle gCHandle = GCHandle.FromIntPtr(new IntPtr(*(void**)_this));
         ((PortfolioManagerAdapter.portfolio.Strategy)gCHandle.Target).on_grid_change(range, ToChangeType(_change_t));
         // The notification always reports success to native code.
         return 0;
@@ -944,9 +944,9 @@ internal unsafe partial class Module1
     {
         // Only -1 (VARIANT_TRUE) counts as a forced change; any other value, including 1, is taken
         // as false.
-        byte b = ((byte)((_force == -1) ? 1 : 0));
-        System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(*(void**)_this));
-        ((PortfolioManagerAdapter.portfolio.Strategy)gCHandle.Target).on_strategy_change(b != 0);
+        bool forced = _force == -1;
+        GCHandle gCHandle = GCHandle.FromIntPtr(new IntPtr(*(void**)_this));
+        ((PortfolioManagerAdapter.portfolio.Strategy)gCHandle.Target).on_strategy_change(forced);
         return 0;
     }
 
@@ -954,8 +954,8 @@ internal unsafe partial class Module1
     {
         // As in AllocPortfolioManagerHandle, the handle keeps the Strategy reachable from native
         // code until it is freed.
-        System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.Alloc(_obj);
-        *(void**)_r = System.Runtime.InteropServices.GCHandle.ToIntPtr(gCHandle).ToPointer();
+        GCHandle gCHandle = GCHandle.Alloc(_obj);
+        *(void**)_r = GCHandle.ToIntPtr(gCHandle).ToPointer();
         return _r;
     }
 }

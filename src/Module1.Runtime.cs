@@ -1266,27 +1266,27 @@ internal partial class Module1
     {
         // uint.MaxValue marks "not inside DllMain". Any other stored reason means a DllMain call
         // is in progress.
-        return (byte)((__native_dllmain_reason != uint.MaxValue) ? 1 : 0) != 0;
+        return __native_dllmain_reason != uint.MaxValue;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInDllMainAttach()
     {
         // This is true only during process attach (reason 1).
-        return (byte)((__native_dllmain_reason == 1) ? 1 : 0) != 0;
+        return __native_dllmain_reason == 1;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInDllMainDetach()
     {
         // This is true only during process detach (reason 0).
-        return (byte)((__native_dllmain_reason == 0u) ? 1 : 0) != 0;
+        return __native_dllmain_reason == 0u;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInVcclrit()
     {
         // uint.MaxValue marks "not inside". Any other value means a call is in progress.
-        return (byte)((__native_vcclrit_reason != uint.MaxValue) ? 1 : 0) != 0;
+        return __native_vcclrit_reason != uint.MaxValue;
     }
 }

@@ -15,7 +15,7 @@ namespace PortfolioManagerAdapter
     {
       if (string.IsNullOrEmpty(_string))
       {
-        _symbol.ChartType = 0;
+        _symbol.ChartType = CResolutionHelper.ctRegular;
         return;
       }
       //else
@@ -49,7 +49,7 @@ namespace PortfolioManagerAdapter
 
         // The two words are joined with one space so they can be looked up as one chart type name.
         string line_break_type = _tokens[1] + " " + _tokens[2];
-        if (res_helper.GetChartTypeFromString(line_break_type) == 7)
+        if (res_helper.GetChartTypeFromString(line_break_type) == CResolutionHelper.ctLineBreak)
         {
           int res = get_resolution_size(_tokens[0]);
           if ((res >= 2) && (res <= 99999))//according to manual

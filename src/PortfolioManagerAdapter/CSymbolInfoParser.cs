@@ -52,7 +52,7 @@ namespace PortfolioManagerAdapter
       // Token 0 starts as the full string, so input with no '(' is taken as a bare name.
       tokens[0] = _string_4_parse;
       int state = 0, start_pos = -1;
-      int i = 0, num = 0;
+      int i = 0, length = 0;
       int len = _string_4_parse.Length;
 
       if (0 < len)
@@ -64,12 +64,12 @@ namespace PortfolioManagerAdapter
             case 0:
               if ('(' == _string_4_parse[i])
               {
-                // start_pos is -1 here, so this takes the first num characters, which is the text
-                // before '('.
-                tokens[0] = _string_4_parse.Substring(start_pos + 1, num);
+                // start_pos is -1 here, so this takes the first length characters, which is the
+                // text before '('.
+                tokens[0] = _string_4_parse.Substring(start_pos + 1, length);
                 state = 1;
                 start_pos = i;
-                num = 0;
+                length = 0;
               }
               break;
             case 1:
@@ -78,9 +78,9 @@ namespace PortfolioManagerAdapter
 
           if ((1 == state) && (')' == _string_4_parse[i]))
           {//end of resolution string
-            // num counts from '(' up to ')', so num - 1 is the length of the text between them.
-            // For "A(5 min)" that is "5 min".
-            tokens[1] = _string_4_parse.Substring(start_pos + 1, num - 1);
+            // length counts from '(' up to ')', so length - 1 is the length of the text between
+            // them. For "A(5 min)" that is "5 min".
+            tokens[1] = _string_4_parse.Substring(start_pos + 1, length - 1);
             if (_string_4_parse.Length > (i - 1))
             {//chart type defined
               // Whatever follows ')' becomes the chart type text. This may be an empty string.
@@ -90,7 +90,7 @@ namespace PortfolioManagerAdapter
           }//if
 
           ++i;
-          ++num;
+          ++length;
         } while (i < len);
       }
 

@@ -73,12 +73,12 @@ namespace PortfolioManagerAdapter
             {
                 // A null host means the parser has been released; reading the host then throws
                 // ObjectDisposedException instead of a null reference error.
-                PortfolioManagerHost local = this.m_host;
-                if (local == null)
+                PortfolioManagerHost host = this.m_host;
+                if (host == null)
                 {
                     throw new global::System.ObjectDisposedException("");
                 }
-                return local;
+                return host;
             }
         }
     }//end class

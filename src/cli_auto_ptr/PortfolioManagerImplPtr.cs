@@ -28,19 +28,18 @@ namespace cli_auto_ptr
         [System.Runtime.CompilerServices.SpecialName]
         public unsafe PortfolioManagerImplPtr op_Assign(PortfolioManagerImplPtr _Right)
         {
-            PortfolioManagerImpl* _egsPtr = _Right._Myptr;
+            PortfolioManagerImpl* right_ptr = _Right._Myptr;
             _Right._Myptr = null;
-            PortfolioManagerImpl* _Tmp = this._Myptr;
-            if (_egsPtr != _Tmp)
+            PortfolioManagerImpl* _Old = this._Myptr;
+            if (right_ptr != _Old)
             {
-                PortfolioManagerImpl* _Old = _Tmp;
                 if (_Old != null)
                 {
                     Module1.delete_portfolio_impl(_Old);
-                    Module1.delete((void *)_Old);
+                    Module1.delete(_Old);
                 }
             }
-            this._Myptr = _egsPtr;
+            this._Myptr = right_ptr;
 
             return this;
         }
@@ -62,18 +61,16 @@ namespace cli_auto_ptr
         /// </summary>
         public unsafe void reset(PortfolioManagerImpl* _Ptr)
         { 
-            PortfolioManagerImpl* _egsPtr = _Ptr;
-            PortfolioManagerImpl* _Tmp = this._Myptr;
-            if (_egsPtr != _Tmp)
+            PortfolioManagerImpl* _Old = this._Myptr;
+            if (_Ptr != _Old)
             {
-                PortfolioManagerImpl* _Old = _Tmp;
                 if (_Old != null)
                 {
                     Module1.delete_portfolio_impl(_Old);
-                    Module1.delete((void *)_Old);
+                    Module1.delete(_Old);
                 }                
             }
-            this._Myptr = _egsPtr;
+            this._Myptr = _Ptr;
         }
 
         public void Dispose()

@@ -15,10 +15,9 @@ namespace cli_auto_ptr
         public unsafe void reset( PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl * _Ptr)
         { 
            
-            PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl* old_value = this._Myptr;
-            if (_Ptr != old_value)
+            PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl* _Old = this._Myptr;
+            if (_Ptr != _Old)
             {
-                PortfolioManagerAdapter.portfolio.details.PortfolioStrategyImpl* _Old = old_value;
                 if (_Old != null)
                 {
                     // Native cleanup runs before the memory is freed, and the two calls must stay

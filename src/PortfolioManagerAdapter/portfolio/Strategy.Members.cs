@@ -25,9 +25,9 @@ namespace PortfolioManagerAdapter.portfolio
             {
                 _dst.m_name = Name;
                 _dst.m_grid.SerializeState = PortfolioManager.from_bytes(GridObject);
-                Object[] strategy = (Object[])PortfolioManager.from_bytes(StrategyObject);
-                _dst.m_enabled = (Boolean)strategy[0];
-                _dst.m_signals.SerializeState = strategy[1];
+                Object[] state = (Object[])PortfolioManager.from_bytes(StrategyObject);
+                _dst.m_enabled = (Boolean)state[0];
+                _dst.m_signals.SerializeState = state[1];
             }
         }
 

@@ -21,7 +21,7 @@ namespace PortfolioManagerAdapter.portfolio
            protected SerializeHelper(System.Runtime.Serialization.SerializationInfo info,
                 System.Runtime.Serialization.StreamingContext context)
             {
-                UInt32 loaded_version = info.GetUInt32("Version");
+                info.GetUInt32("Version");
 
                 GridObject = (Byte[])info.GetValue("Grid", typeof(Byte[]));
                 StrategyObject = (Byte[])info.GetValue("Strategy", typeof(Byte[]));
@@ -308,11 +308,11 @@ namespace PortfolioManagerAdapter.portfolio
         /// </summary>
         public void remove_all()
         {
-            foreach (Strategy str in m_strategies)
+            foreach (Strategy strategy in m_strategies)
             {
-                if (null != str)
+                if (null != strategy)
                 {
-                    str.Dispose();
+                    strategy.Dispose();
                 }
             }
 
@@ -326,14 +326,14 @@ namespace PortfolioManagerAdapter.portfolio
 
         public SerializeHelper serialize_info()
         {
-            List<Strategy.SerializeHelper> lis = new List<Strategy.SerializeHelper>();
+            List<Strategy.SerializeHelper> helpers = new List<Strategy.SerializeHelper>();
 
             foreach (Strategy strategy in m_strategies)
             {
-              lis.Add( new Strategy.SerializeHelper(strategy) );
+              helpers.Add( new Strategy.SerializeHelper(strategy) );
             }
                                 
-            return new SerializeHelper(lis);
+            return new SerializeHelper(helpers);
         }
 
         private void _bind_generators()
@@ -417,10 +417,9 @@ namespace PortfolioManagerAdapter.portfolio
             // Anything else returns null with no event, and a null argument throws.
             if( strategy.GetType() == typeof(Strategy.SerializeHelper) )
             { 
-                Strategy.SerializeHelper t_raw = (Strategy.SerializeHelper)strategy;
-                Strategy str = _add_strategy_impl(t_raw);
-                m_strategy_change.GenerateAsync(new StrategyChangeInfo(str.Index, ChangeType.ctAdded));
-                return str;
+                Strategy pasted = _add_strategy_impl((Strategy.SerializeHelper)strategy);
+                m_strategy_change.GenerateAsync(new StrategyChangeInfo(pasted.Index, ChangeType.ctAdded));
+                return pasted;
             }
             return null;
         }

@@ -2,7 +2,6 @@ using PMAdapterInterface;
 using PMAdapterInterface.commands;
 using PMAdapterInterface.environment;
 using PMAdapterInterface.portfolio;
-using PortfolioManagerAdapter.portfolio;
 using PortfolioManagerAdapter.portfolio.commands.details;
 using System.Runtime.ExceptionServices;
 
@@ -62,7 +61,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
         {
             // Single-cell selection is checked first, so a selection of several ranges is rejected
             // before the column test.
-            return ((this.is_single_cell_selection() && this.is_selected_tradeable_symbol()) ? 1 : 0) != 0;
+            return this.is_single_cell_selection() && this.is_selected_tradeable_symbol();
         }
 
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -75,7 +74,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             // Only the start corner is tested, so a range that begins in column 0 and spans
             // further columns still qualifies.
             GridRC from = this.host.Environment.CurrentSymbols[0].Range.From;
-            return (0 == from.Column ? 1 : 0) != 0;
+            return 0 == from.Column;
         }
 
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -87,8 +86,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
             }
             GridRangeOwned item = this.host.Environment.CurrentSymbols[0];
             GridRC from = item.Range.From;
-            int num = this.host.StrategyColl.Get(item.ID).GridInner.RowCount - 1;
-            return (from.Row == num ? 1 : 0) != 0;
+            int last_row = this.host.StrategyColl.Get(item.ID).GridInner.RowCount - 1;
+            return from.Row == last_row;
         }
 
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -107,13 +106,13 @@ namespace PortfolioManagerAdapter.portfolio.commands
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         protected bool is_selected_permanent_range()
         {
-            return (1 == this.host.Environment.CurrentSymbols.Count ? 1 : 0) != 0;
+            return 1 == this.host.Environment.CurrentSymbols.Count;
         }
 
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-        protected bool is_select_tradeable_symbol_row(ref bool is_present_empty_cell)
+        protected bool is_select_tradeable_symbol_row(ref bool has_tradable)
         {
-            return SelectionCheck.is_select_tradeable_symbol_row(this.host.Environment.CurrentSymbols, ref is_present_empty_cell, this.host);
+            return SelectionCheck.is_select_tradeable_symbol_row(this.host.Environment.CurrentSymbols, ref has_tradable, this.host);
         }
 
         [HandleProcessCorruptedStateExceptions]

@@ -2,7 +2,6 @@ using PMAdapterInterface.commands;
 using PMAdapterInterface.environment;
 using PMAdapterInterface.portfolio;
 using PortfolioCommon;
-using PortfolioManagerAdapter.portfolio;
 using PortfolioManagerAdapter.portfolio.commands.details;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -24,7 +23,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             this.m_dyn_cmds = new Dictionary<CommandID, IDynamicCommandCreator>();
             // Set only after every registration succeeds; otherwise finally disposes the partly
             // built collection before the exception leaves the constructor.
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 base.Add(CommandID.InstrFormat, new FormatInstrumentsWithoutAddingCmd(this.m_host));
@@ -97,13 +96,13 @@ namespace PortfolioManagerAdapter.portfolio.commands
                 this.m_dyn_cmds.Add(CommandID.SignalFormatWatch, new SignalFormatWatchCreator());
                 this.m_dyn_cmds.Add(CommandID.StrategyPMMSignalFormatPromote, new StrategyPMMSignalFormatPromoteCreator());
                 this.m_dyn_cmds.Add(CommandID.SignalPromoteToPriced, new SignalPromoteToPricedCreator());
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
-                    ((System.IDisposable)this).Dispose();
+                    this.Dispose();
                 }
             }
         }

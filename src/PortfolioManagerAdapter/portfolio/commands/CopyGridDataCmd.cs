@@ -60,7 +60,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
             // Builds a throwaway model from the selection only to test whether it is empty, so
             // every state update pays for a model build.
-            m_enabled = false == new PortfolioCommon.grid.GridModel(m_environment.CurrentSymbols, host).Empty;
+            m_enabled = !new PortfolioCommon.grid.GridModel(m_environment.CurrentSymbols, host).Empty;
 
             return enabled != m_enabled;
         }
@@ -132,7 +132,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             {
                 // A paste of several cells is allowed only when the target is a single cell, which
                 // marks the top-left corner of the paste.
-                if (false == PortfolioCommon.grid.GridModel.RestoreMeFromClipboard(my_cb_format).IsSingle)
+                if (!PortfolioCommon.grid.GridModel.RestoreMeFromClipboard(my_cb_format).IsSingle)
                     m_enabled = is_single_cell_selection();
             }
 

@@ -61,7 +61,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             m_enabled = host.Environment.CurrentSignals.Count > 0;
 
             // Returns true only when the enabled state flipped, not when the command is enabled.
-            return (old == m_enabled) ? false : true;
+            return old != m_enabled;
         }
 
 

@@ -58,7 +58,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
                     host.Environment.CurrentSignalList[0]).Signals.Count > 0;
             }
 
-            return (old == m_enabled) ? false : true;
+            return old != m_enabled;
         }
     }
 }

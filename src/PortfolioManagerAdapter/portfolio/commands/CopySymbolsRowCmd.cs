@@ -118,7 +118,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             if (IsMyDataInClipBoard() || IsStrategyListInClipBoard())
             {
                 // Pasting into a symbol list needs at least one selected strategy list.
-                m_enabled = (host.Environment.CurrentSymbolList.Count < 1) ? false : true;
+                m_enabled = host.Environment.CurrentSymbolList.Count >= 1;
             }
 
             return enabled != m_enabled;

@@ -121,13 +121,13 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
         public sealed override void Do(ICurrentContext _context, DropDirection _destination)
         {
-            ICurrentSymbols _symbols_old = _context as ICurrentSymbols;
+            ICurrentSymbols _symbols = _context as ICurrentSymbols;
 
             SCellPos _dst_pos;
 
-            if (null != _symbols_old && 1 == _symbols_old.Count)
+            if (null != _symbols && 1 == _symbols.Count)
             {
-                _dst_pos = calc_insert_pos(_symbols_old[0]);
+                _dst_pos = calc_insert_pos(_symbols[0]);
 
                 // Left and right move the target one column off the hovered cell; for example,
                 // dropping right of column 2 writes into column 3.
@@ -190,8 +190,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
             ISymbolsGrid grd = host.StrategyColl.Get(paste_pos.strategy_id).Grid;
             for (int col = 1; col < grd.ColumnCount; ++col)
             {
-                Instrument tmp_return = grd.Symbols[paste_pos.row, col];
-                if (tmp_return.Empty)
+                Instrument cell = grd.Symbols[paste_pos.row, col];
+                if (cell.Empty)
                 {
                     return col;
                 }

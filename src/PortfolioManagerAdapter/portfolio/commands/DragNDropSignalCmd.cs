@@ -15,7 +15,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
             try
             {
-                currentDestinaton = s_invalid_signal_id;
+                m_current_destination = s_invalid_signal_id;
                 m_source_signals_col = extract_source_signals_col(_context);
             }
             catch (Exception)
@@ -31,15 +31,15 @@ namespace PortfolioManagerAdapter.portfolio.commands
         /// </summary>
         public sealed override DropDirection GetDropDirection(ICurrentContext _context)
         {
-            SignalIdOwned _src_id = extract_signal_id_impl(_context, false);
+            SignalIdOwned _target_id = extract_signal_id_impl(_context, false);
 
-            if (s_invalid_signal_id == _src_id)
+            if (s_invalid_signal_id == _target_id)
             {
                 return DropDirection.none;
             }
             else
             {
-                return is_signals_list_id(_src_id)
+                return is_signals_list_id(_target_id)
                     ? DropDirection.over
                     : DropDirection.left | DropDirection.right;
             }
@@ -51,19 +51,19 @@ namespace PortfolioManagerAdapter.portfolio.commands
         /// </summary>
         private SignalIdOwned move_signal(SignalIdOwned _from)
         {
-            ISignalsCollection_inner dst_coll = host.StrategyColl.Get(currentDestinaton.StrategyID).SignalsInner;
+            ISignalsCollection_inner dst_coll = host.StrategyColl.Get(m_current_destination.StrategyID).SignalsInner;
             int src_ind = _from.Id.Value;
-            int dst_ind = currentDestinaton.Id.Value;
+            int dst_ind = m_current_destination.Id.Value;
             move_signal_impl(dst_coll, dst_ind, src_ind);
 
-            UpdateIndexesInCollection(m_source_signals_col, _from, currentDestinaton);
-            currentDestinaton = UpdateSignalId(currentDestinaton, _from, currentDestinaton);
-            return detect_dropped_item_index(dst_coll, currentDestinaton);
+            UpdateIndexesInCollection(m_source_signals_col, _from, m_current_destination);
+            m_current_destination = UpdateSignalId(m_current_destination, _from, m_current_destination);
+            return detect_dropped_item_index(dst_coll, m_current_destination);
         }
 
         private SignalIdOwned drag_drop_single_signal(SignalIdOwned _from)
         {
-            return currentDestinaton.StrategyID == _from.StrategyID
+            return m_current_destination.StrategyID == _from.StrategyID
                 ? move_signal(_from)
                 : cut_and_paste_signal(_from);
         }
@@ -260,7 +260,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
         private static int s_none_signal_idx = int.MaxValue;
         private System.Collections.Generic.List<SignalIdOwned> m_source_signals_col;
         private readonly System.Collections.Generic.List<SignalIdOwned> m_res_selection;
-        private SignalIdOwned currentDestinaton;
+        private SignalIdOwned m_current_destination;
     }
 
     internal abstract class DragNDropSignalListBaseCmd : BaseDynamicCommand
@@ -331,8 +331,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
         /// </summary>
         private void clear_dragged_signal_list()
         {
-            ISignalsCollection_inner signal_dest_coll = host.StrategyColl.Get(m_source_strategy_id).SignalsInner;
-            int signal_count = signal_dest_coll.Count;
+            ISignalsCollection_inner signal_src_coll = host.StrategyColl.Get(m_source_strategy_id).SignalsInner;
+            int signal_count = signal_src_coll.Count;
 
             if (0 < signal_count)
             {
@@ -340,7 +340,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
                 do
                 {
-                    signal_dest_coll.DeleteSignal(0);
+                    signal_src_coll.DeleteSignal(0);
                 }
                 while (0 < --signal_index);
             }

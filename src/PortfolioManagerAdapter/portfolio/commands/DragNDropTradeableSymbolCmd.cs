@@ -189,19 +189,19 @@ namespace PortfolioManagerAdapter.portfolio.commands
                 ISymbolsGrid_inner dst_grd_i = host.StrategyColl.Get(dest_sym_pos.StrategyID).GridInner;
 
                 ISymbolsGrid_inner src_grd_i = null;
-                int src_pasition_strategy_id = -1;
+                int src_position_strategy_id = s_invalid_strategy_id;
                 // Rows are handled from last to first, and every row is inserted at the same
                 // destination index, so they end up in their original order.
                 for (int src_position_index = m_src_row_pos.m_row_positions.Count - 1;
                     src_position_index >= 0; src_position_index -= 1)
                 {
-                    int tmp_position_strategy_id = m_src_row_pos.m_row_positions[src_position_index].StrategyID;
+                    int position_strategy_id = m_src_row_pos.m_row_positions[src_position_index].StrategyID;
                     // The source grid is fetched again only when the strategy changes from the
                     // previous row.
-                    if (src_pasition_strategy_id != tmp_position_strategy_id)
+                    if (src_position_strategy_id != position_strategy_id)
                     {
-                        src_pasition_strategy_id = tmp_position_strategy_id;
-                        src_grd_i = host.StrategyColl.Get(src_pasition_strategy_id).GridInner;
+                        src_position_strategy_id = position_strategy_id;
+                        src_grd_i = host.StrategyColl.Get(src_position_strategy_id).GridInner;
                     }
 
                     dst_grd_i.InsertRow(dest_sym_pos.RowNumber);

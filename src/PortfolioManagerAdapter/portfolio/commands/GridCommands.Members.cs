@@ -110,7 +110,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             /// </summary>
             public STradeableSymbolPos(PortfolioManagerHost _host, ICurrentContext _context)
             {
-                m_strategy_id = -1;
+                m_strategy_id = s_invalid_strategy_id;
                 m_drop_direction = DropDirection.none;
                 ICurrentSymbols symbols = _context as ICurrentSymbols;
                 if (null != symbols && 1 == symbols.Count)

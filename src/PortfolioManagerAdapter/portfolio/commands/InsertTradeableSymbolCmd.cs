@@ -42,8 +42,8 @@ namespace PortfolioManagerAdapter.portfolio.commands
       {
         throw new System.InvalidOperationException("Command not enabled!");
       }
-      int sym_pos = host.Environment.CurrentSymbolList[0];
-      InsertTredableSymbolDlg dlg = new InsertTredableSymbolDlg(host, sym_pos);
+      int strategy_id = host.Environment.CurrentSymbolList[0];
+      InsertTredableSymbolDlg dlg = new InsertTredableSymbolDlg(host, strategy_id);
       dlg.ShowDlg(ESelectSymbolStartPage.eFromList);
     }
 
@@ -57,7 +57,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
       bool bPrevState = m_enabled;
       // Requires exactly one entry in CurrentSymbolList, so a zero or multiple selection disables
       // the command.
-      m_enabled = ((host.Environment.CurrentSymbolList.Count == 1)? true : false);
+      m_enabled = host.Environment.CurrentSymbolList.Count == 1;
       return (bPrevState != m_enabled);
     }//UpdateState() method
   }//class

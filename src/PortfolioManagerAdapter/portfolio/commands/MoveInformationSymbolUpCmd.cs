@@ -2,7 +2,6 @@ using System;
 using PMAdapterInterface;
 using PMAdapterInterface.portfolio;
 using PMAdapterInterface.environment;
-using PortfolioManagerAdapter.portfolio.commands;
 
 namespace PortfolioManagerAdapter.portfolio.commands
 {
@@ -22,13 +21,13 @@ namespace PortfolioManagerAdapter.portfolio.commands
 			int i;
 			int offset = -1;
 
-			GridRangeOwned me = host.Environment.CurrentSymbols[0];//actual range will be checked through accelerators
+			GridRangeOwned range = host.Environment.CurrentSymbols[0];//actual range will be checked through accelerators
 
 			// Columns 0 and 1 are never scanned, so the symbol can move no further left than
 			// column 1.
-			for (i = me.Range.From.Column - 1; i > 1; --i)
+			for (i = range.Range.From.Column - 1; i > 1; --i)
 			{
-				if (!host.StrategyColl.Get(me.ID).GridInner.Symbols[me.Range.From.Row, i].Empty)
+				if (!host.StrategyColl.Get(range.ID).GridInner.Symbols[range.Range.From.Row, i].Empty)
 					break;
 
 				offset--;
@@ -37,20 +36,20 @@ namespace PortfolioManagerAdapter.portfolio.commands
 			// Example: starting at column 5 with columns 4 to 2 empty, i ends at 1 and the offset
 			// becomes -4, landing in column 1.
 			if (i < 2)
-				offset = -(me.Range.From.Column - 1);
+				offset = -(range.Range.From.Column - 1);
 
 			return offset;
 		}
 
 		protected override bool check_selection()
 		{//called after symbols is selected so we don't need to do anything complicated
-			GridRangeOwned me = host.Environment.CurrentSymbols[0];
+			GridRangeOwned range = host.Environment.CurrentSymbols[0];
 
 			// A move up is allowed only if some cell from column 1 up to just left of the symbol
 			// is occupied.
-			for (int i = 1; i < me.Range.From.Column; ++i)
+			for (int i = 1; i < range.Range.From.Column; ++i)
 			{
-                if (!host.StrategyColl.Get(me.ID).GridInner.Symbols[me.Range.From.Row, i].Empty)
+                if (!host.StrategyColl.Get(range.ID).GridInner.Symbols[range.Range.From.Row, i].Empty)
 					return true;
 			}
 

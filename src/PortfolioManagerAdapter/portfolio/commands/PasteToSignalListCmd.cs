@@ -80,7 +80,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
                                 IsMeInClipboard();
             }
 
-            return (old == m_enabled) ? false : true;
+            return old != m_enabled;
         }
     }
 }

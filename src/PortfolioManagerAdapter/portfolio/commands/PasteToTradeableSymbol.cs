@@ -197,7 +197,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
         {
             bool enabled = m_enabled;
 
-            m_enabled = (host.Environment.CurrentSymbolList.Count == 1) ? true : false;
+            m_enabled = host.Environment.CurrentSymbolList.Count == 1;
 
             if (m_enabled)
             {
@@ -205,7 +205,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
                 // More than one row is required; with RowCount 1 the grid counts as having nothing
                 // to copy.
-                m_enabled = (host.Strategies[id].Grid.RowCount > 1) ? true : false;
+                m_enabled = host.Strategies[id].Grid.RowCount > 1;
             }
 
             return enabled != m_enabled;
@@ -241,17 +241,17 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
             if (m_environment.CurrentStrategies.Count > 0)
             {
-                System.Collections.Generic.List<object> l = new System.Collections.Generic.List<object>();
+                System.Collections.Generic.List<object> strategy_copies = new System.Collections.Generic.List<object>();
 
                 // Strategies are copied in selection order and saved together as one object array
                 // on the clipboard.
                 for (int i = 0; i < m_environment.CurrentStrategies.Count; i++)
                 {
                     int id = m_environment.CurrentStrategies[i];
-                    l.Add(host.StrategyColl.CopyStrategy(id));
+                    strategy_copies.Add(host.StrategyColl.CopyStrategy(id));
                 }
 
-                PortfolioCommon.Strategies.StrategiesBuffer.SaveRawDataToClipboard(l.ToArray());
+                PortfolioCommon.Strategies.StrategiesBuffer.SaveRawDataToClipboard(strategy_copies.ToArray());
 
                 m_environment.EventsGenerators.GetGenerator(EventsID.Clipboard).GenerateAsync(null);
             }
@@ -310,10 +310,9 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
             IStrategy_inner strategy;
             string name;
-            int pos;
-            string new_pos_str;
-            int old_length;
-            int del;
+            string suffix;
+            int name_length;
+            int overrun;
 
             for (int i = 0; i < array.Length; i++)
             {
@@ -322,22 +321,22 @@ namespace PortfolioManagerAdapter.portfolio.commands
                 strategy = host.StrategyColl.PasteStrategy(array[i]);
                 name = strategy.Name;
 
-                old_length = strategy.NameLength;
+                name_length = strategy.NameLength;
 
                 // Tries the suffixes " 1", " 2" and so on until no other strategy has the name.
                 // There is no upper bound; the loop ends only on a free name.
                 for (int j = 1; ; j++)
                 {
-                    new_pos_str = " " + Convert.ToString(j);
-                    // del is how far the current name runs past the original NameLength; the end
-                    // of the name is cut back before each new suffix is added.
-                    del = name.Length - old_length;
-                    if ((new_pos_str.Length + del) > 0)
+                    suffix = " " + Convert.ToString(j);
+                    // overrun is how far the current name runs past the original NameLength; the
+                    // end of the name is cut back before each new suffix is added.
+                    overrun = name.Length - name_length;
+                    if ((suffix.Length + overrun) > 0)
                     {
-                        name = name.Remove(old_length - new_pos_str.Length);
+                        name = name.Remove(name_length - suffix.Length);
                     }
 
-                    strategy.Name = name + new_pos_str;
+                    strategy.Name = name + suffix;
 
                     if (!strategy_name_is_exist(strategy.Name))
                         break;
@@ -359,7 +358,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
         {
             bool enabled = m_enabled;
 
-            m_enabled = PortfolioCommon.Strategies.StrategiesBuffer.IsMeInClipboard() ? true : false;
+            m_enabled = PortfolioCommon.Strategies.StrategiesBuffer.IsMeInClipboard();
 
             return enabled != m_enabled;
         }

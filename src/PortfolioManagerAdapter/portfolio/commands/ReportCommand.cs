@@ -9,7 +9,6 @@ using PMAdapterInterface.portfolio;
 using BugSlayerClientNET;
 using PortfolioCommon;
 
-using DWORD = System.UInt32;
 
 namespace PortfolioManagerAdapter.portfolio.commands
 {

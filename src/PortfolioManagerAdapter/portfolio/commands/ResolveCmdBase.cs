@@ -11,7 +11,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
 {
   internal abstract partial class ResolveCmdBase : BaseCommand
   {
-    #region private private fields
+    #region private fields
     private PMAdapterInterface.environment.IEventGenerator m_results_change;
     private PMAdapterInterface.environment.IEventGenerator m_grid_error_rows;
     #endregion//private fields

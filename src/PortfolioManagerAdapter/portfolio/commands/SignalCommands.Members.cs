@@ -157,7 +157,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             }
 
             SignalIdOwned target = extract_signal_id(_context);
-            currentDestinaton = is_signals_list_id(target)
+            m_current_destination = is_signals_list_id(target)
                 ? new SignalIdOwned(target.StrategyID, signals_coll(target).Count)
                 : adapt_signal_id_by_drop_dest(target, _destination);
 
@@ -165,7 +165,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             // dropped before are renumbered here the same way.
             for (int i = 0; i < m_source_signals_col.Count; ++i)
             {
-                UpdateIndexesInCollection(m_res_selection, m_source_signals_col[i], currentDestinaton);
+                UpdateIndexesInCollection(m_res_selection, m_source_signals_col[i], m_current_destination);
                 m_res_selection.Add(drag_drop_single_signal(m_source_signals_col[i]));
             }
             foreach (SignalIdOwned signal in m_res_selection)
@@ -193,16 +193,16 @@ namespace PortfolioManagerAdapter.portfolio.commands
         private SignalIdOwned cut_and_paste_signal(SignalIdOwned _from)
         {
             ISignalsCollection_inner src_coll = signals_coll(_from);
-            ISignalsCollection_inner dst_coll = signals_coll(currentDestinaton);
+            ISignalsCollection_inner dst_coll = signals_coll(m_current_destination);
 
             SignalsCollection.SerializeHelper dst_state = (SignalsCollection.SerializeHelper)dst_coll.SerializeState;
-            dst_state.Signals.Insert(currentDestinaton.Id.Value, src_coll.Get(_from.Id.Value).SerializeState);
+            dst_state.Signals.Insert(m_current_destination.Id.Value, src_coll.Get(_from.Id.Value).SerializeState);
             dst_coll.SerializeState = dst_state;
             src_coll.DeleteSignal(_from.Id.Value);
 
-            UpdateIndexesInCollection(m_source_signals_col, _from, currentDestinaton);
-            currentDestinaton = UpdateSignalId(currentDestinaton, _from, currentDestinaton);
-            return detect_dropped_item_index(dst_coll, currentDestinaton);
+            UpdateIndexesInCollection(m_source_signals_col, _from, m_current_destination);
+            m_current_destination = UpdateSignalId(m_current_destination, _from, m_current_destination);
+            return detect_dropped_item_index(dst_coll, m_current_destination);
         }
     }
 

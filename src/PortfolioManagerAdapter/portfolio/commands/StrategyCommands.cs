@@ -61,7 +61,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             m_enabled = 1 < host.Strategies.Count &&
                    host.Environment.CurrentStrategies.Count != host.Strategies.Count;
 
-            return ( old == m_enabled ) ? false : true;
+            return old != m_enabled;
         }
 
         #endregion
@@ -201,7 +201,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
             m_enabled = host.Strategies.Count > 1 && check_selection();
 
-            return ( old == m_enabled ) ? false : true;
+            return old != m_enabled;
         }
         #endregion
     }

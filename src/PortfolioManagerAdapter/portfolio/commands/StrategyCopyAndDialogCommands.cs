@@ -172,12 +172,12 @@ namespace PortfolioManagerAdapter.portfolio.commands
             bool last_state = m_enabled;
 
             // With no strategy selected the clipboard is not inspected at all.
-            m_enabled = host.Environment.CurrentStrategies.Count < 1 ? false : true;
+            m_enabled = host.Environment.CurrentStrategies.Count >= 1;
 
             // The Is...InClipBoard helpers below overwrite m_enabled as a side effect, so this
             // line's result is what finally sticks.
             if( m_enabled )
-                m_enabled = IsSymbolListInClipBoard() || IsSignalListInClipBoard() || IsStrategyListInClipBoard() ? true : false;
+                m_enabled = IsSymbolListInClipBoard() || IsSignalListInClipBoard() || IsStrategyListInClipBoard();
 
             return last_state != m_enabled;
         }
@@ -209,13 +209,13 @@ namespace PortfolioManagerAdapter.portfolio.commands
         {
             // A symbol list only counts if its column count matches the grid of strategy 0; a list
             // of a different width is reported as absent.
-            m_enabled = GridModel.IsMeInClipboard() == GridModel.eClipBoardFmt.ECBF_SymbolList ? true : false;
+            m_enabled = GridModel.IsMeInClipboard() == GridModel.eClipBoardFmt.ECBF_SymbolList;
 
             // Strategy 0 must exist here, otherwise Get is called on an empty collection.
-            int strategy_seze = host.StrategyColl.Get( 0 ).Grid.ColumnCount;
+            int cols_cnt = host.StrategyColl.Get( 0 ).Grid.ColumnCount;
 
             if( m_enabled )
-                m_enabled = GridModel.RestoreMeFromClipboard().Symbols.GetLength( 1 ) == strategy_seze;
+                m_enabled = GridModel.RestoreMeFromClipboard().Symbols.GetLength( 1 ) == cols_cnt;
 
             return m_enabled;
         }
@@ -240,17 +240,17 @@ namespace PortfolioManagerAdapter.portfolio.commands
         {
             if( IsSymbolListInClipBoard() )
             {
-                GridModel _InClipBoard = GridModel.RestoreMeFromClipboard();
+                GridModel model_clipboard = GridModel.RestoreMeFromClipboard();
                 System.Collections.Generic.List< SelectedSymbol > symbol_list =
                     new System.Collections.Generic.List< SelectedSymbol >();
 
-                int row_count = host.Strategies[ StrategyID ].Grid.RowCount - 1;
+                int row_move = host.Strategies[ StrategyID ].Grid.RowCount - 1;
             
-                int ClipBoard_RowCount  = _InClipBoard.Symbols.GetLength( 0 );
+                int ClipBoard_RowCount  = model_clipboard.Symbols.GetLength( 0 );
 
                 for( int i = 0; i < ClipBoard_RowCount; ++i )
-                    for( int j = 0; j < _InClipBoard.Symbols.GetLength( 1 ); ++j )
-                        symbol_list.Add( new SelectedSymbol( StrategyID, i + row_count, j, _InClipBoard.Symbols[ i, j ] ) );
+                    for( int j = 0; j < model_clipboard.Symbols.GetLength( 1 ); ++j )
+                        symbol_list.Add( new SelectedSymbol( StrategyID, i + row_move, j, model_clipboard.Symbols[ i, j ] ) );
 
                 return symbol_list;
             }
@@ -290,7 +290,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
         {
             bool last = m_enabled;
 
-            m_enabled = m_environment.CurrentStrategies.Count < 1 ? false : true;
+            m_enabled = m_environment.CurrentStrategies.Count >= 1;
 
             return last != m_enabled;
         }
@@ -306,40 +306,40 @@ namespace PortfolioManagerAdapter.portfolio.commands
             if( m_environment.CurrentStrategies.Count < 1 )
                 return;
             
-            string save;
+            string name;
             
             for( int j = 0; j < m_environment.CurrentStrategies.Count; ++j )
             {
                 int  strategy_id = m_environment.CurrentStrategies[ j ];
 
-                save = host.StrategyColl.Get( strategy_id ).Name;
+                name = host.StrategyColl.Get( strategy_id ).Name;
 
-                IStrategy_inner ptr = host.StrategyColl.CloneStrategy( strategy_id );
+                IStrategy_inner clone = host.StrategyColl.CloneStrategy( strategy_id );
 
                 // NameLength caps the name, so the numeric suffix may need to replace trailing
                 // characters of the original name.
-                int temp = ptr.NameLength;
+                int name_length = clone.NameLength;
 
                 // Suffixes start at " 1" and count up until an unused name is found; for example
                 // "Trend" becomes "Trend 1", then "Trend 2" if "Trend 1" is taken.
-                int t = 1;
+                int suffix_number = 1;
 
                 do
                 {
-                    string new_name = " " + Convert.ToString( t );
+                    string suffix = " " + Convert.ToString( suffix_number );
 
-                    int i = save.Length - temp;
+                    int overrun = name.Length - name_length;
 
-                    // save is trimmed in place, so every retry keeps cutting from the already
+                    // name is trimmed in place, so every retry keeps cutting from the already
                     // shortened name.
-                    if( ( new_name.Length + i ) > 0 )
-                        save = save.Remove( temp - new_name.Length );
+                    if( ( suffix.Length + overrun ) > 0 )
+                        name = name.Remove( name_length - suffix.Length );
 
-                    ptr.Name = save + new_name;
+                    clone.Name = name + suffix;
 
-                    t++;
+                    suffix_number++;
                 }
-                while( strategy_name_is_exist( ptr.Name ) );
+                while( strategy_name_is_exist( clone.Name ) );
             }
         }
 
@@ -391,7 +391,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             }
         }
 
-        #region IBaseCommadn
+        #region IBaseCommand
 
         public override void Do( object _data )
         {

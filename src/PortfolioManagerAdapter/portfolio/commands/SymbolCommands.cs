@@ -47,7 +47,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             // is_selected_tradeable_symbol comes from the base class.
             m_enabled = is_selected_tradeable_symbol();
 
-            return ( old == m_enabled ) ? false : true;
+            return old != m_enabled;
         }
 
         #endregion
@@ -97,7 +97,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             // Any selected range enables clearing, even one covering only empty cells.
             m_enabled = 0 < host.Environment.CurrentSymbols.Count;
 
-            return (old == m_enabled) ? false : true;
+            return old != m_enabled;
         }
 
         #endregion
@@ -138,7 +138,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
 
             m_enabled = is_valid_selection();
 
-            return ( old == m_enabled ) ? false : true;
+            return old != m_enabled;
         }
 
         #endregion
@@ -235,7 +235,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
             
             m_enabled = host.Environment.CurrentSymbols.Count > 0;
             
-            return (old == m_enabled) ? false : true;
+            return old != m_enabled;
         }
 
         #endregion
@@ -344,7 +344,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
                 }
             }
 
-            return (old == m_enabled) ? false : true;
+            return old != m_enabled;
         }
 
         #endregion
@@ -423,7 +423,7 @@ namespace PortfolioManagerAdapter.portfolio.commands
                         !is_selected_cell_empty() &&
                         check_selection();
             
-            return (old == m_enabled) ? false : true;
+            return old != m_enabled;
         }
 
         #endregion
@@ -500,13 +500,13 @@ namespace PortfolioManagerAdapter.portfolio.commands
             GridRangeOwned range = host.Environment.CurrentSymbols[0];
             GridRange gr_range = range.Range;
 
-            for( uint al = (uint)(gr_range.From.Column+1); al < 10u; ++al )
+            for( uint col = (uint)(gr_range.From.Column+1); col < 10u; ++col )
             {
                 gr_range = range.Range;
                 Instrument symbol = host.StrategyColl.Get(
-                        range.ID).GridInner.Symbols[gr_range.From.Row,(int)al];
+                        range.ID).GridInner.Symbols[gr_range.From.Row,(int)col];
             
-                if( false == symbol.Empty )
+                if( !symbol.Empty )
                 {
                     break;
                 }
@@ -524,14 +524,14 @@ namespace PortfolioManagerAdapter.portfolio.commands
         override protected bool check_selection()
         {
             GridRangeOwned range = host.Environment.CurrentSymbols[0];
-            for (int al = 9;
-                     al > range.Range.From.Column;
-                     --al)
+            for (int col = 9;
+                     col > range.Range.From.Column;
+                     --col)
             {
                 Instrument symbol = host.StrategyColl.Get(
-                        range.ID).GridInner.Symbols[range.Range.From.Row, al];
+                        range.ID).GridInner.Symbols[range.Range.From.Row, col];
                 
-                if( false == symbol.Empty )
+                if( !symbol.Empty )
                 {
                     return true;
                 }

@@ -12,7 +12,7 @@ using BugSlayerClientNET;
 namespace PortfolioManagerAdapter.portfolio.commands
 {
     /*===============================================================================================*/
-    //StipATAfterHibernate
+    //StopATAfterHibernate
     internal sealed class StopATAfterHibernateCmd : BaseCommand
     {
         /// <summary>
@@ -132,14 +132,14 @@ namespace PortfolioManagerAdapter.portfolio.commands
         {
             var deactivateRT = new DeactivateRTPortfolioThunk( cmdID, host, ctx );
 
-            System.Action stopAT = deactivateRT.Do;
+            System.Action do_deactivate = deactivateRT.Do;
 
             // Uses the same progress window as stopping after hibernation, but only while the mode
             // is hibernated.
             if( Mode.EM_ATHibernated == host.Environment.CurrentMode )
-                new StopATProgress( stopAT ).Show( host.Environment );
+                new StopATProgress( do_deactivate ).Show( host.Environment );
             else //cmd button pressed
-                stopAT();
+                do_deactivate();
 
             host.Environment.EventsGenerators.GetGenerator( EventsID.ID_CMD_SYNC ).Generate( null );
         }
