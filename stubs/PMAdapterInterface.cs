@@ -561,7 +561,8 @@ namespace PMAdapterInterface.portfolio
 
 namespace PMAdapterInterface.templates
 {
-    // The namespace is imported by a project file; nothing in it is used, so it holds this one type.
+    // The namespace is imported by a source file's using directive; nothing in it is used, so it holds
+    // this one type.
     public static class TemplatesNamespace
     {
     }

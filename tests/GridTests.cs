@@ -75,7 +75,7 @@ public class GridTests
     }
 
     [Fact]
-    public void J5_InsertTradeableSymbolAddsThePickedSymbolsAsRows()
+    public void InsertTradeableSymbolAddsThePickedSymbolsAsRows()
     {
         var (env, pm) = Start(new string[0]);
         env.SymbolList.Set(0);
@@ -91,7 +91,7 @@ public class GridTests
     }
 
     [Fact]
-    public void J6_InsertInformationalSymbolFillsTheNextFreeColumn()
+    public void InsertInformationalSymbolFillsTheNextFreeColumn()
     {
         var (env, pm) = Start(new[] { "MSFT" });
         env.Symbols.Set(Row(0, 0));
@@ -110,7 +110,7 @@ public class GridTests
     }
 
     [Fact]
-    public void J7_FormatCommandsAndManualEditWriteTheSelectedCells()
+    public void FormatCommandsAndManualEditWriteTheSelectedCells()
     {
         var (env, pm) = Start(new[] { "MSFT", "AAPL" });
         ISymbolsGridSymbols symbols = pm.Strategies[0].Grid.Symbols;
@@ -160,7 +160,7 @@ public class GridTests
     }
 
     [Fact]
-    public void J8_RemoveAndClearDeleteRowsAndEmptyCells()
+    public void RemoveAndClearDeleteRowsAndEmptyCells()
     {
         var (env, pm) = Start(new[] { "A,X", "B", "C", "D" });
         env.Symbols.Set(Row(0, 0), Cells(0, 2, 0, 4, 9));
@@ -190,7 +190,7 @@ public class GridTests
     }
 
     [Fact]
-    public void J9_MoveCommandsSwapWithTheNeighbourAndSelectAgain()
+    public void MoveCommandsSwapWithTheNeighbourAndSelectAgain()
     {
         var (env, pm) = Start(new[] { "A,X,,Y", "B", "C" });
         env.Symbols.Set(Row(0, 1));
@@ -216,7 +216,7 @@ public class GridTests
     }
 
     [Fact]
-    public void J10_CopiedCellsAndListsArePastedAtTheTarget()
+    public void CopiedCellsAndListsArePastedAtTheTarget()
     {
         var (env, pm) = Start(new[] { "MSFT,SPX", "AAPL" }, new[] { "IBM" });
         env.SymbolList.Set(0);
@@ -245,7 +245,7 @@ public class GridTests
     }
 
     [Fact]
-    public void J11_InstrumentListIsExportedAndImported()
+    public void InstrumentListIsExportedAndImported()
     {
         var (env, pm) = Start(new[] { "MSFT,SPX", "AAPL" });
         SymbolDictionary.Add("IBM");
@@ -272,7 +272,7 @@ public class GridTests
     }
 
     [Fact]
-    public void J12_DraggedRowsMoveToTheDropRowAndAreSelected()
+    public void DraggedRowsMoveToTheDropRowAndAreSelected()
     {
         var (env, pm) = Start(new[] { "A,X", "B", "C", "D" });
         IDynamicCommand cmd = pm.Commands.CreateDynamicCommand(CommandID.SignalFormatDraft, Context(Cells(0, 0, 0, 1, 9)));
@@ -288,7 +288,7 @@ public class GridTests
     }
 
     [Fact]
-    public void J12_DraggedInformationalSymbolMovesBesideOrOverTheDropCell()
+    public void DraggedInformationalSymbolMovesBesideOrOverTheDropCell()
     {
         var (env, pm) = Start(new[] { "A,X,Y", "B,Z" });
         IDynamicCommand cmd = pm.Commands.CreateDynamicCommand(CommandID.SignalPromoteToPriced, Context(Cell(0, 0, 2)));

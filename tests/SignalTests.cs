@@ -7,7 +7,7 @@ using PMAdapterInterface.environment;
 using PortfolioManagerAdapter.portfolio;
 using Xunit;
 
-// Signal jobs (J13), the PMM signal (J14), the strategy dialogs (J4) and signal drag and drop (J12).
+// Signal commands, the PMM signal, the strategy dialogs and signal drag and drop.
 public class SignalTests
 {
     private readonly HostEnvironment m_env = new HostEnvironment();

@@ -13,7 +13,7 @@ using PortfolioManagerAdapter.portfolio;
 using PortfolioManagerAdapter.portfolio.commands;
 using Xunit;
 
-// J3 strategies, J19 save and load, J20 settings.
+// Strategies, save and load, settings.
 public class StrategyTests
 {
     private HostEnvironment m_env;
